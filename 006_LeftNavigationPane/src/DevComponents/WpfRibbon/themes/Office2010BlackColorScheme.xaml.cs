@@ -1,0 +1,8 @@
+namespace DevComponents.WpfRibbon.themes
+{
+    using System.Windows;
+
+    public partial class Office2010BlackColorScheme : ResourceDictionary
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+
+
+namespace HBServiceEngine
+{
+    /// <summary>
+    /// Values start at 1, so the default value 0 names no payment type.
+    /// </summary>
+    public enum PAYMENT_TYPE
+    {
+        CREDIT_CARD = 1,
+        ECHECK = 2,
+    }
+
+    public delegate void CancelCommandEventHandler(object sender, CancelCommandEventArgs args);
+}
