@@ -36,5 +36,10 @@ namespace HBUtility
             MessageBox.Show("Your purchase is successful");
             Close();
         }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
     }
 }

@@ -4,11 +4,18 @@ namespace HBServiceEngine
 {
     public delegate void CommandEventHandler(object sender, CommandEventArgs args);
 
+    public class CommandEventArgs : System.EventArgs
+    {
+    }
+
     public enum APP_PRIORITY
     {
         APP_HIGH,
         APP_MEDIUM,
-        APP_LOW   
+        APP_LOW,
+        ADDITIONAL_SERVICES,
+        HIGH = APP_HIGH,
+        LOW = APP_LOW
     }
 
     /// <summary>

@@ -10,7 +10,12 @@ namespace HBServiceEngine
     {
         CREDIT_CARD = 1,
         ECHECK = 2,
+        BANK_ACCOUNT = ECHECK,
     }
 
     public delegate void CancelCommandEventHandler(object sender, CancelCommandEventArgs args);
+
+    public class CancelCommandEventArgs : System.ComponentModel.CancelEventArgs
+    {
+    }
 }

@@ -23,7 +23,20 @@ namespace HBServiceEngine
         MYAPP_SETUP,
         MYAPP_MANAGE,
         APP_REQUEST_HB_CLOSURE,
-        APP_STATE_NONE
+        APP_STATE_NONE,
+        OK,
+        NONE,
+        FAILURE,
+        NOT_CLICKABLE,
+        NOTHING_TODO,
+        LAUNCHED_SUCCESSFULLY,
+        OPENED_SUCCESSFULLY,
+        SIGNIN_REQUIRED,
+        SIGNING_IN,
+        NOT_AUTHORIZED,
+        // A service that asks HomeBase to close, under the names the services and HomeBase use.
+        EXIT_HOMEBASE = APP_REQUEST_HB_CLOSURE,
+        SELECT_SERVICE_SUCESS = APP_REQUEST_HB_CLOSURE
     }
 
     /// <summary>

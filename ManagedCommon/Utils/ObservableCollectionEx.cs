@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace ManagedCommon.Utils
+{
+    /// <summary>
+    /// The product's bindable collection.
+    /// </summary>
+    public class ObservableCollectionEx<T> : ObservableCollection<T>
+    {
+    }
+}
