@@ -325,6 +325,31 @@ namespace IUSIntegrator
             return irealm;
         }
         /// <summary>
+        /// Writes the company fields of the realm back to the core's profile, the inverse of
+        /// ReadCompanyInfo. Fields the realm does not carry keep their stored values.
+        /// </summary>
+        public void writeToCompanyFile(IRealm irealm)
+        {
+            if (this.iPI == null)
+                return;
+            CompanyInfo ci = js.Deserialize<CompanyInfo>(iPI.CompanyInfo) ?? new CompanyInfo();
+            ci.RealmId = irealm.realmId;
+            ci.DisplayName = irealm.companyDisplayName;
+            ci.LegalName = irealm.companyRealmName;
+            ci.CompanyType = irealm.realmType;
+            ci.Email = irealm.email;
+            ci.Phone.FullNumber = irealm.phoneNumber;
+            ci.Fax.FullNumber = irealm.faxNumber;
+            if (irealm.LegalAddress != null)
+                ci.Address = irealm.LegalAddress;
+            if (irealm.CompanyAddress != null)
+                ci.CompanyAddress = irealm.CompanyAddress;
+            ci.Website = irealm.website;
+            ci.TaxId = irealm.Ein;
+            ci.SSN = irealm.SSN;
+            iPI.CompanyInfo = js.Serialize(ci);
+        }
+        /// <summary>
         /// Also caches the realm id in the field. The id used during setup is the fallback when the
         /// company has none.
         /// </summary>

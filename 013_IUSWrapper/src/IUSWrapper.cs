@@ -178,12 +178,15 @@ namespace IUSWrapper
          request.Headers.Add("intuit_originatingip", ipAddress);
          // A non-success status makes GetResponse throw WebException. Callers rely on that to turn
          // service errors into IUSWrapperException.
-         HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+         // The response is closed once read, which hands its connection back for the next call.
+         using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+         {
          Stream receiveStream = response.GetResponseStream();
          StreamReader readStream = new StreamReader(receiveStream);
          string data = string.Empty;
          data = readStream.ReadToEnd();
          return data;
+         }
       }
       /// <summary>
       /// put_or_post is used both as the HTTP method and in the OAuth signature, so the two always
@@ -207,11 +210,13 @@ namespace IUSWrapper
          stream.Write(postBytes, 0, postBytes.Length);
          // The request stream must be closed before GetResponse, or the request is not completed.
          stream.Close();
-         HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+         using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+         {
          Stream receiveStream = response.GetResponseStream();
          StreamReader readStream = new StreamReader(receiveStream);
          string ret = readStream.ReadToEnd();   
          return ret;
+         }
       }
       
       public User GetUserInfo()
