@@ -160,9 +160,10 @@ namespace Enterprise.Tests
             Assert.Equal("Lee Bakery and Cafe", stored.companyDisplayName);
             Assert.Equal("Chicago", stored.LegalAddress.city);
             Assert.Equal("Lee Bakery LLC", stored.companyRealmName);
-            Realm online = unit.GetRealmInfo(realmId);
-            Assert.Equal("Lee Bakery and Cafe", online.displayName[0]);
-            Assert.Equal(online.address[0].id, stored.LegalAddressID);
+            IRealm online = integrator.ReadCompanyInfo(true);
+            Assert.Equal("Lee Bakery and Cafe", online.companyDisplayName);
+            Assert.Equal("Chicago", online.LegalAddress.city);
+            Assert.Equal(online.LegalAddressID, stored.LegalAddressID);
         }
 
         [Fact]
