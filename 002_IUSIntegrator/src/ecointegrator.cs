@@ -326,13 +326,13 @@ namespace IUSIntegrator
         }
         /// <summary>
         /// Writes the company fields of the realm back to the core's profile, the inverse of
-        /// ReadCompanyInfo. Fields the realm does not carry keep their stored values.
+        /// ReadCompanyInfo. An address the realm does not carry keeps its stored value.
         /// </summary>
         public void writeToCompanyFile(IRealm irealm)
         {
             if (this.iPI == null)
                 return;
-            CompanyInfo ci = js.Deserialize<CompanyInfo>(iPI.CompanyInfo) ?? new CompanyInfo();
+            CompanyInfo ci = js.Deserialize<CompanyInfo>(iPI.CompanyInfo);
             ci.RealmId = irealm.realmId;
             ci.DisplayName = irealm.companyDisplayName;
             ci.LegalName = irealm.companyRealmName;

@@ -1,17 +1,11 @@
-using System.ComponentModel;
+using ManagedCommon.BusienssObjects;
 
 namespace ManagedCommon.ViewModel
 {
     /// <summary>
-    /// Base of the product's view models.
+    /// Base of the product's view models: bindable like the business objects.
     /// </summary>
-    public class QBBaseViewModel : INotifyPropertyChanged
+    public class QBBaseViewModel : BusinessBase
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public virtual void NotifyPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
     }
 }
