@@ -8,7 +8,6 @@ using IUSService;
 using IUSWrapper;
 using QuickBooksInfoLib;
 using Xunit;
-using Env = ManagedCommon.QBEnvironment.QBEnvironment;
 
 namespace Enterprise.Tests
 {
@@ -42,8 +41,7 @@ namespace Enterprise.Tests
             _server = new IUSServer(port, "ck", "cs", "at", "as", "pat", "secret");
             File.WriteAllText(ManagedCommonTests.SettingsPath, "IUS=http://127.0.0.1:" + port);
 
-            // The integrator is one per process; each test starts from a new one.
-            typeof(IUSIntegratorClass).GetField("m_iusIntegrator", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ForgetIntegrator();
         }
 
         public void Dispose()
@@ -51,6 +49,12 @@ namespace Enterprise.Tests
             _server.Dispose();
             File.Delete(ManagedCommonTests.SettingsPath);
             Directory.Delete(_profile, true);
+        }
+
+        // The integrator is one per process; each test starts from a new one.
+        private static void ForgetIntegrator()
+        {
+            typeof(IUSIntegratorClass).GetField("m_iusIntegrator", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         private void Write(string file, string json)
@@ -174,7 +178,7 @@ namespace Enterprise.Tests
             Assert.False(integrator.CanWriteToIUSServer());
             Assert.Equal("Lee", integrator.ReadUserInfo().fullName[0].suffix);
 
-            typeof(IUSIntegratorClass).GetField("m_iusIntegrator", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ForgetIntegrator();
             Assert.True(SignedIn(upgradeFlow: true).CanWriteToIUSServer());
         }
 

@@ -95,6 +95,7 @@ namespace IUSService
             HttpListenerRequest request = context.Request;
             string method = request.HttpMethod;
             string path = request.RawUrl.Split('?')[0];
+            string realmId = path.StartsWith("/v1/realms/") ? path.Substring(11) : null;
             string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
             int status = 200;
             string message = null;
@@ -143,13 +144,13 @@ namespace IUSService
             {
                 answer = StoreRealm(NewId(), body);
             }
-            else if (path.StartsWith("/v1/realms/") && _realms.ContainsKey(path.Substring(11)) && method == "GET")
+            else if (realmId != null && _realms.ContainsKey(realmId) && method == "GET")
             {
-                answer = _realms[path.Substring(11)];
+                answer = _realms[realmId];
             }
-            else if (path.StartsWith("/v1/realms/") && _realms.ContainsKey(path.Substring(11)) && method == "PUT")
+            else if (realmId != null && _realms.ContainsKey(realmId) && method == "PUT")
             {
-                StoreRealm(path.Substring(11), body);
+                StoreRealm(realmId, body);
             }
             else
             {
