@@ -116,7 +116,7 @@ namespace QBFormNavBar.Model
 
             ((ButtonData)_dataCollection[StringResources.KeyCreateInvButton]).ToolTipDescription = StringResources.CreateInvoiceFromSalesOrderTooltip;
 
-            ((ButtonData)_dataCollection[StringResources.KeyPreviousButton]).ToolTipDescription = StringResources.PrevButtonCreditMemoTooltip;
+            ((ButtonData)_dataCollection[StringResources.KeyPreviousButton]).ToolTipDescription = StringResources.PrevButtonSOTooltip;
 
             ((ButtonData)_dataCollection[StringResources.KeyNextButton]).ToolTipDescription = StringResources.NextButtonSOTooltip;
 
