@@ -18,6 +18,14 @@ namespace ManagedCommon.Utils
         /// </summary>
         public static string GetOAuthHeader(Uri uri, string method, string consumerKey, string consumerSecret, string token, string tokenSecret)
         {
+            return GetOAuthHeader(uri, method, consumerKey, consumerSecret, token, tokenSecret, null);
+        }
+
+        /// <summary>
+        /// The same, with extra OAuth parameters (such as xoauth_ ones) sent and signed in the header.
+        /// </summary>
+        public static string GetOAuthHeader(Uri uri, string method, string consumerKey, string consumerSecret, string token, string tokenSecret, IDictionary<string, string> extraParameters)
+        {
             SortedDictionary<string, string> oauth = new SortedDictionary<string, string>(StringComparer.Ordinal)
             {
                 { "oauth_consumer_key", consumerKey },
@@ -27,6 +35,8 @@ namespace ManagedCommon.Utils
                 { "oauth_token", token },
                 { "oauth_version", "1.0" }
             };
+            foreach (KeyValuePair<string, string> parameter in extraParameters ?? new Dictionary<string, string>())
+                oauth[parameter.Key] = parameter.Value ?? "";
 
             List<string> parameters = oauth.Select(p => UrlEncode(p.Key) + "=" + UrlEncode(p.Value)).ToList();
             foreach (string pair in uri.Query.TrimStart('?').Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))

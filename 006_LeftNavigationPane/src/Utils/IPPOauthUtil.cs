@@ -46,7 +46,7 @@ namespace LeftNavigationPane.Utils
 
 			IConsumerRequest idsRequest = _oSession.Request();
 			idsRequest = idsRequest.Post();
-			string uploadURL = EnvConfig.Current[SyncService.IDS_SERVICE_BASE_URL].ToString();
+			string uploadURL = EnvConfig.Current[SyncService.IDSBase].ToString();
             uploadURL += "sb/templateUpload/v2/";
 
             // A base URL that differs from the production one is only traced; the request is still

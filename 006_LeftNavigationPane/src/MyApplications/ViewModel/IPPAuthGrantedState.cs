@@ -7,14 +7,8 @@ using System.Net;
 using System.Text;
 using System.Web;
 using System.Web.Script.Serialization;
-using LeftNavigationPane.Models;
 using LeftNavigationPane.MyApplications.Model;
-using LeftNavigationPane.QuickSearch.Utils;
-using LeftNavigationPane.CompanySnapshot.Views.ViewModel;
-using LeftNavigationPane.QBShortCuts.ViewModel;
-using LeftNavigationPane.Core.ViewModel;
 using LeftNavigationPane.Utils;
-using LeftNavigationPane.CompanyInfo.QBInfo.ViewModel;
 
 namespace LeftNavigationPane.MyApplications.ViewModel
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using ManagedCommon.Commands;
 using ManagedCommon.Utils.Tracing;
 using LeftNavigationPane.MyApplications.Model;
-using LeftNavigationPane.Core.Model;
 using System.Web;
 using ManagedCommon.Utils;
 using System.ComponentModel;
