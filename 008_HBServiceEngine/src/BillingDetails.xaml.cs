@@ -4,8 +4,8 @@ using System.Windows.Controls;
 namespace HBServiceEngine
 {
     /// <summary>
-    /// The billing dialog: hosts the service's control, bound to the view model it is given (which
-    /// may be null).
+    /// The billing dialog: hosts the service's control above the payment and the order buttons,
+    /// all bound to the view model it is given. Without a view model only the control is shown.
     /// </summary>
     public partial class BillingDetails : Window
     {
@@ -14,6 +14,12 @@ namespace HBServiceEngine
             InitializeComponent();
             DataContext = viewModel;
             serviceContent.Content = content;
+            if (viewModel == null)
+            {
+                paymentPanel.Visibility = Visibility.Collapsed;
+                placeOrderButton.Visibility = Visibility.Collapsed;
+                editOrderButton.Visibility = Visibility.Collapsed;
+            }
         }
     }
 }

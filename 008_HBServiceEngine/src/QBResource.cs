@@ -6,6 +6,7 @@ namespace HBServiceEngine
     /// <summary>
     /// Values start at 1, so the default value 0 names no payment type.
     /// </summary>
+    [System.Flags]
     public enum PAYMENT_TYPE
     {
         CREDIT_CARD = 1,

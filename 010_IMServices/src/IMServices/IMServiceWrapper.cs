@@ -131,7 +131,7 @@ namespace IMServices
                     srvData.srvText4Image = "Order Checks";
                     srvData.srvTextunderImage = "Guaranteed to work with QuickBooks";
                     srvData.srvIcon = "/HBUI;component/Resources/Images/IMServicesIcon.png";
-                    _legacyCommand = "qbw:appcardbrowser?url=www.checks-store.example/learnservices&amp;HideURL=y&amp;unique=y&amp;Height=220&amp;Width=340&amp;XOffset=10&amp;YOffset=10";
+                    _legacyCommand = "qbw:appcardbrowser?url=www.checks-store.example/learnservices&HideURL=y&unique=y&Height=220&Width=340&XOffset=10&YOffset=10";
                    
                     // The config values override the defaults one at a time. The first missing
                     // node throws, which leaves that value and all later ones at their defaults.
@@ -538,7 +538,7 @@ namespace IMServices
             OrderChecksDTO orderObj = new OrderChecksDTO();
 
             // This becomes false when building the DTO throws, for example when no card or eCheck
-            // is selected. The request is then skipped and the confirmation shows the failure view
+            // is selected for the chosen way to pay. The request is then skipped and the confirmation shows the failure view
             // with an empty order id.
             bool bOrderMustSucceed = true;
             try
@@ -553,15 +553,22 @@ namespace IMServices
                 orderObj.bill_to_phone = _servicevm.BillingAddress.Phone;
                 orderObj.bill_to_state = _servicevm.BillingAddress.State;
                 orderObj.bill_to_zip = _servicevm.BillingAddress.Zip;
+                // Only the chosen way to pay is filled in; the other one may have nothing selected.
+                if (_billingDetails.BillingDetails.SelectedPaymentType == PAYMENT_TYPE.CREDIT_CARD)
+                {
                 orderObj.cc_cvv = _billingDetails.BillingDetails.SelectedCreditCard.CVV;
                 orderObj.cc_expdate = "";
                 orderObj.cc_expmonth = _billingDetails.BillingDetails.SelectedCreditCard.ExpiryMonth;
                 orderObj.cc_expyear = _billingDetails.BillingDetails.SelectedCreditCard.ExpiryYear;
                 orderObj.cc_Number = _billingDetails.BillingDetails.SelectedCreditCard.TokenizedCreditCardNumber;
                 orderObj.cc_type = _billingDetails.BillingDetails.SelectedCreditCard.Type;
+                }
+                else
+                {
                 orderObj.echeck_accNo = _billingDetails.BillingDetails.SelectedECheck.AccountNumber;
                 orderObj.echeck_routingNo = _billingDetails.BillingDetails.SelectedECheck.RoutingNumber;
                 orderObj.echeck_BankName = _billingDetails.BillingDetails.SelectedECheck.BankName;
+                }
 
                 if (_billingDetails.BillingDetails.SelectedPaymentType == PAYMENT_TYPE.CREDIT_CARD)
                 {

@@ -12,6 +12,7 @@ using System.Threading;
 using System.Net;
 using IUSIntegrator;
 using IUSWrapper;
+using Address = HBServiceEngine.Address;
 using System.Web.Script.Serialization;
 using System.Text;
 using System.Windows.Controls;
@@ -540,7 +541,7 @@ namespace IMServices
 
 
 
-                if ((_orderSummary != null) && (!string.IsNullOrEmpty(ErrorMessage)))
+                if (_orderSummary != null)
                 {
                     if (!string.IsNullOrEmpty(_orderSummary.ZipValidation))
                     {
