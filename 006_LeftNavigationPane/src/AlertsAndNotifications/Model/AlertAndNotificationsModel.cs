@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using LeftNavigationPane.Common.Model;
 
 namespace LeftNavigationPane.AlertsAndNotifications.Model
 {

@@ -131,7 +131,7 @@ namespace LeftNavigationPane.AlertsAndNotifications.Model
                };
 
             // ConflictToolText is still empty at construction, so this item starts with an empty
-            // title.
+            // title until SetConflictResolutionToolInfo gives it one.
             _conflictResolutionToolList = new ObservableCollectionEx<ShortcutItem>()
                {
                    new ShortcutItem(){Title = ConflictToolText}
@@ -799,6 +799,7 @@ namespace LeftNavigationPane.AlertsAndNotifications.Model
             ConflictToolText = conflictToolText;
             LinkAction = linkAction;
             ShowTabIcon = showTabIcon;
+            ConflictResolutionToolList[0] = new ShortcutItem() { Title = ConflictToolText, QbCommand = ConflictToolUrl };
             // The event fires after all five values are set, so handlers read a consistent set.
             if (ConflictResolutionToolEventHandler != null)
             {
@@ -990,8 +991,18 @@ namespace LeftNavigationPane.AlertsAndNotifications.Model
             }
         }
 
+        /// <summary>
+        /// The shortcut lists' command; its parameter is the clicked ShortcutItem.
+        /// </summary>
+        public ICommand ExecuteQBCommand
+        {
+            get { return _executeQBCommand; }
+        }
+
         public void OnExecuteQbCommand(object data)
         {
+            ShortcutItem item = data as ShortcutItem;
+            QbCommand = item != null && item.QbCommand != null ? item.QbCommand : string.Empty;
             // Only commands containing the "qbw:" prefix are forwarded; anything else is ignored.
             if (QbCommand.Contains("qbw:"))
                 proxyToQb.ExecQBCommand(QbCommand);

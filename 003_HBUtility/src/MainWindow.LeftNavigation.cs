@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+using LeftNavigationPane.AlertsAndNotifications.Model;
+using LeftNavigationPane.AlertsAndNotifications.View;
+using LeftNavigationPane.LeftPaneCommon.ViewModel;
+using LeftNavigationPane.Reports.Model;
+using LeftNavigationPane.Reports.View;
+using LeftNavigationPane.Reports.ViewModel;
+using ManagedCommon.Utils;
+
+namespace HBUtility
+{
+    /// <summary>
+    /// The host's part for the left navigation pane (006): the Do Today pane and the favourite
+    /// reports pane side by side. As the core does, it pushes the due transactions (the sample
+    /// DueTransactions.xml beside the exe), gives today's date and asks for the reminder count
+    /// with the reminder preferences (ReminderPrefs.xml).
+    /// </summary>
+    public partial class MainWindow
+    {
+        private AlertsAndNotificationsPaneModel _doTodayModel;
+
+        private void LeftNavigation_Click(object sender, RoutedEventArgs e)
+        {
+            if (_doTodayModel != null)
+            {
+                _doTodayModel.DataAboutToCloseSystem();
+                _doTodayModel.Cleanup();
+            }
+            LeftNavPaneBuilder.ParentHwnd = new WindowInteropHelper(this).Handle;
+
+            _doTodayModel = new AlertsAndNotificationsPaneModel();
+            _doTodayModel.Initialize();
+            string samples = AppDomain.CurrentDomain.BaseDirectory;
+            foreach (QBTransaction txn in XmlParser.GetXmlDeserializedObject<List<QBTransaction>>(File.ReadAllText(Path.Combine(samples, "DueTransactions.xml"))))
+            {
+                _doTodayModel.Add(txn);
+            }
+            _doTodayModel.SetDateToday(DateTime.Today.ToString("yyyy-M-d"));
+            _doTodayModel.FetchTxListReminderCount(File.ReadAllText(Path.Combine(samples, "ReminderPrefs.xml")));
+
+            var reports = new ReportsPaneViewModel(new ReportsPaneModel());
+            reports.Initialize();
+
+            var panes = new StackPanel { Orientation = Orientation.Horizontal };
+            panes.Children.Add(new AlertsAndNotificationsPaneView { DataContext = _doTodayModel, Width = 420 });
+            panes.Children.Add(new ReportsPaneView { DataContext = reports, Width = 240 });
+            contentArea.Navigate(panes);
+        }
+    }
+}
