@@ -169,27 +169,28 @@ namespace WPFQBSendForms
                     decimal dOut = Math.Floor(dCalculatedTime);
                     int days = (int)(Math.Floor(dOut / (24 * 60 * 60)));
                     int hour = (int)Math.Floor(((dOut - days * (24 * 60 * 60)) / (60 * 60)));
-                    // Subtracts hours but not days, so minutes are counted from the start of the
-                    // current day.
-                    int minutes = (int)Math.Floor(((dOut - hour * 60 * 60) / 60));
+                    int minutes = (int)Math.Floor(((dOut - days * (24 * 60 * 60) - hour * 60 * 60) / 60));
 
-                    // Each later unit overwrites the earlier one, so only the smallest non-zero
-                    // unit among day, hour and min is kept; under 60 seconds none is set.
+                    // Each unit follows the larger ones; under 60 seconds the seconds are given.
                     if (days > 0)
                     {
-                        strRemainingTime = days.ToString() + " day";
+                        strRemainingTime = " " + days.ToString() + " day";
                     }
 
                     if (hour > 0)
                     {
-                        strRemainingTime = hour.ToString() + " hour";
+                        strRemainingTime += " " + hour.ToString() + " hour";
                     }
                     if (minutes > 0)
                     {
-                        strRemainingTime = minutes.ToString() + " min";     
+                        strRemainingTime += " " + minutes.ToString() + " min";     
+                    }
+                    if (dOut < 60)
+                    {
+                        strRemainingTime = " " + dOut.ToString() + " sec";
                     }
 
-                    strRemainingTime = "You won't be able to use QuickBooks for " + strRemainingTime;
+                    strRemainingTime = "You won't be able to use QuickBooks for" + strRemainingTime;
                     strRemainingTime = strRemainingTime + " after clicking Send Now";
                 }
                 catch (Exception)

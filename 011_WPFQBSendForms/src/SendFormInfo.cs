@@ -49,7 +49,7 @@ namespace WPFQBSendForms
             return new List<EmailMessage>(source);
         }
 
-        private void OnEmailBrowseClick(object sender, WPFMailCmdArgs e)
+        internal void OnEmailBrowseClick(object sender, WPFMailCmdArgs e)
         {
             //Extra attachment sizes will be caluclated at the index 0's FileSize, which basically represents the cloud files size in case of cloud settings
             Msg.ElementAt(0).FileSize = Msg.ElementAt(0).FileSize + e.FileSize;
@@ -65,6 +65,7 @@ namespace WPFQBSendForms
             {
                 _Ischecked = value;
                 NotifyPropertyChanged("Active");
+                NotifyPropertyChanged("Data_Check");
             }
         }
 
@@ -128,6 +129,7 @@ namespace WPFQBSendForms
                     {   // Query succeeded, continue, else cancel the update.
                         _Ischecked = value;
                         NotifyPropertyChanged("Data_Check");
+                        NotifyPropertyChanged("Active");
                     }
                 }
                 else if (Data_CheckAll)
@@ -144,6 +146,7 @@ namespace WPFQBSendForms
                         {   // Query succeeded, continue, else cancel the update.
                             _Ischecked = value;
                             NotifyPropertyChanged("Data_Check");
+                            NotifyPropertyChanged("Active");
                         }
                     }
                 }
