@@ -1,0 +1,9 @@
+namespace OLB_AliasesMgmt.WPF.Model
+{
+    /// <summary>
+    /// Marks a rule's action.
+    /// </summary>
+    public interface IAction
+    {
+    }
+}
