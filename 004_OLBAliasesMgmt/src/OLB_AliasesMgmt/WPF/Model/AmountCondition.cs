@@ -80,12 +80,21 @@ namespace OLB_AliasesMgmt.WPF.Model
 
 
         }
-        /// <summary>
-        /// This overload sets nothing, so the amount and rule stay null.
-        /// </summary>
         public AmountCondition(TxnMappingRulesTxnMappingRuleCondition condition)
+            : this(condition.value, condition.operation, condition.NextLogicalOperator == "AND" ? OperatorLogic.AND : OperatorLogic.OR)
         {
             
+        }
+
+        public TxnMappingRulesTxnMappingRuleCondition GetXmlObject()
+        {
+            return new TxnMappingRulesTxnMappingRuleCondition()
+            {
+                value = this.AmountToMatch,
+                NextLogicalOperator = this.NextRuleOperator == OperatorLogic.AND ? "AND" : "OR",
+                operation = this.AmountRule,
+                type = "Payment"
+            };
         }
     }
 }

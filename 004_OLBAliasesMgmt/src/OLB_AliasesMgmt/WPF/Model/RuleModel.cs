@@ -681,16 +681,15 @@ namespace OLB_AliasesMgmt.WPF.Model
                 txnRule.Conditions[count] = ruleCond.GetXmlObject();
             }
             ConditionDescription = RuleDescription;
-            RuleDescription += DisplayStringResources.RuleList_DescriptionConditionOperatorAnd;
             this.ActionDescription = String.Empty;
-            // This loop starts at the description count, so it only reaches amount conditions at
-            // positions past that count. It appends separators only and fills in no conditions.
-            for (int i = count; i < AmountConditionList.Count(); i++)
+            // Amount conditions fill the slots after the description conditions and, as on load,
+            // take no part in the summary; one with no amount leaves its slot empty.
+            for (int i = 0; i < AmountConditionList.Count(); i++)
             {
                 AmountCondition ruleCond = AmountConditionList[i];
-                if (i > 0)
+                if (!String.IsNullOrEmpty(ruleCond.AmountToMatch))
                 {
-                    ActionDescription += DisplayStringResources.RuleList_DescriptionConditionOperatorAny;
+                    txnRule.Conditions[count + i] = ruleCond.GetXmlObject();
                 }
 
             }
@@ -704,7 +703,7 @@ namespace OLB_AliasesMgmt.WPF.Model
                     RenamePayeeAction ruleAction = ActionList[i] as RenamePayeeAction;
                     if ((ruleAction.ComboText != null) && (ruleAction.ComboText != ""))
                     {
-                        this.ActionDescription += String.Format(DisplayStringResources.RuleList_DescriptionActionPayeeRename, ruleAction.ComboText);
+                        this.ActionDescription += ruleAction.CategorizeActionSelected ? String.Format(" And " + DisplayStringResources.RuleList_DescriptionActionCategorize, ruleAction.ComboText) : String.Format(DisplayStringResources.RuleList_DescriptionActionPayeeRename, ruleAction.ComboText);
                         txnRule.Actions[i] = ruleAction.GetXmlObject(ruleAction.SelectedAction.ActionOptionName);
                     }
                 }
@@ -713,8 +712,7 @@ namespace OLB_AliasesMgmt.WPF.Model
                     CategorizeAction ruleAction = ActionList[i] as CategorizeAction;
                     if ((ruleAction.ComboText != null) && (ruleAction.ComboText != ""))
                     {
-                        // Categorize actions are described with the rename format string.
-                        this.ActionDescription += String.Format(DisplayStringResources.RuleList_DescriptionActionPayeeRename, ruleAction.ComboText);
+                        this.ActionDescription += ruleAction.CategorizeActionSelected ? String.Format(" And " + DisplayStringResources.RuleList_DescriptionActionCategorize, ruleAction.ComboText) : String.Format(DisplayStringResources.RuleList_DescriptionActionPayeeRename, ruleAction.ComboText);
                         txnRule.Actions[i] = ruleAction.GetXmlObject(ruleAction.SelectedAction.ActionOptionName);
                     }
                 }
@@ -775,8 +773,8 @@ namespace OLB_AliasesMgmt.WPF.Model
 
 
         /// <summary>
-        /// The collections are new, but they hold the same condition and action objects, so an edit
-        /// to an item shows in both rules.
+        /// The conditions and actions are copied too, so an edit to the clone leaves this rule
+        /// unchanged.
         /// </summary>
         public virtual object Clone()
         {
@@ -785,9 +783,9 @@ namespace OLB_AliasesMgmt.WPF.Model
             clonedRule._ruleName = RuleName;
             clonedRule._ruleDescription = RuleDescription;
             clonedRule._ruleId = _ruleId;
-            clonedRule.DescriptionConditionList = new ObservableCollection<DescriptionCondition>(DescriptionConditionList);
-            clonedRule.AmountConditionList = new ObservableCollection<AmountCondition>(AmountConditionList);
-            clonedRule.ActionList = new ObservableCollection<ActionBase>(ActionList);
+            clonedRule.DescriptionConditionList = new ObservableCollection<DescriptionCondition>(DescriptionConditionList.Select(c => new DescriptionCondition(c.GetXmlObject())));
+            clonedRule.AmountConditionList = new ObservableCollection<AmountCondition>(AmountConditionList.Select(c => new AmountCondition(c.GetXmlObject())));
+            clonedRule.ActionList = new ObservableCollection<ActionBase>(ActionList.Select(a => a.CategorizeActionSelected ? (ActionBase)new CategorizeAction(a.ComboText, 0) : new RenamePayeeAction(a.ComboText, 0)));
   
             return clonedRule;
         }

@@ -76,7 +76,7 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
                     else
                     {
                       System.Windows.Interop.WindowInteropHelper wih = new System.Windows.Interop.WindowInteropHelper(_ruleCreationWnd);
-                      wih.Owner = OLB_AliasesMgmt.WPF.Model.NewRuleRepository.Instance.QbParent;
+                      wih.Owner = OLB_AliasesMgmt.WPF.Model.NewRuleRepository.Instance.QBParent;
                     }
 
                     // The reopen guard is cleared only by the Closed event, so every path that
@@ -236,7 +236,7 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
                     else
                     {
                       System.Windows.Interop.WindowInteropHelper wih = new System.Windows.Interop.WindowInteropHelper(rWin);
-                      wih.Owner = OLB_AliasesMgmt.WPF.Model.NewRuleRepository.Instance.QbParent;
+                      wih.Owner = OLB_AliasesMgmt.WPF.Model.NewRuleRepository.Instance.QBParent;
                     }
 
                     rWin.Closed += (s, e) => _isRulesDetailsWindowOpened = false;
