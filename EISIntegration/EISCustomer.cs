@@ -5,5 +5,16 @@ namespace EISIntegration
     /// </summary>
     public class EISCustomer
     {
+        /// <summary>
+        /// The billing account's owner.
+        /// </summary>
+        public EISCustomerAccount CustAccount { get; set; }
+    }
+
+    public class EISCustomerAccount
+    {
+        public string FirstName { get; set; }
+
+        public string LastName { get; set; }
     }
 }

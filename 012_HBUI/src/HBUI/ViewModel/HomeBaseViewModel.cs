@@ -231,12 +231,10 @@ namespace HBUI.ViewModel
         public void SetCompanyInfo(String compInfo)
         {
             var ser = new System.Xml.Serialization.XmlSerializer(typeof(CompanyInfo));
-            // ASCII turns any non-ASCII character into '?' before parsing.
-            byte[] bytes = Encoding.ASCII.GetBytes(compInfo);
-            MemoryStream ms = new MemoryStream(bytes);
+            StringReader reader = new StringReader(compInfo);
             try
             {
-                _cmpInfo = (CompanyInfo)ser.Deserialize(ms);
+                _cmpInfo = (CompanyInfo)ser.Deserialize(reader);
             }
             catch (Exception e)
             {
@@ -244,7 +242,10 @@ namespace HBUI.ViewModel
             }
 
             if (_cmpInfo != null)
+            {
                 _cmpInfo.RegisterDays = "You have " + GetQBInstallDate() + " left to";
+                LoginState.licenseNumber = _cmpInfo.QBLicenseNum;
+            }
         }
 
         /// <summary>
@@ -330,13 +331,9 @@ namespace HBUI.ViewModel
                         {
                             if (QIMWrapper.CallCatchAll(ParentHwnd))
                             {
-                                // Each call adds a handler that is never removed, so the operation
-                                // runs again on every later change into this state.
-                                PropertyChanged += (o, e) =>
-                                                   {
-                                                       if (e.PropertyName.Equals("State") && State.CurrentState == opState)
-                                                           operation();
-                                                   };
+                                // The handler removes itself, so the operation runs once, when the
+                                // state is first reached.
+                                PropertyChanged += RunOnceInState(operation, opState);
                                 State.HandleState();                          
                             }
                         }
@@ -344,11 +341,7 @@ namespace HBUI.ViewModel
                         {
                             if (QIMWrapper.CallSignIn())
                             {
-                                PropertyChanged += (o, e) =>
-                                                   {
-                                                       if (e.PropertyName.Equals("State") && State.CurrentState == opState)
-                                                           operation();
-                                                   };
+                                PropertyChanged += RunOnceInState(operation, opState);
                                 State.HandleState();                                
                             }
                                 
@@ -365,6 +358,20 @@ namespace HBUI.ViewModel
                 TraceMessage.Error("Error in performOperation method of Homebase:" + ex.Message);
             }
 
+        }
+
+        private System.ComponentModel.PropertyChangedEventHandler RunOnceInState(StateOperation operation, IAMLoginState opState)
+        {
+            System.ComponentModel.PropertyChangedEventHandler handler = null;
+            handler = (o, e) =>
+                      {
+                          if (e.PropertyName.Equals("State") && State.CurrentState == opState)
+                          {
+                              PropertyChanged -= handler;
+                              operation();
+                          }
+                      };
+            return handler;
         }
 
         public delegate void NofityStateChange();
