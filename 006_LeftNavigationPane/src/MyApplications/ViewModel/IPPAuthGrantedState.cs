@@ -84,7 +84,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                 {
                     if (m_commandData.m_Isredirect)
                     {
-                        string hydratedQBCommand = this.BuildQBCommand(m_commandData.m_strAppUrl);
+                        string hydratedQBCommand = this.BuildQBCommandForUrl(m_commandData.m_strAppUrl);
                         proxyToQB.ExecQBCommand(hydratedQBCommand);
                     }
                     else
@@ -118,7 +118,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                         // failing.
                         if (m_commandData.m_Isredirect)
                         {
-                            string hydratedQBCommand = this.BuildQBCommand(m_commandData.m_strAppUrl);
+                            string hydratedQBCommand = this.BuildQBCommandForUrl(m_commandData.m_strAppUrl);
                             proxyToQB.ExecQBCommand(hydratedQBCommand);
                         }
                         else
@@ -238,7 +238,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                                 {
                                     // The service is checked again just before launch, as in the
                                     // click flows.
-                                    if (QIMWrapper.IsIPPUp() || ShowOfflineDialog())
+                                    if (QIMWrapper.IsIPPUp() || ShowServerDownDialog())
                                     {
                                         if (!QIMWrapper.IsSyncSetup()) QIMWrapper.StartSync();
                                         this.LaunchAppsForAppContext();
@@ -531,9 +531,14 @@ namespace LeftNavigationPane.MyApplications.ViewModel
         {
             JavaScriptSerializer JSONDeSerializer = new JavaScriptSerializer();
             tokenString tokeString = JSONDeSerializer.Deserialize<tokenString>(tokenResponse);
+            return BuildQBCommandForUrl(tokeString.hydrationURL);
+        }
+
+        private string BuildQBCommandForUrl(string url)
+        {
             StringBuilder qbCommand = new StringBuilder();
             qbCommand.Append("qbw:browser?url=");
-            qbCommand.Append(tokeString.hydrationURL);
+            qbCommand.Append(url);
             qbCommand.Append("&browserSize=fullClient");
             qbCommand.Append("&HideURL=y");
             // Unlike the token overload, this one is always modal and does not add "&unique=y".

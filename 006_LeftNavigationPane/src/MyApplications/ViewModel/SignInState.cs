@@ -174,7 +174,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                                     {                                        
                                         // This check is repeated because time may have passed
                                         // while the window was open.
-                                        if (QIMWrapper.IsIPPUp() || ShowOfflineDialog())
+                                        if (QIMWrapper.IsIPPUp() || ShowServerDownDialog())
                                         {
                                             // Sync is started only when it is not already set up,
                                             // before the app launches.
@@ -231,7 +231,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
 
                             if (IsAppLaunchAgree)
                             {
-                                if (QIMWrapper.IsIPPUp() || ShowOfflineDialog())
+                                if (QIMWrapper.IsIPPUp() || ShowServerDownDialog())
                                 {
                                     if (!QIMWrapper.IsSyncSetup()) QIMWrapper.StartSync();
                                     // After the user agrees, the app launches under the
