@@ -1,6 +1,6 @@
 // Stand-in for the product's sign-in service, SetUp.QIM's identity manager; not the real service.
 // It keeps the user's sign-in in the "Key=Value" file that QIM_SETTINGS names (QIM.ini in the
-// working folder when unset), read on every call: Started, SignedIn, StrongHint (a remembered user
+// folder of this assembly when unset), read on every call: Started, SignedIn, StrongHint (a remembered user
 // who must sign in again), CatchAll (the account needs the catch-all flow), IPPUp (true when unset),
 // UserName, FirstName, LastName, IsAdmin, LastSyncTime, SyncSetup, OpaqueToken, RealmId and the
 // tokens ConsumerKey, ConsumerSecret, AccessToken, AccessSecret. No file means the service has not
@@ -24,7 +24,7 @@ namespace SetUp.QIM
 
         private static string SettingsPath
         {
-            get { return Environment.GetEnvironmentVariable("QIM_SETTINGS") ?? "QIM.ini"; }
+            get { return Environment.GetEnvironmentVariable("QIM_SETTINGS") ?? Path.Combine(Path.GetDirectoryName(typeof(QBIdentityManager).Assembly.Location), "QIM.ini"); }
         }
 
         private static Dictionary<string, string> Read()
