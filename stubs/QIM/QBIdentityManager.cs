@@ -1,10 +1,10 @@
 // Stand-in for the product's sign-in service, SetUp.QIM's identity manager; not the real service.
-// It keeps the user's sign-in in the "Key=Value" file that QIM_SETTINGS names (QIM.ini in the
-// folder of this assembly when unset), read on every call: Started, SignedIn, StrongHint (a remembered user
-// who must sign in again), CatchAll (the account needs the catch-all flow), IPPUp (true when unset),
+// It keeps the user's sign-in in the "Key=Value" file that QIM_SETTINGS names (QIM.ini beside this
+// assembly when unset), read on every call: Started, SignedIn, StrongHint (a remembered user who
+// must sign in again), CatchAll (the account needs the catch-all flow), IPPUp (true when unset),
 // UserName, FirstName, LastName, IsAdmin, LastSyncTime, SyncSetup, OpaqueToken, RealmId and the
-// tokens ConsumerKey, ConsumerSecret, AccessToken, AccessSecret. No file means the service has not
-// started. Sign-in, sign-out and sync write the file back.
+// tokens ConsumerKey, ConsumerSecret, AccessToken, AccessSecret. No file, or Started unset, means
+// the service has not started. Sign-in, sign-out and sync write the file back.
 using System;
 using System.Collections.Generic;
 using System.IO;
