@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 
 namespace QBMoneyBar

@@ -11,8 +11,7 @@ namespace QBMoneyBar
   using ManagedCommon.Utils;
   using ManagedCommon.Utils.Tracing;
 
-  using Microsoft.Windows.Controls;
-  using Microsoft.Windows.Controls.Primitives;
+  using System.Windows.Controls.Primitives;
 
   using QBMoneyBar.Model;
   using QBMoneyBar.ViewModel;
@@ -25,7 +24,7 @@ namespace QBMoneyBar
   public partial class QBMoneyBarView
   {
     // Windows Message definitions.
-    public const int WM_CLOSE = 10;
+    public const int WM_CLOSE = 0x0010;
     public const int WM_DESTROY = 0x0002;
     public const int WM_QBW_GETHAPID = 1209;
 
@@ -48,6 +47,7 @@ namespace QBMoneyBar
     {
         startTime = System.DateTime.Now;
         InitializeComponent();
+        DataContext = QBMoneyBarViewModal.Instance;
 
       // Queued at ApplicationIdle so loading starts after the control is built. Both calls share a
       // priority, so entity data runs before customer data.
@@ -299,6 +299,7 @@ namespace QBMoneyBar
         // window.
         HwndSource source = (HwndSource)HwndSource.FromVisual(this);
         source.AddHook(WndProc);
+        QBMoneyBarDataRepository.Instance.QBParent = source.Handle;
     }
 
     private void CustomerCombo_DropDownOpened(object sender, EventArgs e)

@@ -181,6 +181,7 @@ namespace QBMoneyBar.Items
         private bool mIsSelected;
         private int memailCGroupNumber;
 
+        private ObservableCollection<TransactionItem> mTransactionItemCollection;
         private ListCollectionView mTransactionItemCollectionView;
         private String mSubject;
         private String mBody;
@@ -607,7 +608,7 @@ namespace QBMoneyBar.Items
             DateTime maxCreateDate = this.mMaxCreateDate;
             DateTime minCreateDate = this.mMinCreateDate;
 
-            if (curCreateDate < minCreateDate)
+            if (curCreateDate < minCreateDate || minCreateDate == DateTime.MinValue)
                 this.MinCreateDateAsDate = createDate;
             if (curCreateDate > maxCreateDate)
                 this.MaxCreateDateAsDate = createDate;

@@ -57,6 +57,12 @@ namespace QBMoneyBar.Utils
         /// </summary>
         [DllImport("FeaturesBridge.DLL")]
         public static extern void TrackFormObjEvent(ulong code);
+
+        /// <summary>
+        /// The company database's connection string, as the core gives it.
+        /// </summary>
+        [DllImport("FeaturesBridge.DLL")]
+        public static extern string GetDBConnectionString();
     }
 
     class Tracking

@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 using QBMoneyBar.Model;
 
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace QBMoneyBar.ViewModel
 {

@@ -412,6 +412,7 @@ namespace QBMoneyBar.ViewModel
         /// </summary>
         public void OnViewLoadComplete()
         {
+            StartGettingEmailInfo();
         }
 
         /// <summary>
@@ -530,7 +531,7 @@ namespace QBMoneyBar.ViewModel
             List<String> attachmentList = mcurrentSelectedEmailCGroupInfo.AttachmentList;
             foreach (string attch in attachmentList)
             {
-                QBMailEdit.msg.FileList.Add(new FSItemVM() { AttachmentType = AttachmentType.MoneyBar, DisplayName = attch });
+                settings.FileList.Add(new FSItemVM() { AttachmentType = AttachmentType.MoneyBar, DisplayName = attch });
             }
         }
 

@@ -174,6 +174,10 @@ namespace QBMoneyBar.ViewModel
         /// is matched against CreditMemoHeader.
         /// </summary>
         public enum ManagedTransactionItems { ManageTransaction, CreateNew, Estimates, SalesOrders, Invoices, SalesReceipt, StatementCharges, ReceivePayments, EditHighlightedRow }
+        /// <summary>
+        /// The status, type and date combobox lists.
+        /// </summary>
+        ObservableCollection<String> TxnStatus, TxnType, DateType;
         private int _indexForSelectedTrans;
         private int _indexForSelectedCus;
         #endregion // Private fields
@@ -830,7 +834,7 @@ namespace QBMoneyBar.ViewModel
         public string BatchPrintSOVisibility
         {
             get { return this._batchPrintSOVisibility; }
-            set { this._batchPrintSOVisibility = value; OnPropertyChanged("ConvertToSOSelected"); }
+            set { this._batchPrintSOVisibility = value; OnPropertyChanged("BatchPrintSOVisibility"); }
         }
         /// <summary>
         /// Property to Show/Hide print/email depending upon the transaction selected for viewing.
@@ -1435,10 +1439,22 @@ namespace QBMoneyBar.ViewModel
                     }
                     else
                     {
-                        // With neither optional feature on, only type 0 is remapped here; other
-                        // types keep the filter ChangeSelectedType set.
+                        // With neither optional feature on, the type positions are those SetType
+                        // produces with both features off.
                         if (IndexForSelectedType == 0)
                             QBMoneyBarDataRepository.Instance.filterValue = FilterCriteria.FILTER_BY_ALL_TXN;
+                        else if (IndexForSelectedType == 1)
+                            QBMoneyBarDataRepository.Instance.filterValue = FilterCriteria.FILTER_BY_ALL_INVOICE;
+                        else if (IndexForSelectedType == 2)
+                            QBMoneyBarDataRepository.Instance.filterValue = FilterCriteria.FILTER_BY_ALL_STATEMENTCHARGES;
+                        else if (IndexForSelectedType == 3)
+                            QBMoneyBarDataRepository.Instance.filterValue = FilterCriteria.FILTER_BY_ALL_CREDITMEMO;
+                        else if (IndexForSelectedType == 4)
+                            QBMoneyBarDataRepository.Instance.filterValue = FilterCriteria.FILTER_BY_UNAPPLIEDPAYMENT;
+                        else if (IndexForSelectedType == 5)
+                            QBMoneyBarDataRepository.Instance.filterValue = FilterCriteria.FILTER_BY_ALL_RECIEVEPAYMENT;
+                        else if (IndexForSelectedType == 6)
+                            QBMoneyBarDataRepository.Instance.filterValue = FilterCriteria.FILTER_BY_ALL_SALESRECEIPT;
                     }
                 }
                 else if (QBMoneyBarDataRepository.Instance.CurrentView == MoneyBarView.MoneyBar_Invoice)
@@ -2533,6 +2549,7 @@ namespace QBMoneyBar.ViewModel
         private void PreviousCommand()
         {
             QBMoneyBarDataRepository.Instance.ShowPreviousSet();
+            OnPropertyChanged("DisplayRange");
         }
         
         /// <summary>
@@ -2541,6 +2558,7 @@ namespace QBMoneyBar.ViewModel
         private void NextCommand()
         {
             QBMoneyBarDataRepository.Instance.ShowNextSet();
+            OnPropertyChanged("DisplayRange");
         }
         
         /// <summary>
@@ -2614,6 +2632,7 @@ namespace QBMoneyBar.ViewModel
 
                     //Display Windows form for getting the missing EmailIds of the records with blank EmailIds
                     MissingEmailID MissingEmail = new MissingEmailID();
+                    MissingEmail.DataContext = new MissingEmailIDViewModel();
                     // The dialog gets the host window handle as its owner, so it stays over the
                     // host while it is modal.
                     WindowInteropHelper helper = new WindowInteropHelper(MissingEmail);

@@ -1,0 +1,90 @@
+/* Stand-in for the native core's FeaturesBridge.DLL (the host, which is not here): the exports that
+ * 001 QBMoneyBar (the Income Tracker) calls through ProxyToQb and its own P/Invokes. Each logs its
+ * call; the feature flags, the answers and the company database's connection string come from the
+ * settings file (IsCountryUK, IsSalesOrderEnabled, GetIsEstimatingEnabled, IsMultiUserMode,
+ * SetEstimateToInActive, EmailCInfoXML, DBConnectionString). */
+#include "bridge.h"
+#include <string.h>
+#include <strings.h>
+
+static int setting_is_true(const char *name, const char *def)
+{
+    char value[64];
+    fb_get(name, def, value, sizeof value);
+    return strcasecmp(value, "true") == 0;
+}
+
+static int flag(const char *name, const char *def)
+{
+    int result = setting_is_true(name, def);
+    fb_log("%s() = %s", name, result ? "true" : "false");
+    return result;
+}
+
+FB_EXPORT int IsCountryUK(void) { return flag("IsCountryUK", "false"); }
+FB_EXPORT int IsSalesOrderEnabled(void) { return flag("IsSalesOrderEnabled", "true"); }
+FB_EXPORT int GetIsEstimatingEnabled(void) { return flag("GetIsEstimatingEnabled", "true"); }
+FB_EXPORT int IsMultiUserMode(void) { return flag("IsMultiUserMode", "false"); }
+
+FB_EXPORT int SetEstimateToInActive(int transactionId)
+{
+    int result = setting_is_true("SetEstimateToInActive", "true");
+    fb_log("SetEstimateToInActive(%d) = %s", transactionId, result ? "true" : "false");
+    return result;
+}
+
+FB_EXPORT void TrackFormObjEvent(unsigned long long code) { fb_log("TrackFormObjEvent(%llu)", code); }
+FB_EXPORT void TrackTimeSpentOnIncomeTracker(const char *timeSpent) { fb_log("TrackTimeSpentOnIncomeTracker(%s)", timeSpent); }
+FB_EXPORT void EditCustomerDlg(int id) { fb_log("EditCustomerDlg(%d)", id); }
+FB_EXPORT void ConvertEstimateToSalesOrder(int id) { fb_log("ConvertEstimateToSalesOrder(%d)", id); }
+FB_EXPORT void ConvertEstimateToInvoice(int id) { fb_log("ConvertEstimateToInvoice(%d)", id); }
+FB_EXPORT void ConvertSalesOrderToInvoice(int id) { fb_log("ConvertSalesOrderToInvoice(%d)", id); }
+FB_EXPORT void PrintIndividualTransaction(int id) { fb_log("PrintIndividualTransaction(%d)", id); }
+FB_EXPORT void PrintIndividualTransactionRecievePayments(int id) { fb_log("PrintIndividualTransactionRecievePayments(%d)", id); }
+FB_EXPORT void EmailIndividualTransaction(int id) { fb_log("EmailIndividualTransaction(%d)", id); }
+FB_EXPORT void AddNewNotes(const char *customerName) { fb_log("AddNewNotes(%s)", customerName); }
+FB_EXPORT void OnExecuteQBCommandQBMoneyBar(const char *cmd) { fb_log("OnExecuteQBCommandQBMoneyBar(%s)", cmd); }
+FB_EXPORT void AcceptQBMoneyBarEmailCSubscriptions(void) { fb_log("AcceptQBMoneyBarEmailCSubscriptions()"); }
+
+FB_EXPORT void OnExecuteAppCommandMoneybarBar(const char *command, const char *type, int id)
+{
+    fb_log("OnExecuteAppCommandMoneybarBar(%s, %s, %d)", command, type, id);
+}
+
+FB_EXPORT void ConvertInvoicetoRecvPayment(int id, const char *customerName)
+{
+    fb_log("ConvertInvoicetoRecvPayment(%d, %s)", id, customerName);
+}
+
+FB_EXPORT void SetEmailIdForCustomer(int customerId, const char *emailId)
+{
+    fb_log("SetEmailIdForCustomer(%d, %s)", customerId, emailId);
+}
+
+FB_EXPORT void BatchPrintTransaction(const char *transactionIds, short transactionType)
+{
+    fb_log("BatchPrintTransaction(%s, %d)", transactionIds, transactionType);
+}
+
+/* The marshalled EmailCNativeTransaction: the record ids and the types, each a SAFEARRAY with its
+ * count; the stand-in logs the counts and answers the e-mail details XML from the settings. */
+struct email_c_native_transaction {
+    void *record_ids;
+    int record_id_count;
+    void *transaction_types;
+    int transaction_type_count;
+};
+
+FB_EXPORT char *GetEmailInfoFrom(const struct email_c_native_transaction *transactions)
+{
+    fb_log("GetEmailInfoFrom(%d, %d)", transactions ? transactions->record_id_count : 0,
+           transactions ? transactions->transaction_type_count : 0);
+    return fb_get_dup("EmailCInfoXML", "");
+}
+
+/* The company database's connection string, e.g. "UID=dba;PWD=sql;DBF=/path/company.db". */
+FB_EXPORT char *GetDBConnectionString(void)
+{
+    fb_log("GetDBConnectionString()");
+    return fb_get_dup("DBConnectionString", "");
+}
