@@ -1,7 +1,7 @@
 /* Stand-in for the native core's FeaturesBridge.DLL (the host, which is not here): the exports that
- * 001 QBMoneyBar (the Income Tracker) calls through ProxyToQb and its own P/Invokes. Each logs its
- * call; the feature flags, the answers and the company database's connection string come from the
- * settings file (IsCountryUK, IsSalesOrderEnabled, GetIsEstimatingEnabled, IsMultiUserMode,
+ * 001 QBMoneyBar (the Income Tracker) calls through ProxyToQb and its own P/Invokes (TrackFormObjEvent
+ * is in homebase.c). Each logs its call; the feature flags, the answers and the company database's
+ * connection string come from the settings file (IsCountryUK, IsSalesOrderEnabled, GetIsEstimatingEnabled, IsMultiUserMode,
  * SetEstimateToInActive, EmailCInfoXML, DBConnectionString). */
 #include "bridge.h"
 #include <string.h>
@@ -33,7 +33,6 @@ FB_EXPORT int SetEstimateToInActive(int transactionId)
     return result;
 }
 
-FB_EXPORT void TrackFormObjEvent(unsigned long long code) { fb_log("TrackFormObjEvent(%llu)", code); }
 FB_EXPORT void TrackTimeSpentOnIncomeTracker(const char *timeSpent) { fb_log("TrackTimeSpentOnIncomeTracker(%s)", timeSpent); }
 FB_EXPORT void EditCustomerDlg(int id) { fb_log("EditCustomerDlg(%d)", id); }
 FB_EXPORT void ConvertEstimateToSalesOrder(int id) { fb_log("ConvertEstimateToSalesOrder(%d)", id); }
