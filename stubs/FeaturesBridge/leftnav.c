@@ -1,8 +1,7 @@
 /* Stand-in for the native core's FeaturesBridge.DLL (the host, which is not here): the exports that
  * the left pane's Do Today alerts (006 AlertsAndNotifications) call. Requests and the reminder count
  * are logged; queries answer from the settings file: CompanyFileName, MaintenanceAlertsCount,
- * BackupState (the number of the backup state, -1 when unset), IDPEnabled and DBConnectionString
- * (the company database's connection string). The real core answers LoadTodayDate and
+ * BackupState (the number of the backup state, -1 when unset) and IDPEnabled. The real core answers LoadTodayDate and
  * LoadDueTxnData by calling the pane back; here the host's window does that from its samples. */
 #include "bridge.h"
 #include <stdint.h>
@@ -48,14 +47,7 @@ FB_EXPORT int IsIDPEnabled(void)
     return result;
 }
 
-/* DBInterface and BackgroundWorkerWrapper */
-FB_EXPORT char *GetDBConnectionString(void)
-{
-    char *value = fb_get_dup("DBConnectionString", "");
-    fb_log("GetDBConnectionString() = %s", value);
-    return value;
-}
-
+/* BackgroundWorkerWrapper; DBInterface's GetDBConnectionString is moneybar.c's. */
 FB_EXPORT void DelayUpdateReminder(int count)
 {
     fb_log("DelayUpdateReminder(%d)", count);

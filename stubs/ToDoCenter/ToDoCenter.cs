@@ -3,6 +3,7 @@
 // tells of a To-Do the To Do center added, changed or deleted.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Runtime.InteropServices;
 using iAnywhere.Data.SQLAnywhere;
 using ToDoCenter.Model;
@@ -121,7 +122,7 @@ namespace ToDoCenter.ViewModel
                 using (SACommand command = connection.CreateCommand())
                 {
                     command.CommandText = "SELECT todo_id, type_id, type_name, status_name, due_date, notes FROM abmc_todo ORDER BY due_date";
-                    using (SADataReader reader = command.ExecuteReader())
+                    using (IDataReader reader = command.ExecuteReader(CommandBehavior.Default))
                     {
                         while (reader.Read())
                         {
