@@ -1,10 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using iAnywhere.Data.SQLAnywhere;
 using LeftNavigationPane.AlertsAndNotifications.Model;
 using LeftNavigationPane.Reports.Model;
 using LeftNavigationPane.Reports.ViewModel;
 using Microsoft.Win32;
+using ToDoCenter.Model;
+using ToDoCenter.ViewModel;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -23,6 +27,94 @@ namespace Enterprise.Tests
         private static string[] Tree(AlertsAndNotificationsPaneModel model)
         {
             return model.TxnStates.SelectMany(s => s.TxnTypes.Select(t => s.Title + "/" + t.Title + ":" + string.Join(",", t.Transactions.Select(x => x.TxnId)))).ToArray();
+        }
+
+        /// <summary>
+        /// A company database made from the shipped schema with the given rows; the core stand-in
+        /// names it as the company database.
+        /// </summary>
+        private static CoreStandIn CompanyDatabase(string rows)
+        {
+            string db = Path.Combine(Path.GetTempPath(), "company-" + Guid.NewGuid().ToString("N") + ".db");
+            using (var connection = new SAConnection("DBF=" + db))
+            using (SACommand command = connection.CreateCommand())
+            {
+                connection.Open();
+                command.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(SAConnection).Assembly.Location), "CompanySchema.sql")) + rows;
+                command.ExecuteNonQuery();
+            }
+            return new CoreStandIn("DBConnectionString=UID=dba;PWD=sql;DBF=" + db);
+        }
+
+        private static ToDoModel ToDo(int id, int type, string typeName, int days, string notes)
+        {
+            return new ToDoModel
+            {
+                Id = id, Notes = notes, Type = new ToDoType { ID = type, Name = typeName },
+                Status = new ToDoStatus { ToDoStatusName = ToDoStatus.Active }, DateTime = new ToDoDateTime { ToDoFinalDueDate = DateTime.Today.AddDays(days) }
+            };
+        }
+
+        [Fact]
+        public void ReminderCountOfTheEnabledRemindersReachesTheCore()
+        {
+            using (CoreStandIn core = CompanyDatabase(@"
+                INSERT INTO abmc_bill_lineitem (transaction_id, due_date, is_source_bool, is_paid_bool, is_memorized_transaction_bool)
+                    VALUES (1, Today()+3, 1, 0, 0), (1, Today()+3, 1, 0, 0), (2, Today()+20, 1, 0, 0), (3, Today(), 1, 1, 0), (4, Today()-5, 1, 0, 0);
+                INSERT INTO abmc_invoice_lineitem (transaction_id, due_date, is_source_bool, is_paid_bool, is_memorized_transaction_bool) VALUES (5, Today(), 1, 0, 0);
+                INSERT INTO abmc_print_queue VALUES (6, 'check', Today()+2), (7, 'check', Today()+9), (8, 'purchase_order', Today()-30), (9, 'invoice', Today());
+                INSERT INTO abmc_received_payment_header VALUES (10, 0), (11, 0), (12, 1);
+                INSERT INTO abmc_deposit_lineitem VALUES (20, 11, 100);
+                INSERT INTO abmc_credit_card_auth_header VALUES (13, Today()-8, 0), (14, Today()-1, 0), (15, Today()-9, 1);"))
+            {
+                var model = new AlertsAndNotificationsPaneModel();
+                model.FetchTxListReminderCount(@"<Reminders>
+                    <BillsToPay><Prefs>1</Prefs><DueDate>10</DueDate></BillsToPay><InvoicesDue><Prefs>0</Prefs><DueDate>5</DueDate></InvoicesDue>
+                    <UndepositedFunds><Prefs>1</Prefs><DueDate>0</DueDate></UndepositedFunds><ChecksToPrint><Prefs>1</Prefs><DueDate>5</DueDate></ChecksToPrint>
+                    <PaychecksToPrint><Prefs>1</Prefs><DueDate>5</DueDate></PaychecksToPrint><InvoicesToPrint><Prefs>0</Prefs><DueDate>5</DueDate></InvoicesToPrint>
+                    <CashSalesToPrint><Prefs>1</Prefs><DueDate>0</DueDate></CashSalesToPrint><SalesOrderToPrint><Prefs>1</Prefs><DueDate>0</DueDate></SalesOrderToPrint>
+                    <PurchaseOrderToPrint><Prefs>1</Prefs><DueDate>0</DueDate></PurchaseOrderToPrint><OpenAuth><Prefs>1</Prefs><DueDate>7</DueDate></OpenAuth></Reminders>");
+                for (int i = 0; i < 100 && !core.Log.Any(line => line.StartsWith("DelayUpdateReminder")); i++)
+                    Thread.Sleep(100);
+                model.DataAboutToCloseSystem();
+
+                // Bills 1 and 4, check 6, purchase order 8, payment 10, authorization 13.
+                Assert.Equal("DelayUpdateReminder(6)", core.Log.Last());
+            }
+        }
+
+        [Fact]
+        public void ToDosComeFromTheCompanyDatabaseAndFollowTheToDoCenter()
+        {
+            using (CoreStandIn core = CompanyDatabase(@"
+                INSERT INTO abmc_todo VALUES (1, 1, 'Call', 'Active', Today()+1, 'Call Hall'), (2, 1, 'Call', 'Active', Today(), 'Call Cook'),
+                    (3, 2, 'Meeting', 'Active', Today()+2, 'Accountant');"))
+            {
+                var events = (ToDoActionEvents)ToDoCenterFactory.GetToDoActionEvents();
+                var model = new AlertsAndNotificationsPaneModel();
+                model.Initialize();
+                model.LoadData();
+                Assert.Contains("LoadDueTxnData(-1)", core.Log);
+                Assert.Equal(new[] { "To Do/Call:2,1", "To Do/Meeting:3" }, Tree(model));
+
+                // An edit arrives as PreDelete and Add: a new type moves the To-Do, new notes alone replace it.
+                events.OnToDoChanged(ToDoOperationsEnum.PreDelete, ToDo(1, 1, "Call", 1, "Call Hall"));
+                events.OnToDoChanged(ToDoOperationsEnum.Add, ToDo(1, 2, "Meeting", 1, "Meet Hall"));
+                events.OnToDoChanged(ToDoOperationsEnum.PreDelete, ToDo(2, 1, "Call", 0, "Call Cook"));
+                events.OnToDoChanged(ToDoOperationsEnum.Add, ToDo(2, 1, "Call", 0, "Call Brian Cook"));
+                Assert.Equal(new[] { "To Do/Call:2", "To Do/Meeting:1,3" }, Tree(model));
+                Assert.Equal("Call Brian Cook", model.TxnStates[1].TxnTypes[0].Transactions[0].Name);
+
+                events.OnToDoChanged(ToDoOperationsEnum.Update, ToDo(3, 2, "Meeting", -1, "Accountant"));
+                events.OnToDoChanged(ToDoOperationsEnum.Delete, ToDo(2, 1, "Call", 0, "Call Brian Cook"));
+                Assert.Equal(new[] { "To Do/Meeting:3,1" }, Tree(model));
+
+                // Cleanup stops following the To Do center.
+                model.Cleanup();
+                model.Initialize();
+                events.OnToDoChanged(ToDoOperationsEnum.Add, ToDo(4, 1, "Call", 0, "Call back"));
+                Assert.Empty(Tree(model));
+            }
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
+using iAnywhere.Data.SQLAnywhere;
 using LeftNavigationPane.AlertsAndNotifications.Model;
 using LeftNavigationPane.AlertsAndNotifications.View;
 using LeftNavigationPane.LeftPaneCommon.ViewModel;
@@ -18,7 +19,8 @@ namespace HBUtility
     /// The host's part for the left navigation pane (006): the Do Today pane and the favourite
     /// reports pane side by side. As the core does, it pushes the due transactions (the sample
     /// DueTransactions.xml beside the exe), gives today's date and asks for the reminder count
-    /// with the reminder preferences (ReminderPrefs.xml).
+    /// with the reminder preferences (ReminderPrefs.xml). The company database is the Income
+    /// Tracker's, with the sample rows of LeftNavigationCompany.sql.
     /// </summary>
     public partial class MainWindow
     {
@@ -32,16 +34,23 @@ namespace HBUtility
                 _doTodayModel.Cleanup();
             }
             LeftNavPaneBuilder.ParentHwnd = new WindowInteropHelper(this).Handle;
+            BuildIncomeTrackerDatabase();
+            using (SAConnection connection = new SAConnection("DBF=" + IncomeTrackerDatabase))
+            using (SACommand command = connection.CreateCommand())
+            {
+                connection.Open();
+                command.CommandText = File.ReadAllText(BesideExe("LeftNavigationCompany.sql"));
+                command.ExecuteNonQuery();
+            }
 
             _doTodayModel = new AlertsAndNotificationsPaneModel();
             _doTodayModel.Initialize();
-            string samples = AppDomain.CurrentDomain.BaseDirectory;
-            foreach (QBTransaction txn in XmlParser.GetXmlDeserializedObject<List<QBTransaction>>(File.ReadAllText(Path.Combine(samples, "DueTransactions.xml"))))
+            foreach (QBTransaction txn in XmlParser.GetXmlDeserializedObject<List<QBTransaction>>(File.ReadAllText(BesideExe("DueTransactions.xml"))))
             {
                 _doTodayModel.Add(txn);
             }
             _doTodayModel.SetDateToday(DateTime.Today.ToString("yyyy-M-d"));
-            _doTodayModel.FetchTxListReminderCount(File.ReadAllText(Path.Combine(samples, "ReminderPrefs.xml")));
+            _doTodayModel.FetchTxListReminderCount(File.ReadAllText(BesideExe("ReminderPrefs.xml")));
 
             var reports = new ReportsPaneViewModel(new ReportsPaneModel());
             reports.Initialize();
