@@ -3,7 +3,8 @@
 // pages (which hand the shopper's choice back through window.external.Proceed), the customer lookup,
 // order summaries computed from its own price list and the ZIP code, the gateway that turns a card
 // into a token, and the order submit. As a billing stand-in it answers unpaid: the gateway and the
-// order submit decline until the caller sets Accepting.
+// order submit decline until the caller sets Accepting. The listener is StandInServer's, linked from
+// stubs/IUSService; it checks no signatures.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,10 +15,11 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using System.Web.Script.Serialization;
+using StandIns;
 
 namespace ChecksStore
 {
-    public class ChecksStoreServer : IDisposable
+    public class ChecksStoreServer : StandInServer
     {
         private class Session
         {
@@ -43,7 +45,6 @@ namespace ChecksStore
             { "CA", 0.0725m }, { "IL", 0.0625m }, { "NY", 0.04m }, { "TX", 0.0625m }, { "WA", 0.065m },
         };
 
-        private readonly HttpListener _listener = new HttpListener();
         private readonly JavaScriptSerializer _json = new JavaScriptSerializer();
         private readonly Dictionary<string, Session> _sessions = new Dictionary<string, Session>();
         private readonly HashSet<string> _customers = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
@@ -51,11 +52,9 @@ namespace ChecksStore
         private int _lastId = 10000;
 
         public ChecksStoreServer(int port)
+            : base(port)
         {
-            BaseUrl = "http://127.0.0.1:" + port;
-            _listener.Prefixes.Add(BaseUrl + "/");
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            Listen();
         }
 
         /// <summary>
@@ -73,8 +72,6 @@ namespace ChecksStore
             Thread.Sleep(Timeout.Infinite);
         }
 
-        public string BaseUrl { get; private set; }
-
         /// <summary>
         /// Whether the gateway takes cards and the store takes orders; false until set.
         /// </summary>
@@ -85,13 +82,8 @@ namespace ChecksStore
         /// </summary>
         public void AddCustomer(string email)
         {
-            lock (_sessions)
+            lock (Gate)
                 _customers.Add(email);
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
         }
 
         private string NewId()
@@ -99,40 +91,13 @@ namespace ChecksStore
             return (++_lastId).ToString();
         }
 
-        private void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = _listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // closed
-                }
-                lock (_sessions)
-                {
-                    try
-                    {
-                        Handle(context);
-                    }
-                    catch (Exception)
-                    {
-                        context.Response.StatusCode = 400;
-                        context.Response.Close();
-                    }
-                }
-            }
-        }
-
-        private void Handle(HttpListenerContext context)
+        protected override void Handle(HttpListenerContext context)
         {
             HttpListenerRequest request = context.Request;
             string path = request.Url.AbsolutePath;
             var query = request.QueryString;
             string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+            int status = 200;
             string type = "application/json";
             string answer;
 
@@ -173,15 +138,11 @@ namespace ChecksStore
             }
             else
             {
-                context.Response.StatusCode = 404;
+                status = 404;
                 answer = "";
             }
 
-            byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            context.Response.ContentType = type + "; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            Answer(context, status, type + "; charset=utf-8", answer);
         }
 
         private Session NewSession(string productId)

@@ -2,38 +2,30 @@
 // the real services. An HttpListener on 127.0.0.1 that serves the app list (the XML file it was
 // started with, in the schema of 006's ApplicationInfo), one-time tokens, the hydrate page that a
 // token opens, IAM hydration and the app-card tracking call, and refuses any request whose OAuth
-// 1.0a (HMAC-SHA1) signature does not verify with the keys it was started with. As an app store it
-// grants nothing: the subscribed apps are only those its file lists.
+// 1.0a (HMAC-SHA1) signature does not verify with the keys it was started with (the listener and that
+// check are StandInServer's, linked from stubs/IUSService). As an app store it grants nothing: the
+// subscribed apps are only those its file lists.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
-using System.Security.Cryptography;
-using System.Text;
 using System.Threading;
 using System.Web;
 using System.Web.Script.Serialization;
+using StandIns;
 
 namespace IPPService
 {
-    public class IPPServer : IDisposable
+    public class IPPServer : StandInServer
     {
-        private readonly HttpListener _listener = new HttpListener();
-        private readonly string _consumerKey, _consumerSecret, _token, _tokenSecret, _appListFile, _baseUrl;
+        private readonly string _appListFile;
         private readonly Dictionary<string, string> _issuedTokens = new Dictionary<string, string>();
 
         public IPPServer(int port, string consumerKey, string consumerSecret, string token, string tokenSecret, string appListFile)
+            : base(port, consumerKey, consumerSecret, token, tokenSecret)
         {
-            _consumerKey = consumerKey;
-            _consumerSecret = consumerSecret;
-            _token = token;
-            _tokenSecret = tokenSecret;
             _appListFile = appListFile;
-            _baseUrl = "http://127.0.0.1:" + port;
-            _listener.Prefixes.Add(_baseUrl + "/");
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            Listen();
         }
 
         /// <summary>
@@ -60,41 +52,11 @@ namespace IPPService
             get { lock (_issuedTokens) return new Dictionary<string, string>(_issuedTokens); }
         }
 
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
-        private void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = _listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // closed
-                }
-                try
-                {
-                    Handle(context);
-                }
-                catch (Exception)
-                {
-                    context.Response.StatusCode = 400;
-                    context.Response.Close();
-                }
-            }
-        }
-
-        private void Handle(HttpListenerContext context)
+        protected override void Handle(HttpListenerContext context)
         {
             HttpListenerRequest request = context.Request;
             string path = request.Url.AbsolutePath;
-            string query = request.RawUrl.Contains("?") ? request.RawUrl.Substring(request.RawUrl.IndexOf('?') + 1) : "";
+            string query = QueryOf(request);
             int status = 200;
             string contentType = "application/xml";
             string answer = "";
@@ -126,7 +88,7 @@ namespace IPPService
             {
                 string target = request.QueryString["target_url"] ?? "";
                 contentType = "application/json";
-                answer = new JavaScriptSerializer().Serialize(new Dictionary<string, string> { { "hydrationURL", _baseUrl + "/hydrate?token=" + Issue("target_url=" + target) } });
+                answer = new JavaScriptSerializer().Serialize(new Dictionary<string, string> { { "hydrationURL", BaseUrl + "/hydrate?token=" + Issue("target_url=" + target) } });
             }
             else if (path == "/track" && request.HttpMethod == "GET")
             {
@@ -138,12 +100,7 @@ namespace IPPService
                 answer = "No such resource: " + request.HttpMethod + " " + path;
             }
 
-            byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = contentType;
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            Answer(context, status, contentType, answer);
         }
 
         private string Issue(string issuedFor)
@@ -152,44 +109,6 @@ namespace IPPService
             lock (_issuedTokens)
                 _issuedTokens[token] = issuedFor;
             return token;
-        }
-
-        /// <summary>
-        /// Signs the request as received: the method, the URL without its query, and the OAuth
-        /// parameters (but the signature) with the query's, each percent-encoded and sorted.
-        /// </summary>
-        private bool SignatureVerifies(HttpListenerRequest request, string path, string query)
-        {
-            string header = request.Headers["Authorization"] ?? "";
-            if (!header.StartsWith("OAuth "))
-                return false;
-            Dictionary<string, string> oauth = new Dictionary<string, string>();
-            foreach (string part in header.Substring(6).Split(','))
-            {
-                string[] nameValue = part.Trim().Split(new[] { '=' }, 2);
-                if (nameValue.Length == 2)
-                    oauth[nameValue[0]] = Uri.UnescapeDataString(nameValue[1].Trim('"'));
-            }
-            string signature, signatureMethod, consumerKey, token;
-            if (!oauth.TryGetValue("oauth_signature", out signature) || !oauth.TryGetValue("oauth_signature_method", out signatureMethod) ||
-                !oauth.TryGetValue("oauth_consumer_key", out consumerKey) || !oauth.TryGetValue("oauth_token", out token) ||
-                signatureMethod != "HMAC-SHA1" || consumerKey != _consumerKey || token != _token)
-                return false;
-
-            List<string> parameters = oauth.Where(p => p.Key != "oauth_signature")
-                                           .Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)).ToList();
-            foreach (string pair in query.Split('&').Where(p => p.Length > 0))
-            {
-                string[] nameValue = pair.Split(new[] { '=' }, 2).Select(s => Uri.UnescapeDataString(s.Replace('+', ' '))).ToArray();
-                parameters.Add(Uri.EscapeDataString(nameValue[0]) + "=" + Uri.EscapeDataString(nameValue.Length > 1 ? nameValue[1] : ""));
-            }
-            parameters.Sort(StringComparer.Ordinal);
-            string signed = request.HttpMethod + "&" + Uri.EscapeDataString("http://" + request.Url.Authority + path) + "&" +
-                            Uri.EscapeDataString(string.Join("&", parameters));
-            using (HMACSHA1 hmac = new HMACSHA1(Encoding.ASCII.GetBytes(Uri.EscapeDataString(_consumerSecret) + "&" + Uri.EscapeDataString(_tokenSecret))))
-            {
-                return Convert.ToBase64String(hmac.ComputeHash(Encoding.ASCII.GetBytes(signed))) == signature;
-            }
         }
     }
 }

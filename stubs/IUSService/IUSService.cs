@@ -1,39 +1,34 @@
 // Stand-in for the online identity service ("IUS") that 013 IUSWrapper calls; not the real service.
 // An HttpListener on 127.0.0.1 that keeps one user and its realms in memory, serves the user and
 // realm calls in the JSON shapes of 013's DTOs, and refuses any request whose OAuth 1.0a
-// (HMAC-SHA1) signature does not verify with the keys and secrets it was started with.
+// (HMAC-SHA1) signature does not verify with the keys and secrets it was started with (the listener
+// and that check are StandInServer's, shared with the other service stand-ins).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Web.Script.Serialization;
+using StandIns;
 
 namespace IUSService
 {
-    public class IUSServer : IDisposable
+    public class IUSServer : StandInServer
     {
-        private readonly HttpListener _listener = new HttpListener();
         private readonly JavaScriptSerializer _json = new JavaScriptSerializer();
-        private readonly string _consumerKey, _consumerSecret, _token, _tokenSecret, _password;
+        private readonly string _password;
         private readonly Dictionary<string, object> _user;
         private readonly Dictionary<string, Dictionary<string, object>> _realms = new Dictionary<string, Dictionary<string, object>>();
         private int _lastId = 1000;
 
         public IUSServer(int port, string consumerKey, string consumerSecret, string token, string tokenSecret, string username, string password)
+            : base(port, consumerKey, consumerSecret, token, tokenSecret)
         {
-            _consumerKey = consumerKey;
-            _consumerSecret = consumerSecret;
-            _token = token;
-            _tokenSecret = tokenSecret;
             _password = password;
             _user = new Dictionary<string, object> { { "userId", NewId() }, { "username", username } };
-            _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            Listen();
         }
 
         /// <summary>
@@ -52,45 +47,12 @@ namespace IUSService
             Thread.Sleep(Timeout.Infinite);
         }
 
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
         private string NewId()
         {
             return (++_lastId).ToString();
         }
 
-        private void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = _listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // closed
-                }
-                lock (_realms)
-                {
-                    try
-                    {
-                        Handle(context);
-                    }
-                    catch (Exception)
-                    {
-                        context.Response.StatusCode = 400;
-                        context.Response.Close();
-                    }
-                }
-            }
-        }
-
-        private void Handle(HttpListenerContext context)
+        protected override void Handle(HttpListenerContext context)
         {
             HttpListenerRequest request = context.Request;
             string method = request.HttpMethod;
@@ -101,7 +63,7 @@ namespace IUSService
             string message = null;
             object answer = null;
 
-            if (!SignatureVerifies(request, path))
+            if (!SignatureVerifies(request, path, QueryOf(request)))
             {
                 status = 401;
                 message = "The OAuth signature does not verify";
@@ -158,17 +120,9 @@ namespace IUSService
                 message = "No such resource: " + method + " " + path;
             }
 
-            context.Response.StatusCode = status;
             if (message != null)
-            {
-                context.Response.StatusDescription = message;
                 answer = new Dictionary<string, object> { { "responseCode", status.ToString() }, { "responseMessage", message } };
-            }
-            byte[] bytes = Encoding.UTF8.GetBytes(answer == null ? "" : _json.Serialize(answer));
-            context.Response.ContentType = "application/json";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            Answer(context, status, "application/json", answer == null ? "" : _json.Serialize(answer), message);
         }
 
         /// <summary>
@@ -193,48 +147,6 @@ namespace IUSService
             }
             _realms[realmId] = realm;
             return realm;
-        }
-
-        /// <summary>
-        /// Signs the request as received: the method, the URL without its query, and the OAuth
-        /// parameters (but the signature) with the query's, each percent-encoded and sorted.
-        /// </summary>
-        private bool SignatureVerifies(HttpListenerRequest request, string path)
-        {
-            string header = request.Headers["Authorization"] ?? "";
-            if (!header.StartsWith("OAuth "))
-                return false;
-            Dictionary<string, string> oauth = new Dictionary<string, string>();
-            foreach (string part in header.Substring(6).Split(','))
-            {
-                string[] nameValue = part.Trim().Split(new[] { '=' }, 2);
-                if (nameValue.Length == 2)
-                    oauth[nameValue[0]] = Uri.UnescapeDataString(nameValue[1].Trim('"'));
-            }
-            string signature, signatureMethod, consumerKey, token;
-            if (!oauth.TryGetValue("oauth_signature", out signature) || !oauth.TryGetValue("oauth_signature_method", out signatureMethod) ||
-                !oauth.TryGetValue("oauth_consumer_key", out consumerKey) || !oauth.TryGetValue("oauth_token", out token) ||
-                signatureMethod != "HMAC-SHA1" || consumerKey != _consumerKey || token != _token)
-                return false;
-
-            List<string> parameters = oauth.Where(p => p.Key != "oauth_signature")
-                                           .Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)).ToList();
-            int query = request.RawUrl.IndexOf('?');
-            if (query >= 0)
-            {
-                foreach (string pair in request.RawUrl.Substring(query + 1).Split('&').Where(p => p.Length > 0))
-                {
-                    string[] nameValue = pair.Split(new[] { '=' }, 2).Select(s => Uri.UnescapeDataString(s.Replace('+', ' '))).ToArray();
-                    parameters.Add(Uri.EscapeDataString(nameValue[0]) + "=" + Uri.EscapeDataString(nameValue.Length > 1 ? nameValue[1] : ""));
-                }
-            }
-            parameters.Sort(StringComparer.Ordinal);
-            string signed = request.HttpMethod + "&" + Uri.EscapeDataString("http://" + request.Url.Authority + path) + "&" +
-                            Uri.EscapeDataString(string.Join("&", parameters));
-            using (HMACSHA1 hmac = new HMACSHA1(Encoding.ASCII.GetBytes(Uri.EscapeDataString(_consumerSecret) + "&" + Uri.EscapeDataString(_tokenSecret))))
-            {
-                return Convert.ToBase64String(hmac.ComputeHash(Encoding.ASCII.GetBytes(signed))) == signature;
-            }
         }
     }
 }

@@ -2,35 +2,27 @@
 // RegisterProduct.GetCAN makes; not the real server. An HttpListener on 127.0.0.1 that refuses
 // every licence: a request whose OAuth 1.0a (HMAC-SHA1) signature does not verify with the keys it
 // was started with gets 401, any other a GetLicenseInfo reply with a failure code and no customer
-// account number.
+// account number. The listener and the signature check are StandInServer's, linked from
+// stubs/IUSService; neither the query nor the SOAP body is signed.
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Security;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using StandIns;
 
 namespace RegistrationService
 {
-    public class RegistrationServer : IDisposable
+    public class RegistrationServer : StandInServer
     {
         private const string LicenseInfoPath = "/api/v4.5/authenticated/AuthenticatedRegistrationService.asmx";
         private const string GetLicenseInfoAction = "http://registration.example/GetLicenseInfo";
-        private readonly HttpListener _listener = new HttpListener();
-        private readonly string _consumerKey, _consumerSecret, _token, _tokenSecret;
 
         public RegistrationServer(int port, string consumerKey, string consumerSecret, string token, string tokenSecret)
+            : base(port, consumerKey, consumerSecret, token, tokenSecret)
         {
-            _consumerKey = consumerKey;
-            _consumerSecret = consumerSecret;
-            _token = token;
-            _tokenSecret = tokenSecret;
-            _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            Listen();
         }
 
         /// <summary>
@@ -49,37 +41,7 @@ namespace RegistrationService
             Thread.Sleep(Timeout.Infinite);
         }
 
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
-        private void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = _listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // closed
-                }
-                try
-                {
-                    Handle(context);
-                }
-                catch (Exception)
-                {
-                    context.Response.StatusCode = 400;
-                    context.Response.Close();
-                }
-            }
-        }
-
-        private void Handle(HttpListenerContext context)
+        protected override void Handle(HttpListenerContext context)
         {
             HttpListenerRequest request = context.Request;
             string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
@@ -89,7 +51,7 @@ namespace RegistrationService
             {
                 status = 404;
             }
-            else if (!SignatureVerifies(request))
+            else if (!SignatureVerifies(request, request.Url.AbsolutePath, ""))
             {
                 status = 401;
             }
@@ -101,45 +63,7 @@ namespace RegistrationService
                          "<GetLicenseInfoResponse xmlns=\"http://registration.example/\"><GetLicenseInfoResult>" + SecurityElement.Escape(licenseInfo) +
                          "</GetLicenseInfoResult></GetLicenseInfoResponse></soap:Body></soap:Envelope>";
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "text/xml; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
-        }
-
-        /// <summary>
-        /// Signs the request as received: the method, the URL without its query, and the OAuth
-        /// parameters (but the signature), each percent-encoded and sorted; the SOAP body is not signed.
-        /// </summary>
-        private bool SignatureVerifies(HttpListenerRequest request)
-        {
-            string header = request.Headers["Authorization"] ?? "";
-            if (!header.StartsWith("OAuth "))
-                return false;
-            Dictionary<string, string> oauth = new Dictionary<string, string>();
-            foreach (string part in header.Substring(6).Split(','))
-            {
-                string[] nameValue = part.Trim().Split(new[] { '=' }, 2);
-                if (nameValue.Length == 2)
-                    oauth[nameValue[0]] = Uri.UnescapeDataString(nameValue[1].Trim('"'));
-            }
-            string signature, signatureMethod, consumerKey, token;
-            if (!oauth.TryGetValue("oauth_signature", out signature) || !oauth.TryGetValue("oauth_signature_method", out signatureMethod) ||
-                !oauth.TryGetValue("oauth_consumer_key", out consumerKey) || !oauth.TryGetValue("oauth_token", out token) ||
-                signatureMethod != "HMAC-SHA1" || consumerKey != _consumerKey || token != _token)
-                return false;
-
-            List<string> parameters = oauth.Where(p => p.Key != "oauth_signature")
-                                           .Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)).ToList();
-            parameters.Sort(StringComparer.Ordinal);
-            string signed = request.HttpMethod + "&" + Uri.EscapeDataString("http://" + request.Url.Authority + request.Url.AbsolutePath) + "&" +
-                            Uri.EscapeDataString(string.Join("&", parameters));
-            using (HMACSHA1 hmac = new HMACSHA1(Encoding.ASCII.GetBytes(Uri.EscapeDataString(_consumerSecret) + "&" + Uri.EscapeDataString(_tokenSecret))))
-            {
-                return Convert.ToBase64String(hmac.ComputeHash(Encoding.ASCII.GetBytes(signed))) == signature;
-            }
+            Answer(context, status, "text/xml; charset=utf-8", answer);
         }
     }
 }
