@@ -1,7 +1,7 @@
 /* Stand-in for the native core's FeaturesBridge.DLL (the host, which is not here): the exports that
  * 001 QBMoneyBar (the Income Tracker) calls through ProxyToQb and its own P/Invokes (TrackFormObjEvent
  * is in homebase.c). Each logs its call; the feature flags, the answers and the company database's
- * connection string come from the settings file (IsCountryUK, IsSalesOrderEnabled, GetIsEstimatingEnabled, IsMultiUserMode,
+ * connection string come from the settings file (Country, IsSalesOrderEnabled, GetIsEstimatingEnabled, IsMultiUserMode,
  * SetEstimateToInActive, EmailCInfoXML, DBConnectionString). */
 #include "bridge.h"
 #include <string.h>
@@ -21,7 +21,14 @@ static int flag(const char *name, const char *def)
     return result;
 }
 
-FB_EXPORT int IsCountryUK(void) { return flag("IsCountryUK", "false"); }
+FB_EXPORT int IsCountryUK(void)
+{
+    char country[16];
+    fb_get("Country", "US", country, sizeof country);
+    int result = strcasecmp(country, "UK") == 0;
+    fb_log("IsCountryUK() = %s", result ? "true" : "false");
+    return result;
+}
 FB_EXPORT int IsSalesOrderEnabled(void) { return flag("IsSalesOrderEnabled", "true"); }
 FB_EXPORT int GetIsEstimatingEnabled(void) { return flag("GetIsEstimatingEnabled", "true"); }
 FB_EXPORT int IsMultiUserMode(void) { return flag("IsMultiUserMode", "false"); }
