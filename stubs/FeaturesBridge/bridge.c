@@ -79,8 +79,11 @@ FB_EXPORT void ProcessQBCommand(const char *cmd, int isPayroll)
     fb_log("ProcessQBCommand(%s, %s)", cmd, isPayroll ? "true" : "false");
 }
 
-/* "Name == value" or "Name != value": the setting Name (false when unset) against the value,
- * ignoring case; a bare "Name" is true when its setting is "true". */
+/* "Name == value" or "Name != value": the value of Name against the value, ignoring case; a bare
+ * "Name" is true when its value is "true". The stand-in holds no licence and no paid service, so
+ * only eligibility (a Name ending in ".IsEligible") comes from the settings (false when unset);
+ * every licence feature and subscription (Application.IsMLI, PaymentServices.UserHasPaaf, ...)
+ * is false. */
 FB_EXPORT int EvaluateAceExpression(const char *expression)
 {
     char expr[1024], value[1024];
@@ -94,7 +97,12 @@ FB_EXPORT int EvaluateAceExpression(const char *expression)
         *op = '\0';
         wanted = trim(op + 2);
     }
-    fb_get(trim(expr), "false", value, sizeof value);
+    const char *name = trim(expr);
+    size_t length = strlen(name), suffix = strlen(".IsEligible");
+    if (length > suffix && strcasecmp(name + length - suffix, ".IsEligible") == 0)
+        fb_get(name, "false", value, sizeof value);
+    else
+        snprintf(value, sizeof value, "false");
     int result = (strcasecmp(value, wanted) == 0) != negate;
     fb_log("EvaluateAceExpression(%s) = %s", expression, result ? "true" : "false");
     return result;

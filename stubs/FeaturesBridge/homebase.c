@@ -1,7 +1,8 @@
 /* Stand-in for the native core's FeaturesBridge.DLL (the host, which is not here): the exports that
  * HomeBase (012, 014) and the left pane's My Apps (006) call through ManagedCommon's ProxyToQb and
  * their own P/Invokes. Commands and tracking are logged; queries answer from the settings file:
- * Country, Locale, SampleCompany, ProductActivated, UserHasPermissionForEdit, QBInstallDate. */
+ * Country, Locale, SampleCompany, UserHasPermissionForEdit, QBInstallDate. The product is never
+ * activated. */
 #include "bridge.h"
 #include <stdint.h>
 #include <stddef.h>
@@ -93,11 +94,11 @@ FB_EXPORT void AboutDoTechSupportBox(int type)
     fb_log("AboutDoTechSupportBox(%d)", type);
 }
 
+/* The product's activation: the stand-in holds no licence, so the product is never activated. */
 FB_EXPORT int IsProductActivated(void)
 {
-    int result = fb_get_bool("ProductActivated");
-    fb_log("IsProductActivated() = %s", result ? "true" : "false");
-    return result;
+    fb_log("IsProductActivated() = false");
+    return 0;
 }
 
 FB_EXPORT int IsUserHasPermissionForEdit(void)
