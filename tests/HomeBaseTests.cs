@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using HBUI.ViewModel;
@@ -29,7 +27,7 @@ namespace Enterprise.Tests
 
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "homebase-" + Guid.NewGuid().ToString("N"));
         private readonly string _qim, _appList;
-        private readonly int _port = FreePort();
+        private readonly int _port = FreePort.Next();
         private readonly CoreStandIn _core = new CoreStandIn("QBInstallDate=30 days");
         private readonly IPPServer _ipp;
 
@@ -57,15 +55,6 @@ namespace Enterprise.Tests
             Environment.SetEnvironmentVariable("QIM_SETTINGS", null);
             File.Delete(ManagedCommonTests.SettingsPath);
             Directory.Delete(_dir, true);
-        }
-
-        private static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
 
         private void SignInService(params string[] settings)
@@ -216,7 +205,7 @@ namespace Enterprise.Tests
         public void LicenceServerGivesNoCustomerAccountNumber()
         {
             SignedIn();
-            int port = FreePort();
+            int port = FreePort.Next();
             using (new RegistrationServer(port, "ck", "cs", "at", "as"))
             {
                 File.AppendAllText(ManagedCommonTests.SettingsPath, "InProdRegEnv=http://127.0.0.1:" + port + "\n");

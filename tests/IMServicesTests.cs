@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using ChecksStore;
@@ -33,10 +32,7 @@ namespace Enterprise.Tests
             Write("BankAccountsInfo.json", "{'BankAccounts':[]}");
             typeof(IUSIntegratorClass).GetField("m_iusIntegrator", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort.Next();
             _store = new ChecksStoreServer(port);
         }
 

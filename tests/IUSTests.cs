@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using IUSIntegrator;
 using IUSService;
@@ -34,10 +33,7 @@ namespace Enterprise.Tests
             Write("BankAccountsInfo.json", "{'BankAccounts':[]}");
             Write("Profile.ini", "UserPermission=true");
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort.Next();
             _server = new IUSServer(port, "ck", "cs", "at", "as", "pat", "secret");
             File.WriteAllText(ManagedCommonTests.SettingsPath, "IUS=http://127.0.0.1:" + port);
 
