@@ -62,6 +62,20 @@ int fb_get_int(const char *key, int def)
     return fb_get(key, NULL, value, sizeof value) ? atoi(value) : def;
 }
 
+int fb_get_bool(const char *key, const char *def)
+{
+    char value[64];
+    fb_get(key, def, value, sizeof value);
+    return strcasecmp(value, "true") == 0;
+}
+
+int fb_flag(const char *export_name, const char *key, const char *def)
+{
+    int result = fb_get_bool(key, def);
+    fb_log("%s() = %s", export_name, result ? "true" : "false");
+    return result;
+}
+
 char *fb_get_dup(const char *key, const char *def)
 {
     char value[4096];

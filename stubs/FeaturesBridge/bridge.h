@@ -14,6 +14,10 @@ void fb_log(const char *fmt, ...);
 int fb_get(const char *key, const char *def, char *out, size_t size);
 /* The setting as an integer (def when unset). */
 int fb_get_int(const char *key, int def);
+/* Whether the setting is "true", ignoring case (def when unset). */
+int fb_get_bool(const char *key, const char *def);
+/* The same, logged as "export() = true|false" for the export that answers it. */
+int fb_flag(const char *export_name, const char *key, const char *def);
 /* A malloc'd copy of the setting (def when unset): Mono frees the strings that an export returns. */
 char *fb_get_dup(const char *key, const char *def);
 #endif

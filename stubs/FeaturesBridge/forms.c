@@ -8,20 +8,6 @@
 #include <stdlib.h>
 #include <strings.h>
 
-static int setting_is_true(const char *name)
-{
-    char value[64];
-    fb_get(name, "false", value, sizeof value);
-    return strcasecmp(value, "true") == 0;
-}
-
-static int logged_flag(const char *export_name, const char *setting)
-{
-    int result = setting_is_true(setting);
-    fb_log("%s() = %s", export_name, result ? "true" : "false");
-    return result;
-}
-
 static char *logged_string(const char *export_name, const char *setting)
 {
     char *result = fb_get_dup(setting, "");
@@ -90,12 +76,12 @@ FB_EXPORT void OnSuperMaxMode(int isSuperMaxMode)
 
 FB_EXPORT int IsAccountantCopy(void)
 {
-    return logged_flag("IsAccountantCopy", "IsAccountantCopy");
+    return fb_flag("IsAccountantCopy", "IsAccountantCopy", "false");
 }
 
 FB_EXPORT int GetPrintCreditMemoStatus(void)
 {
-    return logged_flag("GetPrintCreditMemoStatus", "PrintCreditMemoStatus");
+    return fb_flag("GetPrintCreditMemoStatus", "PrintCreditMemoStatus", "false");
 }
 
 FB_EXPORT char *GetIPNEmail(void)
@@ -105,7 +91,7 @@ FB_EXPORT char *GetIPNEmail(void)
 
 FB_EXPORT int GetHasAttachments(void)
 {
-    return logged_flag("GetHasAttachments", "HasAttachments");
+    return fb_flag("GetHasAttachments", "HasAttachments", "false");
 }
 
 FB_EXPORT char *GetIPDSearchTransURL(void)
@@ -120,7 +106,7 @@ FB_EXPORT void TrackRibbonEvents(unsigned long long code)
 
 FB_EXPORT int IsPrefQBMail(void)
 {
-    return logged_flag("IsPrefQBMail", "IsPrefQBMail");
+    return fb_flag("IsPrefQBMail", "IsPrefQBMail", "false");
 }
 
 FB_EXPORT void RibbonTabSelectionChanged(void)

@@ -8,13 +8,6 @@
 #include <stddef.h>
 #include <strings.h>
 
-static int fb_get_bool(const char *key)
-{
-    char value[16];
-    fb_get(key, "false", value, sizeof value);
-    return strcasecmp(value, "true") == 0;
-}
-
 /* ProxyToQb (ManagedCommon) */
 FB_EXPORT void TrackLeftNavWPFStringEvents(const char *eventData)
 {
@@ -103,9 +96,7 @@ FB_EXPORT int IsProductActivated(void)
 
 FB_EXPORT int IsUserHasPermissionForEdit(void)
 {
-    int result = fb_get_bool("UserHasPermissionForEdit");
-    fb_log("IsUserHasPermissionForEdit() = %s", result ? "true" : "false");
-    return result;
+    return fb_flag("IsUserHasPermissionForEdit", "UserHasPermissionForEdit", "false");
 }
 
 FB_EXPORT void TrackQBHomeBaseEvents(int code)
@@ -116,9 +107,7 @@ FB_EXPORT void TrackQBHomeBaseEvents(int code)
 /* 012 HomeBaseView and 014 IPPMyAppWrapper */
 FB_EXPORT int IsSampleCoFile(void)
 {
-    int result = fb_get_bool("SampleCompany");
-    fb_log("IsSampleCoFile() = %s", result ? "true" : "false");
-    return result;
+    return fb_flag("IsSampleCoFile", "SampleCompany", "false");
 }
 
 FB_EXPORT void TrackHomeBaseIPPApps(const char *eventData)

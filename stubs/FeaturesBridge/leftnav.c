@@ -40,11 +40,7 @@ FB_EXPORT int GetBackupState(void)
 
 FB_EXPORT int IsIDPEnabled(void)
 {
-    char value[16];
-    fb_get("IDPEnabled", "false", value, sizeof value);
-    int result = strcasecmp(value, "true") == 0;
-    fb_log("IsIDPEnabled() = %s", result ? "true" : "false");
-    return result;
+    return fb_flag("IsIDPEnabled", "IDPEnabled", "false");
 }
 
 /* BackgroundWorkerWrapper; DBInterface's GetDBConnectionString is moneybar.c's. */

@@ -7,20 +7,6 @@
 #include <string.h>
 #include <strings.h>
 
-static int setting_is_true(const char *name, const char *def)
-{
-    char value[64];
-    fb_get(name, def, value, sizeof value);
-    return strcasecmp(value, "true") == 0;
-}
-
-static int flag(const char *name, const char *def)
-{
-    int result = setting_is_true(name, def);
-    fb_log("%s() = %s", name, result ? "true" : "false");
-    return result;
-}
-
 FB_EXPORT int IsCountryUK(void)
 {
     char country[16];
@@ -29,13 +15,13 @@ FB_EXPORT int IsCountryUK(void)
     fb_log("IsCountryUK() = %s", result ? "true" : "false");
     return result;
 }
-FB_EXPORT int IsSalesOrderEnabled(void) { return flag("IsSalesOrderEnabled", "true"); }
-FB_EXPORT int GetIsEstimatingEnabled(void) { return flag("GetIsEstimatingEnabled", "true"); }
-FB_EXPORT int IsMultiUserMode(void) { return flag("IsMultiUserMode", "false"); }
+FB_EXPORT int IsSalesOrderEnabled(void) { return fb_flag("IsSalesOrderEnabled", "IsSalesOrderEnabled", "true"); }
+FB_EXPORT int GetIsEstimatingEnabled(void) { return fb_flag("GetIsEstimatingEnabled", "GetIsEstimatingEnabled", "true"); }
+FB_EXPORT int IsMultiUserMode(void) { return fb_flag("IsMultiUserMode", "IsMultiUserMode", "false"); }
 
 FB_EXPORT int SetEstimateToInActive(int transactionId)
 {
-    int result = setting_is_true("SetEstimateToInActive", "true");
+    int result = fb_get_bool("SetEstimateToInActive", "true");
     fb_log("SetEstimateToInActive(%d) = %s", transactionId, result ? "true" : "false");
     return result;
 }
