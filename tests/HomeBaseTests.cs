@@ -133,6 +133,20 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void SignInFromOfflineRunsTheCatchAllOverTheCoreWindow()
+        {
+            HomeBaseViewModel context = HomeBaseViewModel.Instance;
+            File.AppendAllText(_qim, "CatchAll=true\n");
+            context.State = LoginStateFactory.GetInstance(context, IAMLoginState.Offline);
+            int runs = 0;
+
+            context.PerformOperation(() => runs++, IAMLoginState.SignIn);
+            Assert.Contains("GetQBMainWindow()", _core.Log);
+            Assert.IsType<SignInState>(context.State);
+            Assert.Equal(1, runs);
+        }
+
+        [Fact]
         public void AppListFillsTheAppsAndTellsTheContextWhenItChanges()
         {
             HomeBaseViewModel context = HomeBaseViewModel.Instance;

@@ -20,10 +20,25 @@ namespace HBUtility
         /// </summary>
         private void HomeBase_Click(object sender, RoutedEventArgs e)
         {
-            HomeBaseViewModel.Instance.SetCompanyInfo(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CompanyInfo.xml")));
+            HandHomeBaseTheCompanyInfo();
             HomeBaseView homeBase = new HomeBaseView();
             homeBase.Owner = this;
             homeBase.Show();
+        }
+
+        /// <summary>
+        /// Hands HomeBase the company information as the Home Base item does, then shows the company
+        /// information form in the content area.
+        /// </summary>
+        private void CompanyInformation_Click(object sender, RoutedEventArgs e)
+        {
+            HandHomeBaseTheCompanyInfo();
+            contentArea.Navigate(new CompanyInfoEditUC());
+        }
+
+        private static void HandHomeBaseTheCompanyInfo()
+        {
+            HomeBaseViewModel.Instance.SetCompanyInfo(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CompanyInfo.xml")));
         }
 
         /// <summary>

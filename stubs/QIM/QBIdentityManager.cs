@@ -17,6 +17,9 @@ namespace SetUp.QIM
     {
         private static readonly QBIdentityManager instance = new QBIdentityManager();
 
+        // The app list reads the file on a background thread while sign-in and sign-out write it.
+        private static readonly object fileLock = new object();
+
         public static QBIdentityManager Instance
         {
             get { return instance; }
@@ -30,20 +33,26 @@ namespace SetUp.QIM
         private static Dictionary<string, string> Read()
         {
             Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            if (File.Exists(SettingsPath))
+            lock (fileLock)
             {
-                foreach (string line in File.ReadAllLines(SettingsPath).Where(l => l.Contains('=')))
-                    settings[line.Substring(0, line.IndexOf('=')).Trim()] = line.Substring(line.IndexOf('=') + 1).Trim();
+                if (File.Exists(SettingsPath))
+                {
+                    foreach (string line in File.ReadAllLines(SettingsPath).Where(l => l.Contains('=')))
+                        settings[line.Substring(0, line.IndexOf('=')).Trim()] = line.Substring(line.IndexOf('=') + 1).Trim();
+                }
             }
             return settings;
         }
 
         private static void Write(params string[] changes)
         {
-            Dictionary<string, string> settings = Read();
-            for (int i = 0; i < changes.Length; i += 2)
-                settings[changes[i]] = changes[i + 1];
-            File.WriteAllLines(SettingsPath, settings.Select(s => s.Key + "=" + s.Value));
+            lock (fileLock)
+            {
+                Dictionary<string, string> settings = Read();
+                for (int i = 0; i < changes.Length; i += 2)
+                    settings[changes[i]] = changes[i + 1];
+                File.WriteAllLines(SettingsPath, settings.Select(s => s.Key + "=" + s.Value));
+            }
         }
 
         private static string Get(string key)
