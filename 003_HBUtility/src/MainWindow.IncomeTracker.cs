@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Xml.Linq;
 using iAnywhere.Data.SQLAnywhere;
 using QBMoneyBar;
 using QBMoneyBar.Commands;
 using QBMoneyBar.Items;
+using QBMoneyBar.Model;
 using QBMoneyBar.ViewModel;
 using Data = QBMoneyBar.DataAccess.QBMoneyBarEstimateEntityData;
 
@@ -16,11 +18,21 @@ namespace HBUtility
     /// <summary>
     /// The "Income Tracker" item: the host's part for 001 QBMoneyBar. It builds the sample company
     /// database that the core stand-in's settings name, shows the panel, and answers its load
-    /// requests with the sample transactions and customers beside the exe.
+    /// requests with the sample transactions and customers beside the exe. A customer's new e-mail
+    /// address reaches that customer's transactions, as the core gives it to them.
     /// </summary>
     public partial class MainWindow
     {
         private const string IncomeTrackerDatabase = "IncomeTrackerCompany.db";
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        private delegate void CustomerEmailIdHandler(int customerId, string emailId);
+
+        // The core stand-in's own export: SetEmailIdForCustomer hands each new address to this handler.
+        [DllImport("FeaturesBridge.DLL")]
+        private static extern void SetEmailIdForCustomerHandler(CustomerEmailIdHandler handler);
+
+        private static readonly CustomerEmailIdHandler SetCustomerEmailId = IncomeTracker_SetCustomerEmailId;
 
         /// <summary>
         /// The ids of the transactions handed to the panel since it last cleared its list.
@@ -38,6 +50,7 @@ namespace HBUtility
             Data.Instance.MoneyBarCloseCommand += IncomeTracker_Closed;
             QBMoneyBarEmailCViewModel.Instance.QBMoneyBarEmailCCommandExecuted -= IncomeTracker_SendEmail;
             QBMoneyBarEmailCViewModel.Instance.QBMoneyBarEmailCCommandExecuted += IncomeTracker_SendEmail;
+            SetEmailIdForCustomerHandler(SetCustomerEmailId);
             contentArea.Navigate(new QBMoneyBarView());
         }
 
@@ -83,6 +96,21 @@ namespace HBUtility
         {
             _incomeTrackerLoaded.Clear();
             QBMoneyBarViewModal.Instance.AllCustomerNameXML = File.ReadAllText(BesideExe("IncomeTrackerCustomers.xml"));
+        }
+
+        /// <summary>
+        /// The customer (by its RecNum in the sample customers) gets the address on the transactions
+        /// that the panel holds, and each goes back to the panel as a changed transaction.
+        /// </summary>
+        private static void IncomeTracker_SetCustomerEmailId(int customerId, string emailId)
+        {
+            string customer = XElement.Load(BesideExe("IncomeTrackerCustomers.xml")).Elements("AllCustomerName")
+                .Where(c => (int)c.Element("RecNum") == customerId).Select(c => (string)c.Element("QBCustomerFullName")).FirstOrDefault();
+            foreach (QBAllIncomeTransactionEntity transaction in QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityList.Where(t => t.Name == customer).ToList())
+            {
+                transaction.Email = emailId;
+                Data.Instance.UpdateTxnEntity(transaction);
+            }
         }
 
         private void IncomeTracker_Closed(object sender, EventArgs e)

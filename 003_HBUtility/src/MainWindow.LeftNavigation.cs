@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
@@ -19,7 +20,8 @@ namespace HBUtility
     /// The host's part for the left navigation pane (006): the Do Today pane and the favourite
     /// reports pane side by side. As the core does, it pushes the due transactions (the sample
     /// DueTransactions.xml beside the exe), gives today's date and asks for the reminder count
-    /// with the reminder preferences (ReminderPrefs.xml). The company database is the Income
+    /// with the reminder preferences (ReminderPrefs.xml), and hands in the favourite reports
+    /// (FavoriteReports.txt, title and command per line). The company database is the Income
     /// Tracker's, with the sample rows of LeftNavigationCompany.sql.
     /// </summary>
     public partial class MainWindow
@@ -54,6 +56,13 @@ namespace HBUtility
 
             var reports = new ReportsPaneViewModel(new ReportsPaneModel());
             reports.Initialize();
+            // The core answers LoadFavoriteReports by handing in the favourite reports and confirming.
+            reports.Model.RemoveAll();
+            foreach (string[] report in File.ReadAllLines(BesideExe("FavoriteReports.txt")).Select(line => line.Split('\t')))
+            {
+                reports.Model.Add(new ReportItem { Title = report[0], QbCommand = report.Length > 1 ? report[1] : string.Empty });
+            }
+            reports.Model.ChangeConfirmed();
 
             var panes = new StackPanel { Orientation = Orientation.Horizontal };
             panes.Children.Add(new AlertsAndNotificationsPaneView { DataContext = _doTodayModel, Width = 420 });

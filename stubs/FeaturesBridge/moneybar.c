@@ -48,9 +48,23 @@ FB_EXPORT void ConvertInvoicetoRecvPayment(int id, const char *customerName)
     fb_log("ConvertInvoicetoRecvPayment(%d, %s)", id, customerName);
 }
 
+/* The core gives the customer's transactions the new address and hands them back to the panel;
+ * here the host's handler does that part. */
+typedef void (*email_id_handler)(int customerId, const char *emailId);
+static email_id_handler email_id_handler_set;
+
 FB_EXPORT void SetEmailIdForCustomer(int customerId, const char *emailId)
 {
     fb_log("SetEmailIdForCustomer(%d, %s)", customerId, emailId);
+    if (email_id_handler_set)
+        email_id_handler_set(customerId, emailId);
+}
+
+/* Not the core's: the host (HBUtility's main window) sets the handler of SetEmailIdForCustomer here. */
+FB_EXPORT void SetEmailIdForCustomerHandler(email_id_handler handler)
+{
+    fb_log("SetEmailIdForCustomerHandler()");
+    email_id_handler_set = handler;
 }
 
 FB_EXPORT void BatchPrintTransaction(const char *transactionIds, short transactionType)

@@ -8,7 +8,8 @@ namespace LeftNavigationPane.AlertsAndNotifications.View
     /// <summary>
     /// The Do Today pane over its AlertsAndNotificationsPaneModel (the DataContext): it loads the
     /// due transactions and To-Dos when first shown, reads the sync, backup and maintenance
-    /// status, and rebuilds the model when the core's date changes.
+    /// status, rebuilds the model when the core's date changes, and launches the conflict tool when
+    /// the core asks for it while the pane is loaded.
     /// </summary>
     public partial class AlertsAndNotificationsPaneView : UserControl
     {
@@ -32,8 +33,26 @@ namespace LeftNavigationPane.AlertsAndNotifications.View
             Model.DateHasChanged += Model_DateHasChanged;
             Model.MaintenanceAlertEventHandler -= Model_StatusChanged;
             Model.MaintenanceAlertEventHandler += Model_StatusChanged;
+            Model.LaunchConflictResolutionToolFromOutsideEventHandler -= Model_LaunchConflictResolutionTool;
+            Model.LaunchConflictResolutionToolFromOutsideEventHandler += Model_LaunchConflictResolutionTool;
             Model.LoadData();
             ShowStatus();
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (Model != null)
+            {
+                Model.LaunchConflictResolutionToolFromOutsideEventHandler -= Model_LaunchConflictResolutionTool;
+            }
+        }
+
+        /// <summary>
+        /// The core asks for the conflict tool: its item runs as a click on it does.
+        /// </summary>
+        private void Model_LaunchConflictResolutionTool(object sender, EventArgs e)
+        {
+            Model.ExecuteQBCommand.Execute(Model.ConflictResolutionToolList[0]);
         }
 
         private void Model_DateHasChanged(object sender, EventArgs e)
