@@ -99,13 +99,13 @@ namespace HBUtility
         }
 
         /// <summary>
-        /// The customer (by its RecNum in the sample customers) gets the address on the transactions
-        /// that the panel holds, and each goes back to the panel as a changed transaction.
+        /// The customer (by its RecNum in the customers the panel holds) gets the address on the
+        /// transactions that the panel holds, and each goes back to the panel as a changed transaction.
         /// </summary>
         private static void IncomeTracker_SetCustomerEmailId(int customerId, string emailId)
         {
-            string customer = XElement.Load(BesideExe("IncomeTrackerCustomers.xml")).Elements("AllCustomerName")
-                .Where(c => (int)c.Element("RecNum") == customerId).Select(c => (string)c.Element("QBCustomerFullName")).FirstOrDefault();
+            string customer = QBMoneyBarDataRepository.Instance.QBAllCustomerNameEntityList
+                .Where(c => c.RecNum == customerId).Select(c => c.CustomerFullName).FirstOrDefault();
             foreach (QBAllIncomeTransactionEntity transaction in QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityList.Where(t => t.Name == customer).ToList())
             {
                 transaction.Email = emailId;
