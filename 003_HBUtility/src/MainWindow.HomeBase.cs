@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Windows;
 using HBUI.View;
@@ -38,7 +37,7 @@ namespace HBUtility
 
         private static void HandHomeBaseTheCompanyInfo()
         {
-            HomeBaseViewModel.Instance.SetCompanyInfo(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CompanyInfo.xml")));
+            HomeBaseViewModel.Instance.SetCompanyInfo(File.ReadAllText(BesideExe("CompanyInfo.xml")));
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace HBUtility
             string path = Environment.GetEnvironmentVariable("QBONLI32_RULES");
             if (string.IsNullOrEmpty(path))
             {
-                path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RenamingRules.xml");
+                path = BesideExe("RenamingRules.xml");
                 Environment.SetEnvironmentVariable("QBONLI32_RULES", path);
             }
             return path;
@@ -52,7 +52,7 @@ namespace HBUtility
             // The created rules go to the same rules file.
             RulesFile();
             NewRuleRepository.Instance.InitializeRepositoryForAutoRules();
-            foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RenamingSuggestions.txt")))
+            foreach (string line in File.ReadAllLines(BesideExe("RenamingSuggestions.txt")))
             {
                 string[] fields = line.Split('\t');
                 if (fields.Length >= 2)

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -22,7 +21,7 @@ namespace HBUtility
         private void SendForms_Click(object sender, RoutedEventArgs e)
         {
             _sendForms = new SendFormDataMgr();
-            string[] lines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sendforms.txt"));
+            string[] lines = File.ReadAllLines(BesideExe("sendforms.txt"));
             for (int i = 1; i < lines.Length; i++)
             {
                 string[] field = lines[i].Split('\t');
