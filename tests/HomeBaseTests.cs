@@ -59,12 +59,37 @@ namespace Enterprise.Tests
 
         private void SignInService(params string[] settings)
         {
-            File.WriteAllLines(_qim, settings);
+            WhileTheFileIsFree(() => File.WriteAllLines(_qim, settings));
+        }
+
+        private void AddToSignInService(string setting)
+        {
+            WhileTheFileIsFree(() => File.AppendAllText(_qim, setting + "\n"));
         }
 
         private void SignedIn()
         {
-            File.AppendAllText(_qim, "SignedIn=true\n");
+            AddToSignInService("SignedIn=true");
+        }
+
+        /// <summary>
+        /// The app list refresh reads the sign-in file on a background thread, and Mono refuses a
+        /// write while it holds the file open: the write is tried again once it has let go.
+        /// </summary>
+        private static void WhileTheFileIsFree(Action write)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    write();
+                    return;
+                }
+                catch (IOException) when (attempt < 50)
+                {
+                    Thread.Sleep(10);
+                }
+            }
         }
 
         [Fact]
@@ -104,9 +129,9 @@ namespace Enterprise.Tests
         {
             LoginStateManager manager = LoginStateFactory.GetStateManager();
             Assert.Equal(IAMLoginState.LoggedOut, manager.GetCurrentState());
-            File.AppendAllText(_qim, "StrongHint=true\n");
+            AddToSignInService("StrongHint=true");
             Assert.Equal(IAMLoginState.CallSignInAPI, manager.GetCurrentState());
-            File.AppendAllText(_qim, "CatchAll=true\n");
+            AddToSignInService("CatchAll=true");
             Assert.Equal(IAMLoginState.DirectToCatchAll, manager.GetCurrentState());
             SignedIn();
             Assert.Equal(IAMLoginState.SignIn, manager.GetCurrentState());
@@ -136,7 +161,7 @@ namespace Enterprise.Tests
         public void SignInFromOfflineRunsTheCatchAllOverTheCoreWindow()
         {
             HomeBaseViewModel context = HomeBaseViewModel.Instance;
-            File.AppendAllText(_qim, "CatchAll=true\n");
+            AddToSignInService("CatchAll=true");
             context.State = LoginStateFactory.GetInstance(context, IAMLoginState.Offline);
             int runs = 0;
 
@@ -211,7 +236,7 @@ namespace Enterprise.Tests
             IPPCommandHelper.InvokeIPPAppCommandHandler("url=http://apps.example/help&redirect=true&hydrationcontext=IAMHydration");
             Assert.Contains("ExecQBCommand(qbw:browser?url=http://apps.example/help&browserSize=fullClient&HideURL=y&modal=y&external=Y)", _core.Log);
 
-            File.AppendAllText(_qim, "AccessSecret=wrong\n");
+            AddToSignInService("AccessSecret=wrong");
             Assert.Equal("", IPPCommandHelper.GetHydrationURLFromIAM("url=https://apps.example/books&hydrationcontext=IAMHydration"));
         }
 
@@ -225,7 +250,7 @@ namespace Enterprise.Tests
                 File.AppendAllText(ManagedCommonTests.SettingsPath, "InProdRegEnv=http://127.0.0.1:" + port + "\n");
                 Assert.Equal("", RegisterProduct.GetCAN("1234-5678", "123-456"));
 
-                File.AppendAllText(_qim, "AccessSecret=wrong\n");
+                AddToSignInService("AccessSecret=wrong");
                 Assert.Null(RegisterProduct.GetCAN("1234-5678", "123-456"));
             }
         }
