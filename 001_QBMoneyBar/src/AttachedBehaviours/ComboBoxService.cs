@@ -55,7 +55,7 @@ namespace QBMoneyBar.AttachedBehaviours
 
         public static void SetPreviewKeyDown(ComboBox target, bool value)
         {
-            target.SetValue(PreviewKeyDownProperty, value);
+            target.SetValue(PreviewKeyDownKey, value);
         }        
     }
 }

@@ -1128,6 +1128,12 @@ namespace QBMoneyBar.ViewModel
                         QBMoneyBarDataRepository.Instance.filterValue = FilterCriteria.FILTER_BY_ALL_SALESRECEIPT;
                 }
             }
+            // Received Payments and Sales Receipts at positions 5 and 6 get the same date list as
+            // at positions 7 and 8.
+            if ((this.IndexForSelectedType == 5 || this.IndexForSelectedType == 6) &&
+                (QBMoneyBarDataRepository.Instance.filterValue == FilterCriteria.FILTER_BY_ALL_RECIEVEPAYMENT ||
+                 QBMoneyBarDataRepository.Instance.filterValue == FilterCriteria.FILTER_BY_ALL_SALESRECEIPT))
+                SetDateType();
             // Position 7 is Received Payments with both features on and Sales Receipts with one
             // on. With neither on, the all-transactions list has seven entries (0 to 6), so this
             // index does not occur there.
