@@ -19,12 +19,14 @@ namespace OLB_AliasesMgmt.WPF.Model
         public CategorizeAction(int indexInList)
         {            
             Initialize();
+            CurrentOperationType.IndexInCurrentList = indexInList;
         }
 
         public CategorizeAction(string accountName, int indexInList)
         {
             Initialize();
             ComboText = accountName;
+            CurrentOperationType.IndexInCurrentList = indexInList;
         }
         
         public CategorizeAction()

@@ -200,6 +200,7 @@ namespace OLB_AliasesMgmt.WPF.Model
         public DescriptionCondition(TxnMappingRulesTxnMappingRuleCondition condition)
         {
             Initialize();
+            CurrentOperationType.EnumRulePartSubType = OperationsEnum.Cond_Description;
             if (condition != null)
             {
                 DescriptionToMatch = condition.value;

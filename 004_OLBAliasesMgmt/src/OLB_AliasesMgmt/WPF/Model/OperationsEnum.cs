@@ -1,8 +1,7 @@
 namespace OLB_AliasesMgmt.WPF.Model
 {
     /// <summary>
-    /// The kind of a rule row. Cond_Description is the zero value, the kind of a description
-    /// condition loaded from XML, whose constructor sets none.
+    /// The kind of a rule row.
     /// </summary>
     public enum OperationsEnum
     {

@@ -12,18 +12,17 @@ namespace OLB_AliasesMgmt.WPF.Model
     /// </summary>
     public class RenamePayeeAction : ActionBase, IAction
     {
-        /// <summary>
-        /// The index argument is accepted but not stored here.
-        /// </summary>
         public RenamePayeeAction(int indexInList)
             : base()
         {
             this.Initialize();
+            this.CurrentOperationType.IndexInCurrentList = indexInList;
         }
         public RenamePayeeAction(String payeeName, int indexInList) : base()
         {
             this.Initialize();
             this.ComboText = payeeName;
+            this.CurrentOperationType.IndexInCurrentList = indexInList;
         }
 
         public RenamePayeeAction()

@@ -311,9 +311,7 @@ namespace OLB_AliasesMgmt.WPF.Model
             bool result = true;
             if (indexInList < this._actionList.Count() && indexInList >= 0)
             {
-                // The item removed is the one after indexInList, so an index pointing at the last
-                // item throws ArgumentOutOfRangeException even though it passed the range check.
-                ActionBase conditionToRemove = this._actionList[indexInList+1];
+                ActionBase conditionToRemove = this._actionList[indexInList];
                 for (int i = indexInList + 1; i < this._actionList.Count(); i++)
                 {
                     this._actionList[i].CurrentOperationType.IndexInCurrentList -= 1;
@@ -659,7 +657,7 @@ namespace OLB_AliasesMgmt.WPF.Model
                 DescriptionCondition ruleCond = DescriptionConditionList[i];
                 if (ruleCond.DescriptionToMatch == null || ruleCond.DescriptionToMatch == String.Empty)
                 {
-                    DescriptionConditionList.Remove(ruleCond);
+                    RemoveDescriptionCondition(i);
                     // Stepping back keeps the loop from skipping the item that slides into the
                     // removed slot.
                     --i;
@@ -785,7 +783,7 @@ namespace OLB_AliasesMgmt.WPF.Model
             clonedRule._ruleId = _ruleId;
             clonedRule.DescriptionConditionList = new ObservableCollection<DescriptionCondition>(DescriptionConditionList.Select(c => new DescriptionCondition(c.GetXmlObject())));
             clonedRule.AmountConditionList = new ObservableCollection<AmountCondition>(AmountConditionList.Select(c => new AmountCondition(c.GetXmlObject())));
-            clonedRule.ActionList = new ObservableCollection<ActionBase>(ActionList.Select(a => a.CategorizeActionSelected ? (ActionBase)new CategorizeAction(a.ComboText, 0) : new RenamePayeeAction(a.ComboText, 0)));
+            clonedRule.ActionList = new ObservableCollection<ActionBase>(ActionList.Select((a, i) => a.CategorizeActionSelected ? (ActionBase)new CategorizeAction(a.ComboText, i) : new RenamePayeeAction(a.ComboText, i)));
   
             return clonedRule;
         }

@@ -745,14 +745,14 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
                 }
                 else if (CurrentRuleOperation == RuleOperation.Edit)
                 {
-                    // A renamed rule is compared against every rule, including the rule being
-                    // edited under its old name; an unchanged name is not checked.
+                    // A renamed rule is compared against every other rule, so a change of letter
+                    // case alone is accepted; an unchanged name is not checked.
                     if (ruleNameBeforeEdit != CurrentRuleModel.RuleName)
                     {
                         ObservableCollection<RuleModel> t = this.RuleRepositoryInstance.RulesList;
                         foreach (RuleModel r in t)
                         {
-                            if (string.Compare(this.CurrentRuleModel.RuleName, r.RuleName, StringComparison.OrdinalIgnoreCase) == 0)
+                            if (!ReferenceEquals(r, _previousRuleModel) && string.Compare(this.CurrentRuleModel.RuleName, r.RuleName, StringComparison.OrdinalIgnoreCase) == 0)
                             {
                                 CustomMessageBox.Show("Couldn't save Rule. RuleName cannot be duplicated", "Error", MessageBoxButton.OK);
                                 return;
@@ -861,8 +861,9 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
         #region Filter Methods
 
         /// <summary>
-        /// Only the "all accounts" option shows rules, and "none" shows none. Any other choice
-        /// matches no branch, so it also hides every rule, and errors hide the item.
+        /// The "all accounts" option shows every rule and "none" shows none. A rule names no
+        /// account, so it applies to each account and a chosen account shows it too. Errors hide
+        /// the item.
         /// </summary>
         private bool RuleListFilter(object data)
         {
@@ -884,6 +885,10 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
                     {
                         //No Account is selected
                         isValid = false;
+                    }
+                    else
+                    {
+                        isValid = true;
                     }
                 }
             }
