@@ -1,11 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using iAnywhere.Data.SQLAnywhere;
+using LeftNavigationPane.AlertsAndNotifications.DataAccess;
 using LeftNavigationPane.AlertsAndNotifications.Model;
 using LeftNavigationPane.Reports.Model;
 using LeftNavigationPane.Reports.ViewModel;
+using LeftNavigationPane.Utils;
 using Microsoft.Win32;
 using ToDoCenter.Model;
 using ToDoCenter.ViewModel;
@@ -81,6 +84,27 @@ namespace Enterprise.Tests
                 // Bills 1 and 4, check 6, purchase order 8, payment 10, authorization 13.
                 Assert.Equal("DelayUpdateReminder(6)", core.Log.Last());
             }
+        }
+
+        [Fact]
+        public void AQueryLeavesTheCompanyDatabaseFreeForWriters()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "company-" + Guid.NewGuid().ToString("N") + ".db");
+            using (var dbInterface = new SqlAnywhereDBInterface())
+            using (var other = new SAConnection("DBF=" + db))
+            using (SACommand command = other.CreateCommand())
+            {
+                other.Open();
+                command.CommandText = "CREATE TABLE t (n INT); INSERT INTO t VALUES (1), (2);";
+                command.ExecuteNonQuery();
+                Assert.True(dbInterface.Connect("DBF=" + db));
+                Assert.Equal("2", dbInterface.ExecuteQuery("SELECT count(*) FROM t"));
+
+                command.CommandText = "INSERT INTO t VALUES (3)";
+                command.ExecuteNonQuery();
+                Assert.Equal("3", dbInterface.ExecuteQuery("SELECT count(*) FROM t"));
+            }
+            File.Delete(db);
         }
 
         [Fact]
@@ -277,6 +301,21 @@ namespace Enterprise.Tests
                 Assert.Equal("", model.ConflictToolText);
                 Assert.Equal(0, model.ShowTabIcon);
             }
+        }
+
+        [Fact]
+        public void AppCommandKeepsAPlainAddressAndPassesSpacesBack()
+        {
+            // An address whose path holds "context" or "url" is the app URL itself.
+            Assert.Equal("https://apps.example/context/books", new IPPCommandData("https://apps.example/context/books").m_strAppUrl);
+            Assert.Equal("https://apps.example/urlshop/books?id=1", new IPPCommandData("https://apps.example/urlshop/books?id=1").m_strAppUrl);
+            Assert.Equal("https://apps.example/books", new IPPCommandData("url=https://apps.example/books&context=AppLaunch").m_strAppUrl);
+
+            // The token service reads a passed-back space and plus as they were given.
+            string request = new IPPCommandData("context=AppLaunch&note=two words&sum=1%2B1").GetTokenRequest("http://127.0.0.1/token");
+            var sent = new Uri(request).Query.TrimStart('?').Split('&').Select(p => p.Split('=')).ToDictionary(p => p[0], p => WebUtility.UrlDecode(p[1]));
+            Assert.Equal("two words", sent["note"]);
+            Assert.Equal("1+1", sent["sum"]);
         }
 
         [Fact]

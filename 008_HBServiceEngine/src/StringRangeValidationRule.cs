@@ -83,7 +83,8 @@ namespace HBServiceEngine
             ValidationResult result = base.Validate(value, cultureInfo);
             if (result.IsValid)
             {
-                string inputString = value as string;
+                // The same text that the length check read: "" for null, ToString for others.
+                string inputString = (value ?? string.Empty).ToString() ?? string.Empty;
                 for (int i = 0; i < inputString.Length; i++)
                 {
                     char c = inputString[i];

@@ -40,9 +40,9 @@ namespace LeftNavigationPane.Utils
             {
                 this.paramsDictionary = CommandParamsParser.GetParams(urlParams);
 
-                // This is a plain substring test. Any string containing "url" or "context"
-                // anywhere, including inside a value, is treated as keyed parameters.
-                if (urlParams.Contains("url") || urlParams.Contains("context"))
+                // Keyed parameters are told by their names: a parameter name (not a value, nor an
+                // address's path) containing "url" or "context".
+                if (this.paramsDictionary.AllKeys.Any(key => key != null && !key.Contains("/") && (key.Contains("url") || key.Contains("context"))))
                 {
                     this.m_contextName = GetStringValue("context");
                     this.m_context = GetContext();
@@ -124,9 +124,9 @@ namespace LeftNavigationPane.Utils
                     if (paramCount > 0)
                         requestString.Append("&");
 
-                    // UrlEncode turns a space into '+', which then becomes "%2B". A literal '+' is
-                    // already "%2B" at this point, so the receiver cannot tell the two apart.
-                    requestString.AppendFormat("{0}={1}", param, HttpUtility.UrlEncode(m_dictPassbackParams[param]).Replace("+", "%2B"));
+                    // UrlEncode turns a space into '+', which is sent as "%20"; a literal '+' is
+                    // already "%2B" at this point, so the receiver tells the two apart.
+                    requestString.AppendFormat("{0}={1}", param, HttpUtility.UrlEncode(m_dictPassbackParams[param]).Replace("+", "%20"));
                     paramCount++;
                 }
             }

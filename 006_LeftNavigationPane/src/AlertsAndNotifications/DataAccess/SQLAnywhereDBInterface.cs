@@ -67,17 +67,19 @@ namespace LeftNavigationPane.AlertsAndNotifications.DataAccess
                         using (SACommand command = _connection.CreateCommand())
                         {
                             command.CommandText = queryString;
-                            // Only the first row is read; the reader is never disposed explicitly
-                            // and is left to the command's disposal.
-                            IDataReader sqlResult = command.ExecuteReader(CommandBehavior.SingleResult);
-                            // With no row, Read returns false and the indexer below throws, which
-                            // is logged and gives an empty result.
-                            sqlResult.Read();
-
-                            //Since we are not interested in the complete reader return the query output string back 
-                            if ((0 < sqlResult.FieldCount) && (null != sqlResult[0]))
+                            // Only the first row is read; the reader is closed when it is left,
+                            // as disposing the command does not close it.
+                            using (IDataReader sqlResult = command.ExecuteReader(CommandBehavior.SingleResult))
                             {
-                                queryResult = sqlResult[0].ToString();
+                                // With no row, Read returns false and the indexer below throws, which
+                                // is logged and gives an empty result.
+                                sqlResult.Read();
+
+                                //Since we are not interested in the complete reader return the query output string back 
+                                if ((0 < sqlResult.FieldCount) && (null != sqlResult[0]))
+                                {
+                                    queryResult = sqlResult[0].ToString();
+                                }
                             }
 
                         }

@@ -389,8 +389,6 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                         TraceMessage.Info("Error while tracking AppActivation" + ex);
                     }
                     break;
-                // This case builds the event string but never calls TrackLeftNavWPFStringEvents,
-                // so no event is recorded for AppPurchase.
                 case LeftNavigationPane.Utils.Context.AppPurchase:
                     try
                     {
@@ -409,6 +407,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                             sb.Append(appInfo.AppName);
                             sb.Append(" AppId=");
                             sb.Append(appInfo.AppId);                            
+                            m_ProxyToQB.TrackLeftNavWPFStringEvents(sb.ToString());
                         }
                     }
                     catch (Exception ex)
