@@ -7,6 +7,8 @@ using ChecksStore;
 using HBServiceEngine;
 using IMServices;
 using IUSIntegrator;
+using IUSService;
+using IUSWrapper;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -88,6 +90,29 @@ namespace Enterprise.Tests
             Assert.Equal("Springfield", vm.OrderShippingAddress.City);
             Assert.Equal("62701", vm.OrderShippingAddress.Zip);
             Assert.NotSame(vm.BillingAddress, vm.OrderShippingAddress);
+        }
+
+        [Fact]
+        public void SignedInUsersFamilyNameIsTheLastName()
+        {
+            int port = FreePort.Next();
+            Write("Profile.ini", "UserPermission=true");
+            File.WriteAllText(ManagedCommonTests.SettingsPath, "IUS=http://127.0.0.1:" + port);
+            try
+            {
+                using (new IUSServer(port, "ck", "cs", "at", "as", "pat", "secret"))
+                {
+                    IUSIntegratorClass integrator = IUSIntegratorClass.CreateIUSIntegrator(false);
+                    integrator.setOAuthToken(new OAuthCredential { ConsumerKey = "ck", ConsumerKeySecret = "cs", AccessKey = "at", AccessKeySecret = "as" });
+                    integrator.UpdateUserInfo(new User { fullName = new[] { new FullName { givenName = "Pat", surName = "Lee", suffix = "Jr." } } }, null);
+
+                    Assert.Equal("Lee", ViewModel().BillingAddress.LastName);
+                }
+            }
+            finally
+            {
+                File.Delete(ManagedCommonTests.SettingsPath);
+            }
         }
 
         [Fact]

@@ -420,7 +420,8 @@ namespace IMServices
                     if (user != null)
                     {
                         // Only the first fullName entry is read. An empty or null array leaves
-                        // both name fields unchanged.
+                        // both name fields unchanged. The service gives the family name in
+                        // surName; the local profile has no surName and puts it in suffix.
                         if (user.fullName != null && user.fullName.Length >= 1)
                         {
                             if (!string.IsNullOrEmpty(user.fullName[0].givenName))
@@ -428,7 +429,11 @@ namespace IMServices
                                 BillingAddress.FirstName = user.fullName[0].givenName;
                             }
 
-                            if (!string.IsNullOrEmpty(user.fullName[0].suffix))
+                            if (!string.IsNullOrEmpty(user.fullName[0].surName))
+                            {
+                                BillingAddress.LastName = user.fullName[0].surName;
+                            }
+                            else if (!string.IsNullOrEmpty(user.fullName[0].suffix))
                             {
                                 BillingAddress.LastName = user.fullName[0].suffix;
                             }
@@ -592,18 +597,18 @@ namespace IMServices
         {
             try
             {
-                // Query values are appended as they stand. signature_required is sent as
-                // lower-case "true" or "false".
+                // The address values are escaped, so a "&" or "#" in a city cannot split the
+                // query. signature_required is sent as lower-case "true" or "false".
                 HttpWebRequest httpRequest =
                 (HttpWebRequest)WebRequest.Create(OrderSummaryUrl
                 + "?shopperId=" + _shopperId
                 + "&sessionId=" + _sessionId
-                + "&ship_to_city=" + OrderShippingAddress.City
-                + "&ship_to_state=" + OrderShippingAddress.State
-                + "&ship_to_zip=" + OrderShippingAddress.Zip
-                + "&ship_address_type=" + ShipToAddressType
-                + "&bill_to_state=" + BillingAddress.State
-                + "&bill_to_zip=" + BillingAddress.Zip
+                + "&ship_to_city=" + System.Web.HttpUtility.UrlEncode(OrderShippingAddress.City)
+                + "&ship_to_state=" + System.Web.HttpUtility.UrlEncode(OrderShippingAddress.State)
+                + "&ship_to_zip=" + System.Web.HttpUtility.UrlEncode(OrderShippingAddress.Zip)
+                + "&ship_address_type=" + System.Web.HttpUtility.UrlEncode(ShipToAddressType)
+                + "&bill_to_state=" + System.Web.HttpUtility.UrlEncode(BillingAddress.State)
+                + "&bill_to_zip=" + System.Web.HttpUtility.UrlEncode(BillingAddress.Zip)
                 + "&signature_required=" + SignatureRequired.ToString().ToLower()
                 );
 
