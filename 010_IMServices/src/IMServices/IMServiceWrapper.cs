@@ -422,11 +422,13 @@ namespace IMServices
 
         /// <summary>
         /// This method blocks until the billing dialog closes, then unhooks the handlers added in
-        /// AppCardProceed. When TryAgain calls it again, those handlers are no longer attached.
+        /// AppCardProceed. TryAgain calls it nested, from the confirmation dialog, while the outer
+        /// call still blocks; the innermost call unhooks them, and each call unhooks its own view.
         /// </summary>
         private void ShowBillingDialog()
         {
             _serviceview = new IMServicesView(_servicevm);
+            IMServicesView shownView = _serviceview;
             _serviceview.ShippingTrack.Navigate(_shippingTrackUrl);
             srvBillingDialog = new BillingDetails(_serviceview, _billingDetails);
 
@@ -437,7 +439,7 @@ namespace IMServices
             // Removing a handler with a new delegate works because delegates with the same target
             // and method compare equal.
             _billingDetails.ValidateCreditCard -= new EventHandler<CreditCardEventArgs>(_billingDetails_ValidateCreditCard);
-            _billingDetails.ValidateBillingProfile -= new EventHandler<BillingDetailEventArgs>(_serviceview.ValidateShippingProfile);
+            _billingDetails.ValidateBillingProfile -= new EventHandler<BillingDetailEventArgs>(shownView.ValidateShippingProfile);
             _servicevm.OrderShippingAddress.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(OrderShippingAddress_PropertyChanged);
             _servicevm.BillingAddress.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(BillingAddress_PropertyChanged);
 
@@ -623,16 +625,18 @@ namespace IMServices
                     request.Timeout = 100000;
                     request.ContentLength = requestContent.Length;
 
-                    Stream dataStream = request.GetRequestStream();
-                    dataStream.Write(requestContent, 0, requestContent.Length);
-                    dataStream.Close();
+                    using (Stream dataStream = request.GetRequestStream())
+                    {
+                        dataStream.Write(requestContent, 0, requestContent.Length);
+                    }
 
-                    WebResponse response = request.GetResponse();
-                    Stream responseStream = response.GetResponseStream();
-                    StreamReader reader = new StreamReader(responseStream);
-                    string responseString = reader.ReadToEnd();
-                    JavaScriptSerializer jser = new JavaScriptSerializer();
-                    orderResultObj = jser.Deserialize<OrderChecksDTO>(responseString);
+                    using (WebResponse response = request.GetResponse())
+                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                    {
+                        string responseString = reader.ReadToEnd();
+                        JavaScriptSerializer jser = new JavaScriptSerializer();
+                        orderResultObj = jser.Deserialize<OrderChecksDTO>(responseString);
+                    }
                 }
                 catch (WebException wex)
                 {
@@ -681,8 +685,8 @@ namespace IMServices
             confirmDlog.Title = _servicevm.Title;
             confirmDlog.ShowDialog();
 
-            // Shopper and session ids are cleared after every attempt, so TryAgain tokenizes and
-            // submits with empty ids unless AppCardProceed runs again.
+            // Shopper and session ids are cleared after every attempt. TryAgain runs inside
+            // ShowDialog above, so a retry still tokenizes and submits with them.
             _sessionId = String.Empty;
             _shopperid = String.Empty;
         }
@@ -744,14 +748,16 @@ namespace IMServices
                 newstream.Close();
 
                 // Get the associated response for the above request.
-                WebResponse res = httpreq.GetResponse();
+                string responseFromServer;
+                using (WebResponse res = httpreq.GetResponse())
+                {
+                    Console.WriteLine(((HttpWebResponse)res).StatusDescription);
 
-                Console.WriteLine(((HttpWebResponse)res).StatusDescription);
+                    Stream newstream1 = res.GetResponseStream();
 
-                Stream newstream1 = res.GetResponseStream();
-
-                StreamReader sr = new StreamReader(newstream1);
-                string responseFromServer = sr.ReadToEnd();
+                    StreamReader sr = new StreamReader(newstream1);
+                    responseFromServer = sr.ReadToEnd();
+                }
                 cc.TokenizedCreditCardNumber = responseFromServer.Split('|')[1];
                 if (cc.TokenizedCreditCardNumber.Contains("error"))
                 {
@@ -839,7 +845,7 @@ namespace IMServices
                         "        </div>" +
                         "     <script language=\"JavaScript1.2\">" +
                         "         var orderID =\"" + HttpUtility.JavaScriptStringEncode(orderid) + "\"; " +
-                        "     mboxCreate('orderConfirmPageRubyOneClick', 'OrderID=orderid', 'ProductPlatform=RUBY');" +
+                        "     mboxCreate('orderConfirmPageRubyOneClick', 'OrderID=' + orderID, 'ProductPlatform=RUBY');" +
                         "     </script>" +
                         "     <script language=\"javascript\" type=\"text/javascript\">" +
                         "         var orderID =\"" + HttpUtility.JavaScriptStringEncode(orderid) + "\"; " +
