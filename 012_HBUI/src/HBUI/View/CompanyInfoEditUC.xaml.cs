@@ -35,13 +35,12 @@ namespace HBUI.View
         }
 
         /// <summary>
-        /// Handlers are detached and the shared view model is cleaned up on unload. DataContext is
-        /// cleared last so bindings let go of the released instance.
+        /// The shared view model is cleaned up on unload; the handlers stay attached, so the next
+        /// load takes a fresh instance. DataContext is cleared last so bindings let go of the
+        /// released instance.
         /// </summary>
         private void CompanyInfoEditUC_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.Loaded -= new RoutedEventHandler(CompanyInfoEditUC_Loaded);
-            this.Unloaded -= new RoutedEventHandler(CompanyInfoEditUC_Unloaded);
             CompanyInfoEditViewModel.Cleanup();
             this.DataContext = null;
         }
@@ -121,10 +120,10 @@ namespace HBUI.View
             TextBox txtBox = sender as TextBox;
             if (txtBox != null)
             {
-                // When the box already shows four lines, Return does not insert a new line. It
-                // only moves the caret to the start of the next line, or does nothing on the last
-                // line, so the address cannot grow past four lines.
-                if (txtBox.LineCount == 4)
+                // When the box already shows four lines or more, Return does not insert a new
+                // line. It only moves the caret to the start of the next line, or does nothing on
+                // the last line, so the address cannot grow past four lines.
+                if (txtBox.LineCount >= 4)
                 {
                     if (e.Key == Key.Return)
                     {
@@ -181,8 +180,8 @@ namespace HBUI.View
                     }
                     else if (e.Key == Key.Right)
                     {
-                        int currentPosition = txtBox.SelectionStart;
-                        txtBox.Select(currentPosition + 1, 0);
+                        // The TextBox's own move on key down already stepped right, over a line
+                        // break pair as one, so the caret stays where it is.
                         e.Handled = true;
                     }
                     else if (e.Key == Key.Up)
