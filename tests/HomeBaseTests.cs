@@ -158,6 +158,21 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void ProfileAreaIsToldWhenTheAdminStatusChanges()
+        {
+            SignedIn();
+            StateCommandWrapper profile = new StateCommandWrapper(HomeBaseViewModel.Instance.State);
+            Assert.True(profile.IsAdminUser);
+            bool told = false;
+            profile.PropertyChanged += (sender, e) => told |= e.PropertyName == "IsAdminUser";
+
+            AddToSignInService("IsAdmin=false");
+            profile.refreshSignedInUserName();
+            Assert.False(profile.IsAdminUser);
+            Assert.True(told);
+        }
+
+        [Fact]
         public void SignInFromOfflineRunsTheCatchAllOverTheCoreWindow()
         {
             HomeBaseViewModel context = HomeBaseViewModel.Instance;

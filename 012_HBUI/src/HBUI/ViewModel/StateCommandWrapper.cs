@@ -87,10 +87,6 @@ namespace HBUI.ViewModel
             return false;
         }
         
-        /// <summary>
-        /// Setter raises no change notification, so a bound view does not see updates to this
-        /// value.
-        /// </summary>
         public bool IsAdminUser
         {
             get
@@ -102,6 +98,7 @@ namespace HBUI.ViewModel
                 if (_isAdminUser != value)
                 {
                     _isAdminUser = value;
+                    NotifyPropertyChanged("IsAdminUser");
                 }
             }
         }
