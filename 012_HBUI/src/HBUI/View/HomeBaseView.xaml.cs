@@ -554,6 +554,8 @@ namespace HBUI.View
                 btn.IsEnabled = true;
                 btn.IsHitTestVisible = false;
                 btn.IsTabStop = false;
+                // A link border drawn on an earlier page or refresh is cleared.
+                btn.BorderThickness = new Thickness(0);
                 // The XAML already attaches btn1_Click, and this loop adds one more handler for
                 // each filled slot. Removing one here before each redraw stops the handler count
                 // from growing on every page change or refresh.
