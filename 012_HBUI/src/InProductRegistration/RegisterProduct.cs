@@ -138,6 +138,8 @@ namespace InProductRegistration
                 Stream streamIn = response.GetResponseStream();
                 StreamReader loginResponse = new StreamReader(streamIn);
                 responseString = loginResponse.ReadToEnd();
+                loginResponse.Close();
+                response.Close();
 
             }
             catch (System.Net.WebException webEx)
