@@ -57,15 +57,16 @@ namespace HBIpp
         private SERVICE_STATUS Buy(string AppIdSubType)
         {
             // Captured before anything can throw, so the finally block restores a known value even
-            // on early failure.
+            // on early failure. With no login context there is nothing to save or restore.
             bool wasModelWin = false;
+            ILoginStateContext context = LoginStateFactory.GetCurrentContext();
             try
             {
                 // Before initiate call, store oldvalue..
-                wasModelWin = LoginStateFactory.GetCurrentContext().IsModelWin;
+                wasModelWin = context != null && context.IsModelWin;
 
-                // A null state returns before IsModelWin is touched; the finally block still
-                // writes back the captured value.
+                // A null state (always so without a context) returns before IsModelWin is
+                // touched; the finally block still writes back the captured value.
                 LoginState loginstate = GetLoginState();
                 if (loginstate == null)
                 {
@@ -134,15 +135,15 @@ namespace HBIpp
             catch (Exception ex)
             {
                 TraceMessage.Error(" IPP:Buy error : " + ex.ToString());
-                // Rethrowing the caught variable resets the stack trace; the finally block still
-                // runs first.
-                throw ex;
+                // Rethrow keeps the stack trace; the finally block still runs first.
+                throw;
             }
             finally
             {
                 // Restore the value stored before the call.
                 // And this point the global variable is true for avoiding signout action. So set it back.
-                LoginStateFactory.GetCurrentContext().IsModelWin = wasModelWin;
+                if (context != null)
+                    context.IsModelWin = wasModelWin;
             }
 
             // Reached when no subscribed or recommended app has a matching id, including a null
