@@ -199,7 +199,7 @@ namespace GenericServices
                  ManagedCommon.Utils.ProxyToQb proxyToQb = new ManagedCommon.Utils.ProxyToQb();
 
                  // An unknown subTypeId throws here and is caught below, so no usage event is
-                 // logged and no command runs.
+                 // logged, no command runs and FAILURE is returned.
                  GenericServiceAppItemActions actions = itemActions[subTypeId];
 
                  // log into features dll about user action
@@ -221,14 +221,15 @@ namespace GenericServices
              catch (Exception ex)
              {
                  ManagedCommon.Utils.Tracing.TraceMessage.Error("Error in Generic Services :: Execute" + ex.Message);
+                 return HBServiceEngine.SERVICE_STATUS.FAILURE;
              }
              finally
              {
                  ManagedCommon.Utils.Tracing.TraceMessage.Info("END GenericServicesServiceImpl.Execute");
              }
 
-             // Reached after a command runs or after an exception; any subtype containing
-             // "Payroll" asks to leave the home screen.
+             // Reached after a command runs; any subtype containing "Payroll" asks to leave the
+             // home screen.
              return subTypeId.Contains(STR_PAYROLL) ? HBServiceEngine.SERVICE_STATUS.EXIT_HOMEBASE : HBServiceEngine.SERVICE_STATUS.NONE;
          }
 
