@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Reflection;
@@ -17,7 +18,7 @@ namespace Enterprise.Tests
     public class IUSTests : IDisposable
     {
         private readonly string _profile = Path.Combine(Path.GetTempPath(), "profile-" + Guid.NewGuid().ToString("N"));
-        private readonly IUSServer _server;
+        private readonly RecordingServer _server;
         private readonly OAuthCredential _credential = new OAuthCredential { ConsumerKey = "ck", ConsumerKeySecret = "cs", AccessKey = "at", AccessKeySecret = "as" };
         private readonly OAuthToken _token = new OAuthToken { ConsumerKey = "ck", ConsumerSecret = "cs", AccessToken = "at", AccessSecret = "as" };
 
@@ -34,10 +35,26 @@ namespace Enterprise.Tests
             Write("Profile.ini", "UserPermission=true");
 
             int port = FreePort.Next();
-            _server = new IUSServer(port, "ck", "cs", "at", "as", "pat", "secret");
+            _server = new RecordingServer(port);
             File.WriteAllText(ManagedCommonTests.SettingsPath, "IUS=http://127.0.0.1:" + port);
 
             ForgetIntegrator();
+        }
+
+        // The stand-in, keeping the method and URL of each request it gets.
+        private class RecordingServer : IUSServer
+        {
+            public readonly List<string> Requests = new List<string>();
+
+            public RecordingServer(int port) : base(port, "ck", "cs", "at", "as", "pat", "secret")
+            {
+            }
+
+            protected override void Handle(HttpListenerContext context)
+            {
+                Requests.Add(context.Request.HttpMethod + " " + context.Request.RawUrl);
+                base.Handle(context);
+            }
         }
 
         public void Dispose()
@@ -143,6 +160,40 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void SyncWithoutARealmIdLeavesTheCompanyToPushLater()
+        {
+            IUSWrapperUnit unit = new IUSWrapperUnit(_token);
+            string realmId = unit.CreateRealm(new Realm { displayName = new[] { "New company" } }).realmId;
+            IUSIntegratorClass integrator = SignedIn();
+
+            integrator.SyncDataToCloud("", null);
+            integrator.SyncDataToCloud(realmId, null);
+            Assert.Equal("Lee Bakery", unit.GetRealmInfo(realmId).displayName[0]);
+        }
+
+        [Fact]
+        public void ARealmWithNoEmailPhoneOrAddressIsReadAndUpdated()
+        {
+            IUSWrapperUnit unit = new IUSWrapperUnit(_token);
+            string realmId = unit.CreateRealm(new Realm { displayName = new[] { "New company" } }).realmId;
+            Write("Profile.ini", "UserPermission=true\nRealmUsedForSetup=" + realmId);
+            IUSIntegratorClass integrator = SignedIn();
+
+            IRealm online = integrator.ReadCompanyInfo(true);
+            Assert.Equal("New company", online.companyDisplayName);
+            Assert.Null(online.email);
+            Assert.Null(online.LegalAddress);
+
+            online.phoneNumber = "+1 555-0100"; // too few digits: left out
+            integrator.UpdateCompanyInfo(ref online);
+            Assert.Null(unit.GetRealmInfo(realmId).phone);
+
+            online.CompanyAddress = new IRCompanyAddress { AddressLine1 = "2 Side St" };
+            integrator.UpdateCompanyInfo(ref online);
+            Assert.Equal("2 Side St", unit.GetRealmInfo(realmId).address[1].address1);
+        }
+
+        [Fact]
         public void CompanyUpdateIsWrittenToTheProfileThenPushed()
         {
             IUSWrapperUnit unit = new IUSWrapperUnit(_token);
@@ -185,6 +236,27 @@ namespace Enterprise.Tests
 
             IUSIntegratorException error = Assert.Throws<IUSIntegratorException>(() => SignedIn().ReadCompanyInfo(true));
             Assert.Equal(HttpStatusCode.NotFound, error.StatusCode);
+        }
+
+        [Fact]
+        public void AnEmailWithNoValuesIsNotSentAndTheRealmIsCreatedAtThePlainAddress()
+        {
+            IUSWrapperUnit unit = new IUSWrapperUnit(_token);
+            Realm created = unit.CreateRealm(new Realm { displayName = new[] { "Lee Bakery" }, email = new Email() });
+            Assert.Null(created.email);
+            Assert.Contains("POST /v1/users/me/realms?", _server.Requests);
+
+            unit.UpdateUserInfo(new User { username = "pat", email = new Email() }, "secret");
+            Assert.Null(unit.GetUserInfo().email);
+        }
+
+        [Fact]
+        public void AServiceThatCannotBeReachedComesBackAsAnError()
+        {
+            File.WriteAllText(ManagedCommonTests.SettingsPath, "IUS=http://127.0.0.1:" + FreePort.Next());
+
+            Assert.Throws<IUSWrapperException>(() => new IUSWrapperUnit(_token).GetRealmInfo("1001"));
+            Assert.NotEqual("", SignedIn().UpdateUserInfo(new User { displayName = new[] { "Pat" } }, null));
         }
 
         [Fact]

@@ -75,25 +75,26 @@ namespace IUSIntegrator
         {
             if (rm == null)
                 return;
-            if (rm.displayName.Length >= 1)
+            if (rm.displayName != null && rm.displayName.Length >= 1)
             {
                 this.companyDisplayName = rm.displayName[0];
             }
             this.companyRealmName = rm.realmName;
             this.realmId = rm.realmId;
             this.realmType = rm.realmType;
-            if (rm.phone.Length >= 1)
+            if (rm.phone != null && rm.phone.Length >= 1)
             {
                 this.phoneNumber = rm.phone[0].phoneNumber;
                 this.PhoneID = rm.phone[0].id;
             }
-            if (rm.phone.Length >= 2)
+            if (rm.phone != null && rm.phone.Length >= 2)
             {
                 this.faxNumber = rm.phone[1].phoneNumber;
                 this.FaxID = rm.phone[1].id;
             }
-            this.email = rm.email.address;
-            if (rm.address.Length >= 1)
+            if (rm.email != null)
+                this.email = rm.email.address;
+            if (rm.address != null && rm.address.Length >= 1)
             {
                 this.LegalAddress = new IRLegalAddress();
                 this.LegalAddress.address1 = rm.address[0].address1;
@@ -104,7 +105,7 @@ namespace IUSIntegrator
                 this.LegalAddress.Zip = rm.address[0].postalCode;
                 this.LegalAddressID = rm.address[0].id;
             }
-            if (rm.address.Length >= 2)
+            if (rm.address != null && rm.address.Length >= 2)
             {
                 this.CompanyAddress = new IRCompanyAddress();
                 this.CompanyAddress.AddressLine1 = rm.address[1].address1;
@@ -649,7 +650,8 @@ namespace IUSIntegrator
         }
         /// <summary>
         /// Returns the ids from the server, or null if no wrapper could be created or the realm has
-        /// no id. Updating the ids also refreshes the local hash, which marks the data as synced.
+        /// no id. Updating the ids also refreshes the local hash, which marks the data as synced,
+        /// unless the result is null.
         /// </summary>
         public IDictionary<string, string> UpdateCompanyInfoToServer(ref IRealm rm)
         {
@@ -673,12 +675,13 @@ namespace IUSIntegrator
         }
         /// <summary>
         /// The ids are stored before the hash is refreshed, so the saved hash reflects the data
-        /// that was just pushed.
+        /// that was just pushed. A null mapData means nothing was pushed, so the hash stays.
         /// </summary>
         public void UpdateIDsIfRequired(IDictionary<string, string> mapData, ref IRealm rm)
         {
             m_ecoNedWrapper.UpdateIDsIfRequired(mapData, ref rm);
-            m_ecoNedWrapper.UpdatLocaleHash();
+            if (mapData != null)
+                m_ecoNedWrapper.UpdatLocaleHash();
         }
         public bool doRealmExist()
         {
@@ -737,16 +740,17 @@ namespace IUSIntegrator
                 rm.email.primary = true;
                 rm.email.type = "WORK";
             }
-            // The array is sized by how many local addresses exist. The legal address is expected
-            // at index 0 and the company address at index 1; IRealm(Realm) reads them back in the
-            // same order.
+            // The array is sized by the slots used. The legal address is expected at index 0 and
+            // the company address at index 1; IRealm(Realm) reads them back in the same order, so a
+            // company address alone still takes index 1 behind an empty index 0.
             int numAddresses = 0;
             if (irm.LegalAddress != null)
                 numAddresses++;
             if (irm.CompanyAddress != null)
-                numAddresses++;
+                numAddresses = 2;
             rm.address = new Address[numAddresses];
-            rm.address[0] = new Address();
+            if (numAddresses > 0)
+                rm.address[0] = new Address();
             if (irm.LegalAddress != null)
             {
                 rm.address[0].type = "WORK";
@@ -768,11 +772,14 @@ namespace IUSIntegrator
                 // space. Two empty lines give a single " ".
                 rm.address[1].address3 = irm.CompanyAddress.AddressLine3 + " " + irm.CompanyAddress.AddressLine4;
                 rm.address[1].country = irm.CompanyAddress.Country;
-                // City, state and postal code come from the legal address, because the local
-                // company address carries only lines and a country.
-                rm.address[1].cityOrLocality = irm.LegalAddress.city;
-                rm.address[1].stateOrProvince = irm.LegalAddress.state;
-                rm.address[1].postalCode = irm.LegalAddress.Zip;
+                // City, state and postal code come from the legal address, if any, because the
+                // local company address carries only lines and a country.
+                if (irm.LegalAddress != null)
+                {
+                    rm.address[1].cityOrLocality = irm.LegalAddress.city;
+                    rm.address[1].stateOrProvince = irm.LegalAddress.state;
+                    rm.address[1].postalCode = irm.LegalAddress.Zip;
+                }
                 rm.address[1].id = irm.CompanyAddressID;
             }
             int numPhones = 0;
@@ -831,8 +838,10 @@ namespace IUSIntegrator
                 // Keeps the last ten digits as the local number and treats whatever precedes them
                 // as a country code. For example, "+1 555-123-4567" becomes "+15551234567", giving
                 // "5551234567" and a prefix of "+1".
-                string number = phoneNumber.Substring(phoneNumber.Length - 10);
-                string countryCode = phoneNumber.Substring(0, (phoneNumber.Length-10));
+                // Fewer than ten characters left are all taken as the number, which the length
+                // check below then rejects.
+                string number = phoneNumber.Substring(Math.Max(0, phoneNumber.Length - 10));
+                string countryCode = phoneNumber.Substring(0, (phoneNumber.Length-number.Length));
                 // Only an empty prefix or a North American prefix ("1", "+1", "001", "01") is
                 // accepted. Any other prefix blanks the number, so the length check below fails
                 // and the number is dropped.

@@ -206,10 +206,12 @@ namespace IUSWrapper
          byte[] postBytes = Encoding.UTF8.GetBytes(data);
          // Byte count matters for non-ASCII text. For example, "é" is 1 char but 2 bytes.
          request.ContentLength = postBytes.Length;
-         var stream = request.GetRequestStream();
+         using (var stream = request.GetRequestStream())
+         {
          stream.Write(postBytes, 0, postBytes.Length);
          // The request stream must be closed before GetResponse, or the request is not completed.
          stream.Close();
+         }
          using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
          {
          Stream receiveStream = response.GetResponseStream();
@@ -239,6 +241,7 @@ namespace IUSWrapper
                Tracing.TraceMessage.Error("IUS Error : " + httpResponse.StatusDescription);
                throw new IUSWrapperException(httpResponse.StatusCode, httpResponse.StatusDescription);
             }  
+            throw new IUSWrapperException(HttpStatusCode.ServiceUnavailable, e.Message);
          }
          Tracing.TraceMessage.Info("IUS : Exit GetUserInfo");
          return userInfo;
@@ -257,9 +260,6 @@ namespace IUSWrapper
          {
             string api = m_strIUSServer + USER_API + "me";            
             string postData = string.Empty;
-            // Here postData is still empty, so this call changes nothing. The value is overwritten
-            // by one of the two branches below.
-            postData = CleanUpEmail(postData); 
             if (string.IsNullOrEmpty(currentPassword))
             {
                //need to construct and send just non-sensitive details
@@ -275,6 +275,7 @@ namespace IUSWrapper
                // {"user":{...},"currentPassword":"..."}.
                postData = "{\"user\":" + postData + ",\"currentPassword\":" + m_jSeralizer.Serialize(currentPassword) + "}";
             }
+            postData = CleanUpEmail(postData); 
             Tracing.TraceMessage.Info("IUS : Updating user info");
             string ret = ExecuteWriteAPI(api, "PUT", postData);
             Tracing.TraceMessage.Info("IUS : Updating of user Successful");
@@ -298,7 +299,7 @@ namespace IUSWrapper
             e.ToString();
             HttpWebResponse httpResponse = (HttpWebResponse)e.Response;
             // For error statuses the body is parsed as {responseCode, responseMessage}. An empty
-            // body falls through, and null is returned.
+            // body falls back to the status description.
             if (httpResponse != null)
             {
                Stream receiveStream = httpResponse.GetResponseStream();
@@ -310,7 +311,10 @@ namespace IUSWrapper
                   Tracing.TraceMessage.Error("IUS Error : " + up.responseMessage);
                   throw new IUSWrapperException(HttpStatusCode.Unused, up.responseMessage);
                }               
+               Tracing.TraceMessage.Error("IUS Error : " + httpResponse.StatusDescription);
+               throw new IUSWrapperException(httpResponse.StatusCode, httpResponse.StatusDescription);
             }
+            throw new IUSWrapperException(HttpStatusCode.ServiceUnavailable, e.Message);
          }
          Tracing.TraceMessage.Info("IUS : Exiting update user info");
          return updatedUserInfo; 
@@ -424,6 +428,7 @@ namespace IUSWrapper
                Tracing.TraceMessage.Error("IUS Error : " + httpResponse.StatusDescription);
                throw new IUSWrapperException(httpResponse.StatusCode, httpResponse.StatusDescription);
             }
+            throw new IUSWrapperException(HttpStatusCode.ServiceUnavailable, e.Message);
          }
          Tracing.TraceMessage.Info("IUS : Exiting GetRealmsList");
          return lst;
@@ -431,8 +436,8 @@ namespace IUSWrapper
       public Realm GetRealmInfo(string realmId)
       {
          Tracing.TraceMessage.Info("IUS : Entering GetRealmInfo");
-         // This starts as an empty Realm, so a transport failure with no response returns an empty
-         // object rather than null. A non-null result here does not prove the realm exists.
+         // A transport failure with no response is thrown as IUSWrapperException too, so this
+         // empty Realm is never returned.
          Realm rlm = new Realm();
          try
          {
@@ -452,6 +457,7 @@ namespace IUSWrapper
                Tracing.TraceMessage.Error("IUS Error : " + httpResponse.StatusDescription);
                throw new IUSWrapperException(httpResponse.StatusCode, httpResponse.StatusDescription);
             }
+            throw new IUSWrapperException(HttpStatusCode.ServiceUnavailable, e.Message);
          }
          Tracing.TraceMessage.Info("IUS : Exiting GetRealmInfo");
          return rlm;
@@ -463,7 +469,7 @@ namespace IUSWrapper
           try
             {          
             
-               string api = m_strIUSServer + "/v1/users/me/realms?\u200B";
+               string api = m_strIUSServer + "/v1/users/me/realms?";
                string postData = m_jSeralizer.Serialize(realmData);
                postData = CleanUpEmail(postData);   
                Tracing.TraceMessage.Info("IUS : Executing Create Realm ");
@@ -498,6 +504,7 @@ namespace IUSWrapper
                Tracing.TraceMessage.Error("IUS Error : " + httpResponse.StatusDescription);
                throw new IUSWrapperException(httpResponse.StatusCode, httpResponse.StatusDescription);
             }
+            throw new IUSWrapperException(HttpStatusCode.ServiceUnavailable, e.Message);
          }
          Tracing.TraceMessage.Info("IUS : Entering CreateRealm");
          return rlm;
@@ -554,6 +561,7 @@ namespace IUSWrapper
                throw new IUSWrapperException(httpResponse.StatusCode, httpResponse.StatusDescription);
 
             }
+            throw new IUSWrapperException(HttpStatusCode.ServiceUnavailable, e.Message);
          }         
          Tracing.TraceMessage.Info("IUS : Leaving UpdateRealm");
          return rlm;
@@ -564,7 +572,7 @@ namespace IUSWrapper
          // object with only default values into null, so the service receives no email. It only
          // matches when the key order and spacing are exactly as written, so changing the
          // serialized type or the serializer stops the match silently.
-         data = data.Replace("{\"address\":null,\"primary\":false,\"status\":null}", "null");
+         data = data.Replace("{\"type\":null,\"primary\":false,\"address\":null}", "null");
          return data;
       }
       protected string GetLocalIPAddress()
