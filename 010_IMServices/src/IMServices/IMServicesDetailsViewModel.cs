@@ -13,6 +13,7 @@ using System.Net;
 using IUSIntegrator;
 using IUSWrapper;
 using Address = HBServiceEngine.Address;
+using System.Web;
 using System.Web.Script.Serialization;
 using System.Text;
 using System.Windows.Controls;
@@ -603,12 +604,12 @@ namespace IMServices
                 (HttpWebRequest)WebRequest.Create(OrderSummaryUrl
                 + "?shopperId=" + _shopperId
                 + "&sessionId=" + _sessionId
-                + "&ship_to_city=" + System.Web.HttpUtility.UrlEncode(OrderShippingAddress.City)
-                + "&ship_to_state=" + System.Web.HttpUtility.UrlEncode(OrderShippingAddress.State)
-                + "&ship_to_zip=" + System.Web.HttpUtility.UrlEncode(OrderShippingAddress.Zip)
-                + "&ship_address_type=" + System.Web.HttpUtility.UrlEncode(ShipToAddressType)
-                + "&bill_to_state=" + System.Web.HttpUtility.UrlEncode(BillingAddress.State)
-                + "&bill_to_zip=" + System.Web.HttpUtility.UrlEncode(BillingAddress.Zip)
+                + "&ship_to_city=" + HttpUtility.UrlEncode(OrderShippingAddress.City)
+                + "&ship_to_state=" + HttpUtility.UrlEncode(OrderShippingAddress.State)
+                + "&ship_to_zip=" + HttpUtility.UrlEncode(OrderShippingAddress.Zip)
+                + "&ship_address_type=" + HttpUtility.UrlEncode(ShipToAddressType)
+                + "&bill_to_state=" + HttpUtility.UrlEncode(BillingAddress.State)
+                + "&bill_to_zip=" + HttpUtility.UrlEncode(BillingAddress.Zip)
                 + "&signature_required=" + SignatureRequired.ToString().ToLower()
                 );
 
