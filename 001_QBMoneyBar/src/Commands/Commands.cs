@@ -1,10 +1,6 @@
 using System;
 using System.Windows.Input;
 
-namespace Commands
-{
-}
-
 namespace QBMoneyBar.Commands
 {
     /// <summary>

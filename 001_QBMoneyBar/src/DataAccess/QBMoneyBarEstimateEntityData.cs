@@ -1,4 +1,3 @@
-using Commands;
 using ManagedCommon.Utils;
 using ManagedCommon.Utils.Tracing;
 using QBMoneyBar.Commands;
