@@ -552,25 +552,24 @@ namespace QBMoneyBar.Items
         /// </summary>
         public void UpdateMinMaxAging(int? curTransactionAging)
         {
-            int? curVal = curTransactionAging;
             int? minVal = this.mMinAging;
             int? maxVal = this.mMaxAging;
 
             // A null aging is skipped. For example, feeding 30, null, 5 and 60 leaves the minimum
             // at 5 and the maximum at 60.
-            if (curVal != null)
+            if (curTransactionAging != null)
             {
                 if (minVal == null)
-                    this.mMinAging = (int)curVal;
+                    this.mMinAging = (int)curTransactionAging;
                 if (maxVal == null)
-                    this.mMaxAging = (int)curVal;
+                    this.mMaxAging = (int)curTransactionAging;
 
                 // These comparisons use the values read before the null branches ran. On the first
                 // value both are null, the lifted comparisons are false, and only the null
                 // branches apply.
-                if (curVal < minVal)
+                if (curTransactionAging < minVal)
                     this.mMinAging = curTransactionAging;
-                if (curVal > maxVal)
+                if (curTransactionAging > maxVal)
                     this.mMaxAging = curTransactionAging;
             }
         }
@@ -604,13 +603,12 @@ namespace QBMoneyBar.Items
 
         public void UpdateMinMaxCreateDate(DateTime createDate)
         {
-            DateTime curCreateDate = createDate;
             DateTime maxCreateDate = this.mMaxCreateDate;
             DateTime minCreateDate = this.mMinCreateDate;
 
-            if (curCreateDate < minCreateDate || minCreateDate == DateTime.MinValue)
+            if (createDate < minCreateDate || minCreateDate == DateTime.MinValue)
                 this.MinCreateDateAsDate = createDate;
-            if (curCreateDate > maxCreateDate)
+            if (createDate > maxCreateDate)
                 this.MaxCreateDateAsDate = createDate;
 
         }
@@ -742,18 +740,14 @@ namespace QBMoneyBar.Items
         {
             // The casts assume the view holds only TransactionItems, which is true for the group's
             // collection.
-            TransactionItem _x = (TransactionItem)x;
-            TransactionItem _y = (TransactionItem)y;
+            TransactionItem first = (TransactionItem)x;
+            TransactionItem second = (TransactionItem)y;
             switch (Column)
             {
                 case TransactionSortCriteria.Balance:
-                    Decimal _xD = (Decimal)_x.AmountAsDecimal;
-                    Decimal _yD = (Decimal)_y.AmountAsDecimal;
-                    return DecimalCompare(_xD, _yD);
+                    return DecimalCompare(first.AmountAsDecimal, second.AmountAsDecimal);
                 case TransactionSortCriteria.CreateDate:
-                    DateTime _xDate = (DateTime)_x.CreateDateAsDate;
-                    DateTime _yDate = (DateTime)_y.CreateDateAsDate;
-                    return DateTimeCompare(_xDate, _yDate);
+                    return DateTimeCompare(first.CreateDateAsDate, second.CreateDateAsDate);
                 // Any other criterion treats all rows as equal, so the view order is left
                 // undefined by this comparer.
                 default:

@@ -57,9 +57,7 @@ namespace QBMoneyBar.Model
        {
            get
            {
-               string result = string.Empty;
-               result = DateTimeConverterUtil.Convert(_Date);
-               return result;
+               return DateTimeConverterUtil.Convert(_Date);
            }
            set
            {
@@ -459,8 +457,7 @@ namespace QBMoneyBar.Model
               items.Add("Print");
               items.Add("Email");
           }
-          CollectionView viewItemSource = new CollectionView(items);
-          return viewItemSource;
+          return new CollectionView(items);
       }
 
       /// <summary>
