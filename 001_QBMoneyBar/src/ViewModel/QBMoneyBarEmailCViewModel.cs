@@ -529,9 +529,9 @@ namespace QBMoneyBar.ViewModel
             settings.Sub = mcurrentSelectedEmailCGroupInfo.Subject;
             settings.FileList.Clear();
             List<String> attachmentList = mcurrentSelectedEmailCGroupInfo.AttachmentList;
-            foreach (string attch in attachmentList)
+            foreach (string attachment in attachmentList)
             {
-                settings.FileList.Add(new FSItemVM() { AttachmentType = AttachmentType.MoneyBar, DisplayName = attch });
+                settings.FileList.Add(new FSItemVM() { AttachmentType = AttachmentType.MoneyBar, DisplayName = attachment });
             }
         }
 
@@ -562,12 +562,12 @@ namespace QBMoneyBar.ViewModel
 
         public void UpdateCounter(EmailCGroupInfo emailGroup)
         {
-            int emailCount = 0;
+            int transactionsToSend = 0;
             // A group counts as one e-mail if it has at least one transaction to send. For
             // example, groups with 3, 0 and 2 transactions to send give 2 e-mails and 5
             // transactions.
-            EmailsCToSend += ((emailCount = emailGroup.TransactionsToSend) != 0) ? 1 : 0;
-            TransactionsToSend += emailCount;
+            EmailsCToSend += ((transactionsToSend = emailGroup.TransactionsToSend) != 0) ? 1 : 0;
+            TransactionsToSend += transactionsToSend;
             
             TotalTransactions += emailGroup.TotalTransactions;
         }
@@ -644,20 +644,20 @@ namespace QBMoneyBar.ViewModel
                 // fetch.
                 EmailCNativeTransaction emailCNativeTransaction = new EmailCNativeTransaction();
                 ArrayList dbRecordIds = new ArrayList();
-                ArrayList type = new ArrayList();
-                foreach (QBAllIncomeTransactionEntity Entity in TransactionsForNativeTransition)
+                ArrayList transactionTypes = new ArrayList();
+                foreach (QBAllIncomeTransactionEntity transaction in TransactionsForNativeTransition)
                 {
-                    dbRecordIds.Add(Entity.TransId);
+                    dbRecordIds.Add(transaction.TransId);
                     // The counts tell the host how many entries each array holds.
                     emailCNativeTransaction.mDBRecordIdCount = emailCNativeTransaction.mDBRecordIdCount + 1;
-                    type.Add(Entity.Type);
+                    transactionTypes.Add(transaction.Type);
                     emailCNativeTransaction.mTransactionTypeCount = emailCNativeTransaction.mTransactionTypeCount + 1;
                 }
                 // OfType keeps only the boxed values that really are int, and the next line keeps
                 // only real strings. The counts above are incremented once per entity whether or
                 // not its value survives this filter.
                 emailCNativeTransaction.mDBRecordIds = dbRecordIds.OfType<int>().ToArray();
-                emailCNativeTransaction.mTransactionTypes = type.OfType<string>().ToArray();
+                emailCNativeTransaction.mTransactionTypes = transactionTypes.OfType<string>().ToArray();
                 return emailCNativeTransaction;
             }
         }
@@ -737,17 +737,17 @@ namespace QBMoneyBar.ViewModel
             // Clears the map again so that customers from an earlier selection never mix with this
             // one.
             ResetState();
-            foreach (QBAllIncomeTransactionEntity Entities in MoneyBarTransactionList)
+            foreach (QBAllIncomeTransactionEntity transaction in MoneyBarTransactionList)
             {
-                if (Entities.Isselected)
+                if (transaction.Isselected)
                 {
                     // Transactions are grouped by customer name, so two customers sharing a name
                     // end up in the same group.
-                    if (mCustomerTransactionIdsMap.ContainsKey(Entities.Name) == false)
+                    if (mCustomerTransactionIdsMap.ContainsKey(transaction.Name) == false)
                     {
-                        mCustomerTransactionIdsMap[Entities.Name] = new List<QBAllIncomeTransactionEntity>();
+                        mCustomerTransactionIdsMap[transaction.Name] = new List<QBAllIncomeTransactionEntity>();
                     }
-                    mCustomerTransactionIdsMap[Entities.Name].Add(Entities);
+                    mCustomerTransactionIdsMap[transaction.Name].Add(transaction);
                 }
             }
         }
