@@ -299,15 +299,15 @@ namespace QBMoneyBar.ViewModel
             get {return QBMoneyBarDataRepository.Instance.CustomerSearch; }
             set 
             { 
-                QBAllCustomerNameEntity customerName = value;
+                QBAllCustomerNameEntity customer = value;
                 // The selection is stored in the repository before any filtering, so it survives
                 // even if the filtering below throws.
-                QBMoneyBarDataRepository.Instance.CustomerSearch = customerName;                
+                QBMoneyBarDataRepository.Instance.CustomerSearch = customer;                
                 // Sub-customers (Sublevel above 0) get their full name copied into CustomerName,
                 // so the combobox shows the full name for them.
-                if (customerName != null && customerName.Sublevel > 0)
+                if (customer != null && customer.Sublevel > 0)
                 {
-                    customerName.CustomerName = customerName.CustomerFullName;
+                    customer.CustomerName = customer.CustomerFullName;
 
                 }
 
@@ -321,7 +321,7 @@ namespace QBMoneyBar.ViewModel
 
                         // The repository narrows by customer first; the remaining filters are
                         // applied on top, and then the visible collection is refreshed.
-                        QBMoneyBarDataRepository.Instance.SearchCustomer(customerName.CustomerFullName);
+                        QBMoneyBarDataRepository.Instance.SearchCustomer(customer.CustomerFullName);
                         QBMoneyBarDataRepository.Instance.ApplyFilterCriteria(true);
                         QBMoneyBarDataRepository.Instance.RefreshAllTransactionCollection();
                     }
@@ -2574,17 +2574,17 @@ namespace QBMoneyBar.ViewModel
         {
             // All ids are gathered before the first proxy call, so the cache list is not being
             // enumerated while estimates are changed.
-            List<int> list = new List<int>();
+            List<int> selectedIds = new List<int>();
             foreach (QBAllIncomeTransactionEntity transactionEntity in QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityCollectionCacheList)
             {
                 if (transactionEntity != null && transactionEntity.Isselected == true)
                 {
-                    list.Add(transactionEntity.TransId); 
+                    selectedIds.Add(transactionEntity.TransId); 
                 }
             }
-            foreach (int item in list)
+            foreach (int transId in selectedIds)
             {
-                bool bConvert = _proxyToQb.SetEstimateToInActive(item);             
+                bool bConvert = _proxyToQb.SetEstimateToInActive(transId);             
                 // Shows one message per failed id; the remaining ids are still tried.
                 if (bConvert == false)
                     MessageBox.Show("Failed to set estimate as inactive");
@@ -2603,7 +2603,7 @@ namespace QBMoneyBar.ViewModel
                 // The query is deferred, so each Count() and foreach evaluates it again against
                 // the current cache list. Only an Email equal to the empty string counts as
                 // missing; null does not.
-                var transactionEnt1 =
+                var selectedTransactions =
            from transactionEnt in
                QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityCollectionCacheList
            where transactionEnt.Isselected == true && transactionEnt.Email == string.Empty 
@@ -2611,11 +2611,11 @@ namespace QBMoneyBar.ViewModel
                
                 // The dialog repeats while any selected row still has an empty email. Closing it
                 // with anything but OK ends the whole command before the batch email view opens.
-                while (transactionEnt1.Count() !=0)
+                while (selectedTransactions.Count() !=0)
                 {
                     // The list is rebuilt on each pass from the rows still missing an email.
                     QBMoneyBarDataRepository.Instance.QBMissingEmailIdList.Clear();
-                    foreach (QBAllIncomeTransactionEntity qbTransactionEnt in transactionEnt1)
+                    foreach (QBAllIncomeTransactionEntity qbTransactionEnt in selectedTransactions)
                     {
                         QBMissingEmailIdStructure missingEmailIdStruct = new QBMissingEmailIdStructure();
                         // The customer id is found by matching the row's Name to CustomerFullName
@@ -2628,11 +2628,11 @@ namespace QBMoneyBar.ViewModel
                         // One entry per customer name: three selected rows for two customers give
                         // two entries. When no entry has the name, FirstOrDefault yields null,
                         // IndexOf returns -1 and the entry is added.
-                        int Index = QBMoneyBarDataRepository.Instance.QBMissingEmailIdList.IndexOf
+                        int existingIndex = QBMoneyBarDataRepository.Instance.QBMissingEmailIdList.IndexOf
                             ((from x in QBMoneyBarDataRepository.Instance.QBMissingEmailIdList
                               where x.CustomerName == missingEmailIdStruct.CustomerName
                               select x).FirstOrDefault());
-                        if (Index == -1)
+                        if (existingIndex == -1)
                             QBMoneyBarDataRepository.Instance.QBMissingEmailIdList.Add(missingEmailIdStruct);
                     }
 
@@ -2662,7 +2662,7 @@ namespace QBMoneyBar.ViewModel
                     {
                         return;
                     }
-                    transactionEnt1 =
+                    selectedTransactions =
                     from transactionEnt in
                         QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityCollectionCacheList
                     where transactionEnt.Isselected == true && transactionEnt.Email == string.Empty
@@ -2671,13 +2671,13 @@ namespace QBMoneyBar.ViewModel
 
                 // Only selected rows count, and the batch email view opens only if at least one
                 // exists.
-                transactionEnt1 =
+                selectedTransactions =
                     from transactionEnt in
                         QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityCollectionCacheList
                     where transactionEnt.Isselected == true
                     select transactionEnt;
                 
-                if (transactionEnt1.Count() != 0)
+                if (selectedTransactions.Count() != 0)
                 {
                     try
                     {
@@ -2968,7 +2968,7 @@ namespace QBMoneyBar.ViewModel
                     {
                         foreach (XElement itemEle in xDoc.Descendants("AllCustomerName"))
                         {
-                            QBAllCustomerNameEntity qbAllcus = new QBAllCustomerNameEntity
+                            QBAllCustomerNameEntity customer = new QBAllCustomerNameEntity
                             {
                                 CustomerName = itemEle.Element("QBCustomerName").Value,
                                 CustomerFullName = itemEle.Element("QBCustomerFullName").Value, 
@@ -2980,7 +2980,7 @@ namespace QBMoneyBar.ViewModel
 
                             };
                             
-                            QBMoneyBarDataRepository.Instance.AddAllCustomerData(qbAllcus);
+                            QBMoneyBarDataRepository.Instance.AddAllCustomerData(customer);
                         }
                     }
                 }
@@ -3019,7 +3019,7 @@ namespace QBMoneyBar.ViewModel
                     {
                         foreach (XElement itemEle in xDoc.Descendants("AllCustomerName"))
                         {
-                            QBAllCustomerNameEntity qbAllcus = new QBAllCustomerNameEntity
+                            QBAllCustomerNameEntity customer = new QBAllCustomerNameEntity
                             {
                                 CustomerName = itemEle.Element("QBCustomerName").Value,
                                 CustomerFullName = itemEle.Element("QBCustomerFullName").Value,
@@ -3038,13 +3038,13 @@ namespace QBMoneyBar.ViewModel
                             switch (ops)
                             {
                                 case CustomerOperation.Add:
-                                    QBMoneyBarDataRepository.Instance.AddCustomerData(qbAllcus);
+                                    QBMoneyBarDataRepository.Instance.AddCustomerData(customer);
                                     break;
                                 case CustomerOperation.Update:
-                                    QBMoneyBarDataRepository.Instance.UpdateCustomerData( qbAllcus);
+                                    QBMoneyBarDataRepository.Instance.UpdateCustomerData( customer);
                                     break;
                                 case CustomerOperation.Delete:
-                                    QBMoneyBarDataRepository.Instance.DeleteCustomerData(qbAllcus);
+                                    QBMoneyBarDataRepository.Instance.DeleteCustomerData(customer);
                                     break;
                             } 
                         }
