@@ -2794,7 +2794,7 @@ namespace QBMoneyBar.ViewModel
             bool isInvoice = false;
             // The type codes passed to BatchPrintTransaction are 0 for invoices, 1 for credit
             // memos, 2 for sales orders and 3 for sales receipts.
-            short sTransType = (short)0; // Invoice
+            short sTransType = 0; // Invoice
             string sStrTransIds = string.Empty;
 
             foreach (QBAllIncomeTransactionEntity transactionEntity in QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityCollectionCacheList)
@@ -2822,7 +2822,7 @@ namespace QBMoneyBar.ViewModel
         {
             bool isSelected = false;
             bool isCreditMemo = false;
-            short sTransType = (short)1; // CreditMemo
+            short sTransType = 1; // CreditMemo
             string sStrTransIds = string.Empty;
 
             foreach (QBAllIncomeTransactionEntity transactionEntity in QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityCollectionCacheList)
@@ -2849,7 +2849,7 @@ namespace QBMoneyBar.ViewModel
         {
             bool isSelected = false;
             bool isSalesOrder = false;
-            short sTransType = (short)2; // SalesOrder
+            short sTransType = 2; // SalesOrder
             string sStrTransIds = string.Empty;
 
             foreach (QBAllIncomeTransactionEntity transactionEntity in QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityCollectionCacheList)
@@ -2877,7 +2877,7 @@ namespace QBMoneyBar.ViewModel
             bool isSelected = false;
             bool isSalesReceipt = false;
             string sStrTransIds = string.Empty;
-            short sTransType = (short)3; //SalesReceipt
+            short sTransType = 3; //SalesReceipt
 
             foreach (QBAllIncomeTransactionEntity transactionEntity in QBMoneyBarDataRepository.Instance.QBAllIncomeTransactionEntityCollectionCacheList)
             {
