@@ -233,16 +233,16 @@ namespace QBMoneyBar
       /// <summary>
       /// Loads the remaining grid data whenever the dispatcher goes idle and unhooks itself once all data is loaded.
       /// </summary>
-      /// <param name="obj">the dispatcher</param>
+      /// <param name="sender">the dispatcher</param>
       /// <param name="args">event args</param>
-      public static void DispatcherInactiveHandler ( object obj, EventArgs args )
+      public static void DispatcherInactiveHandler ( object sender, EventArgs args )
       {
         // A false result means no grid data remains. The handler then unhooks itself, logs the
         // time since construction and marks the data as loaded.
         if(!QBMoneyBarEstimateEntityData.LoadRemainingMoneybarGridData())
         {
-          Dispatcher obj1 = (Dispatcher)obj;
-          obj1.Hooks.DispatcherInactive -= dispatchInactiveHandler;
+          Dispatcher dispatcher = (Dispatcher)sender;
+          dispatcher.Hooks.DispatcherInactive -= dispatchInactiveHandler;
           ManagedCommon.Utils.Tracing.TraceMessage.Info("Total Load Time = " + (DateTime.Now - startTime).TotalMilliseconds.ToString());
           QBMoneyBarDataRepository.Instance.IsDataLoaded = true;
         }
