@@ -562,10 +562,9 @@ namespace IUSIntegrator
                     UpdateCompanyInfoToServer(ref irm);
                 }
             }
-            catch(IUSWrapperException i)
+            catch(IUSWrapperException ex)
             {
-                IUSIntegratorException iuie = new IUSIntegratorException(i.StatusCode, i.StatusDescription);
-                throw iuie;
+                throw new IUSIntegratorException(ex.StatusCode, ex.StatusDescription);
             }
             return irm;
         }
@@ -630,10 +629,9 @@ namespace IUSIntegrator
                     {
                         irm = m_iusWrapper.ReadRealmInfo(irm1.realmId);
                     }
-                    catch (IUSWrapperException i)
+                    catch (IUSWrapperException ex)
                     {
-                        IUSIntegratorException iuie = new IUSIntegratorException(i.StatusCode, i.StatusDescription);
-                        throw iuie;
+                        throw new IUSIntegratorException(ex.StatusCode, ex.StatusDescription);
                     }
                 }
             }
@@ -666,10 +664,9 @@ namespace IUSIntegrator
                     this.UpdateIDsIfRequired(mapData, ref rm);
                 }
             }
-            catch(IUSWrapperException i)
+            catch(IUSWrapperException ex)
             {
-                IUSIntegratorException iuie = new IUSIntegratorException(i.StatusCode, i.StatusDescription);
-                throw iuie;
+                throw new IUSIntegratorException(ex.StatusCode, ex.StatusDescription);
             }
             return mapData;
         }
@@ -705,10 +702,9 @@ namespace IUSIntegrator
                     m_ecoNedWrapper.UpdatLocaleHash();
                 }
             }
-            catch (IUSWrapperException i)
+            catch (IUSWrapperException ex)
             {
-                IUSIntegratorException iuie = new IUSIntegratorException(i.StatusCode, i.StatusDescription);
-                throw iuie;
+                throw new IUSIntegratorException(ex.StatusCode, ex.StatusDescription);
             }
         }
     }
@@ -911,10 +907,9 @@ namespace IUSIntegrator
                     }
                 }
             }
-            catch (IUSWrapperException i)
+            catch (IUSWrapperException ex)
             {
-                IUSIntegratorException iuie = new IUSIntegratorException(i.StatusCode, i.StatusDescription);
-                throw iuie;
+                throw new IUSIntegratorException(ex.StatusCode, ex.StatusDescription);
             }
             return dictionary;
             }
@@ -930,10 +925,9 @@ namespace IUSIntegrator
                 // field unset.
                 irm = new IRealm(rm);
             }
-            catch (IUSWrapperException i)
+            catch (IUSWrapperException ex)
             {
-                IUSIntegratorException iuie = new IUSIntegratorException(i.StatusCode, i.StatusDescription);
-                throw iuie;
+                throw new IUSIntegratorException(ex.StatusCode, ex.StatusDescription);
             }
             return irm;
         }
@@ -986,10 +980,9 @@ namespace IUSIntegrator
             {
                 user = iusWrapperUnit.GetUserInfo();
             }
-            catch (IUSWrapperException i)
+            catch (IUSWrapperException ex)
             {
-                IUSIntegratorException iuie = new IUSIntegratorException(i.StatusCode, i.StatusDescription);
-                throw iuie;
+                throw new IUSIntegratorException(ex.StatusCode, ex.StatusDescription);
             }
             return user;
         }
@@ -1000,11 +993,11 @@ namespace IUSIntegrator
             {
                 iusWrapperUnit.UpdateUserInfo(usr, password);
             }
-            catch (IUSWrapperException i)
+            catch (IUSWrapperException ex)
             {
                 // Server errors are returned as a status description instead of being thrown. An
                 // empty string means the update succeeded.
-                status = i.StatusDescription;
+                status = ex.StatusDescription;
             }
             return status;
         }
