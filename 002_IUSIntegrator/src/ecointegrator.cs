@@ -372,7 +372,7 @@ namespace IUSIntegrator
         private string ComputeHashSignature()
         {
             CompanyInfo ci = js.Deserialize<CompanyInfo>(iPI.CompanyInfo);
-            string str = ci.DisplayName + ci.LegalName + ci.Address.address1 + ci.Address.address2 +
+            string syncedFields = ci.DisplayName + ci.LegalName + ci.Address.address1 + ci.Address.address2 +
                          ci.Address.city + ci.Address.state + ci.Address.country + ci.Address.Zip +
                          ci.Email + ci.Phone.FullNumber + ci.Fax.FullNumber + ci.CompanyAddress.AddressLine1 +
                          ci.CompanyAddress.AddressLine2 + ci.CompanyAddress.AddressLine3 + ci.CompanyAddress.AddressLine4 +
@@ -381,7 +381,7 @@ namespace IUSIntegrator
             hmac.Key = System.Text.Encoding.ASCII.GetBytes(Key);
             // ASCII encoding turns non-ASCII characters into '?', so edits that only swap one such
             // character for another are not detected.
-            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(str);
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(syncedFields);
             byte[] hash = hmac.ComputeHash(bytes);
             return Convert.ToBase64String(hash);
         }
@@ -402,7 +402,7 @@ namespace IUSIntegrator
         /// Stores the hash of the current local data. It must run only after a successful push;
         /// otherwise later local edits compared against it would look unchanged.
         /// </summary>
-        public void UpdatLocaleHash()
+        public void UpdateLocalHash()
         {
             string hashValue = ComputeHashSignature();
             iPI.set_SaveDBPrefsvalueforKey(LocalHashValue, hashValue);
@@ -622,12 +622,12 @@ namespace IUSIntegrator
             }
             else
             {
-                IRealm irm1 = m_ecoNedWrapper.ReadCompanyInfo();
-                if (!String.IsNullOrEmpty(irm1.realmId) && m_iusWrapper != null)
+                IRealm localRealm = m_ecoNedWrapper.ReadCompanyInfo();
+                if (!String.IsNullOrEmpty(localRealm.realmId) && m_iusWrapper != null)
                 {
                     try
                     {
-                        irm = m_iusWrapper.ReadRealmInfo(irm1.realmId);
+                        irm = m_iusWrapper.ReadRealmInfo(localRealm.realmId);
                     }
                     catch (IUSWrapperException ex)
                     {
@@ -678,7 +678,7 @@ namespace IUSIntegrator
         {
             m_ecoNedWrapper.UpdateIDsIfRequired(mapData, ref rm);
             if (mapData != null)
-                m_ecoNedWrapper.UpdatLocaleHash();
+                m_ecoNedWrapper.UpdateLocalHash();
         }
         public bool doRealmExist()
         {
@@ -699,7 +699,7 @@ namespace IUSIntegrator
                     IDictionary<string, string> dictionary = null;
                     dictionary = m_iusWrapper.CreateRealm(realm);
                     m_ecoNedWrapper.UpdateIDsIfRequired(dictionary, ref realm);
-                    m_ecoNedWrapper.UpdatLocaleHash();
+                    m_ecoNedWrapper.UpdateLocalHash();
                 }
             }
             catch (IUSWrapperException ex)
