@@ -696,8 +696,7 @@ namespace IUSIntegrator
                     createIUSWrapper();
                 if (m_iusWrapper != null)
                 {
-                    IDictionary<string, string> dictionary = null;
-                    dictionary = m_iusWrapper.CreateRealm(realm);
+                    IDictionary<string, string> dictionary = m_iusWrapper.CreateRealm(realm);
                     m_ecoNedWrapper.UpdateIDsIfRequired(dictionary, ref realm);
                     m_ecoNedWrapper.UpdateLocalHash();
                 }
@@ -934,8 +933,7 @@ namespace IUSIntegrator
         public IDictionary<string, string> CreateRealm(IRealm irm)
         {
             Realm inrm = this.GetRealmFromIRealm(irm, true);
-            Realm rm = null;
-            rm = iusWrapperUnit.CreateRealm(inrm);
+            Realm rm = iusWrapperUnit.CreateRealm(inrm);
             IDictionary<string, string> dictionary = null;
             if (rm != null)
             {
