@@ -505,7 +505,7 @@ namespace OLB_AliasesMgmt.WPF.Model
         /// <summary>
         /// Implement logic to validate entered Rule definition params before displaying to the user.
         /// </summary>
-        public void UpdateIsValid1()
+        public void UpdateIsValidByNameAndDescription()
         {
             if (_ruleName == string.Empty)
             {

@@ -606,8 +606,8 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
         }
 
         /// <summary>
-        /// Save is enabled only for a valid rule. UpdateIsValid1 is consulted only when the first
-        /// check fails, so it can still turn IsValid true.
+        /// Save is enabled only for a valid rule. UpdateIsValidByNameAndDescription is consulted
+        /// only when the first check fails, so it can still turn IsValid true.
         /// </summary>
         private bool OnLaunchSaveRuleCommandCanExecute(object parameter)
         {
@@ -616,7 +616,7 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
                 CurrentRuleModel.UpdateIsValid();
                 if(!CurrentRuleModel.IsValid)
                 {
-                    CurrentRuleModel.UpdateIsValid1();
+                    CurrentRuleModel.UpdateIsValidByNameAndDescription();
                 }
 
                 return CurrentRuleModel.IsValid;
@@ -699,7 +699,7 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
             // Both validation steps run here, unlike the CanExecute check, so IsValid reflects the
             // second check when the rule is saved.
             CurrentRuleModel.UpdateIsValid();
-            CurrentRuleModel.UpdateIsValid1();
+            CurrentRuleModel.UpdateIsValidByNameAndDescription();
             if (!CurrentRuleModel.IsValid)
             {
                 MessageBox.Show("Current Rule is not valid. Can't save it.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
