@@ -93,11 +93,11 @@ namespace OLB_AliasesMgmt.WPF.Model
             // here, while whitespace is kept.
             if (categorize != null && categorize != String.Empty && categorize != "")
             {
-                CategorizeAction action1 = new CategorizeAction(categorize, 1);
+                CategorizeAction categorizeAction = new CategorizeAction(categorize, 1);
 
                 ActionDescription += DisplayStringResources.RuleList_DescriptionConditionOperatorAnd;
                 ActionDescription += String.Format(DisplayStringResources.RuleList_DescriptionActionCategorize, categorize);
-                this.ActionList.Add(action1);
+                this.ActionList.Add(categorizeAction);
             }
             ruleDesc += this.ActionDescription;
 
@@ -311,12 +311,12 @@ namespace OLB_AliasesMgmt.WPF.Model
             bool result = true;
             if (indexInList < this._actionList.Count() && indexInList >= 0)
             {
-                ActionBase conditionToRemove = this._actionList[indexInList];
+                ActionBase actionToRemove = this._actionList[indexInList];
                 for (int i = indexInList + 1; i < this._actionList.Count(); i++)
                 {
                     this._actionList[i].CurrentOperationType.IndexInCurrentList -= 1;
                 }
-                this._actionList.Remove(conditionToRemove);
+                this._actionList.Remove(actionToRemove);
             }
             return result;
         }
