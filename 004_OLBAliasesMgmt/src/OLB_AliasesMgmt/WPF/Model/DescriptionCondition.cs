@@ -152,11 +152,11 @@ namespace OLB_AliasesMgmt.WPF.Model
             {
                 // If no option name matches exactly, the selection keeps its prior value, possibly
                 // null.
-                foreach (var v in DescriptionRuleOptions)
+                foreach (var option in DescriptionRuleOptions)
                 {
-                    if (v.DescriptionRuleOptionName.CompareTo(DescriptionRule) == 0)
+                    if (option.DescriptionRuleOptionName.CompareTo(DescriptionRule) == 0)
                     {
-                        _selectedDescriptionRule = v;
+                        _selectedDescriptionRule = option;
                         break;
                     }
                 }

@@ -106,38 +106,38 @@ namespace OLB_AliasesMgmt.WPF.Model
             _descriptionRuleOptions =
                 new ObservableCollection<DesciptionRuleOption>();
             // Counts come from static strings; a non-numeric value throws FormatException.
-            var n = int.Parse(RuleStaticData.DescriptionRuleOptionsCount);
-            for (var i = 0; i < n; i++)
+            var optionCount = int.Parse(RuleStaticData.DescriptionRuleOptionsCount);
+            for (var i = 0; i < optionCount; i++)
             {
                 // Resource keys are one-based: DESC_RULE_OPTION_1 through _n.
                 var index = i + 1;
-                var d = new DesciptionRuleOption
+                var descriptionOption = new DesciptionRuleOption
                 {
                     Id = index,
                     DescriptionRuleOptionName = DisplayStringResources.ResourceManager.GetString("DESC_RULE_OPTION_" + index)
                 };
-                _descriptionRuleOptions.Add(d);
+                _descriptionRuleOptions.Add(descriptionOption);
             }
 
             _actionOptions = new ObservableCollection<ActionOption>();
-            n = int.Parse(RuleStaticData.ActionOptionsCount);
-            for (var i = 0; i < n; i++)
+            optionCount = int.Parse(RuleStaticData.ActionOptionsCount);
+            for (var i = 0; i < optionCount; i++)
             {
                 var index = i + 1;
-                var a = new ActionOption
+                var actionOption = new ActionOption
                 {
                     Id = index,
                     ActionOptionName = DisplayStringResources.ResourceManager.GetString("ACTION_OPTION_" + index)
                 };
                 // Only options named exactly Rename or Categorize are kept, so action indexes
                 // shift when others are skipped.
-                if (a.ActionOptionName.Equals("Rename"))
+                if (actionOption.ActionOptionName.Equals("Rename"))
                 {
-                    _actionOptions.Add(a);
+                    _actionOptions.Add(actionOption);
                 }
-                else if (a.ActionOptionName.Equals("Categorize"))
+                else if (actionOption.ActionOptionName.Equals("Categorize"))
                 {
-                    _actionOptions.Add(a);
+                    _actionOptions.Add(actionOption);
                 }
             }
         }
@@ -194,8 +194,8 @@ namespace OLB_AliasesMgmt.WPF.Model
                 // list is empty.
                 for (var i = 0; i < _rulesList.Count(); i--,i++)
                 {
-                        var rule11 = _rulesList[i];
-                        _rulesList.Remove(rule11);
+                        var oldRule = _rulesList[i];
+                        _rulesList.Remove(oldRule);
                 }
             }
             // Empty or null XML leaves the list empty.
