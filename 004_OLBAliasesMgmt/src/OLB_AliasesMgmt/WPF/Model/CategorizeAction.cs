@@ -53,12 +53,11 @@ namespace OLB_AliasesMgmt.WPF.Model
         /// </summary>
         public TxnMappingRulesTxnMappingRuleAction GetXmlObject()
         {
-            var xmlAction = new TxnMappingRulesTxnMappingRuleAction()
+            return new TxnMappingRulesTxnMappingRuleAction()
                                 {
                                     value = this.ComboText,
                                     type = "Categorize"
                                 };
-            return xmlAction;
         }
 
       
@@ -85,12 +84,11 @@ namespace OLB_AliasesMgmt.WPF.Model
         }
         public TxnMappingRulesTxnMappingRuleAction GetXmlObject(string actionType)
         {
-            var xmlAction = new TxnMappingRulesTxnMappingRuleAction()
+            return new TxnMappingRulesTxnMappingRuleAction()
             {
                 value = this.ComboText,
                 type = actionType
             };
-            return xmlAction;
         }
      
 

@@ -226,14 +226,13 @@ namespace OLB_AliasesMgmt.WPF.Model
         /// </summary>
         public TxnMappingRulesTxnMappingRuleCondition GetXmlObject()
         {
-            var descriptionXmlCondition = new TxnMappingRulesTxnMappingRuleCondition()
+            return new TxnMappingRulesTxnMappingRuleCondition()
             {
                 value = this.DescriptionToMatch,
                 NextLogicalOperator = this.NextRuleOperator == OperatorLogic.AND ? "AND" : "OR",
                 operation = this.SelectedDescriptionRule.DescriptionRuleOptionName,
                 type = "Description"
             };
-            return descriptionXmlCondition;
         }
 
  

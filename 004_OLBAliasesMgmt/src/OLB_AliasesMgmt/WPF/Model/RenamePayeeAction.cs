@@ -50,13 +50,11 @@ namespace OLB_AliasesMgmt.WPF.Model
         /// </summary>
         public TxnMappingRulesTxnMappingRuleAction GetXmlObject(string actionType)
         {
-            TxnMappingRulesTxnMappingRuleAction action =
-                new TxnMappingRulesTxnMappingRuleAction()
+            return new TxnMappingRulesTxnMappingRuleAction()
                 {
                     value = this.ComboText,
                     type = actionType
                 };
-            return action;
         }
 
         /// <summary>

@@ -190,9 +190,7 @@ namespace OLB_AliasesMgmt.WPF.Model
         /// </summary>
         private static IEnumerable<TxnMappingRulesTxnMappingRuleCondition> ConditionsQuery(TxnMappingRulesTxnMappingRule txnRule, string type)
         {
-            IEnumerable<TxnMappingRulesTxnMappingRuleCondition> conditions = txnRule.Conditions.Where(
-                                                                                                q => q.type.Equals(type));
-            return conditions;
+            return txnRule.Conditions.Where(q => q.type.Equals(type));
         }
 
         public void InitializeDescriptionConditions(ObservableCollection<DescriptionCondition> baseList)
@@ -205,8 +203,6 @@ namespace OLB_AliasesMgmt.WPF.Model
         // Adds a new Rule condition entry after the current index specified as it's param. Handles associated indices for existing conditions and object to add as well.
         public bool AddNewDescriptionCondition(int indexToAddAfter)
         {
-            bool result = true;
-
             // Items after the insertion point move down by one, so their stored indices have to be
             // raised before the insert to stay equal to their positions.
             for (int i = indexToAddAfter + 1; i < this._descriptionConditionList.Count(); i++)
@@ -220,12 +216,11 @@ namespace OLB_AliasesMgmt.WPF.Model
             this._descriptionConditionList.Insert(indexToAddAfter + 1, newCondition);
             // This needs DescriptionConditionListView, which is only built once the list exists.
             this.DescriptionConditionListView.Refresh();
-            return result;
+            return true;
         }
 
         public bool RemoveDescriptionCondition(int indexInList)
         {
-            bool result = true;
             // An index outside the list is ignored and the method still returns true.
             if (indexInList < this._descriptionConditionList.Count() && indexInList >= 0)
             {
@@ -237,7 +232,7 @@ namespace OLB_AliasesMgmt.WPF.Model
                 this._descriptionConditionList.Remove(conditionToRemove);
 
             }
-            return result;
+            return true;
         }
 
         public void InitializeAmountConditions(ObservableCollection<AmountCondition> baseList)
@@ -251,16 +246,13 @@ namespace OLB_AliasesMgmt.WPF.Model
 
         public bool AddNewAmountCondition()
         {
-            bool result = true;
-
-            return result;
+            return true;
 
         }
 
         public bool RemoveCurrentAmountCondition()
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         public void InitializeActions(ObservableCollection<IAction> baseList)
@@ -279,7 +271,6 @@ namespace OLB_AliasesMgmt.WPF.Model
         /// </summary>
         public bool AddNewAction(OperationType currentOperation)
         {
-            bool result = true;
             for (int i = (currentOperation.IndexInCurrentList + 1); i < this._actionList.Count(); i++)
             {
                 this._actionList[i].CurrentOperationType.IndexInCurrentList += 1;
@@ -302,13 +293,12 @@ namespace OLB_AliasesMgmt.WPF.Model
 
             this.ActionListView.Refresh();
 
-            return result;
+            return true;
 
         }
 
         public bool RemoveCurrentAction(int indexInList)
         {
-            bool result = true;
             if (indexInList < this._actionList.Count() && indexInList >= 0)
             {
                 ActionBase actionToRemove = this._actionList[indexInList];
@@ -318,7 +308,7 @@ namespace OLB_AliasesMgmt.WPF.Model
                 }
                 this._actionList.Remove(actionToRemove);
             }
-            return result;
+            return true;
         }
 
 

@@ -258,8 +258,7 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
             {
                 // CurrentRuleOperation is formatted with its enum name, e.g. "Add" or "Edit"
                 // followed by the resource title.
-                string result = String.Format("{0} {1}", CurrentRuleOperation, DisplayStringResources.RuleWindowTitle);
-                return result;
+                return String.Format("{0} {1}", CurrentRuleOperation, DisplayStringResources.RuleWindowTitle);
             }
         }
 
@@ -290,14 +289,12 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
         #region Handlers for Commands
         private bool OnLaunchAddRuleCommandCanExecute(object parameter)
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         private bool OnLaunchEditRuleCommandCanExecute(object parameter)
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         /// <summary>
@@ -535,8 +532,7 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
 
         private bool OnLaunchDeleteRuleCommandCanExecute(object parameter)
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         
@@ -568,10 +564,9 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
                 string xmlModified = CurrentRuleModel.GetUpdatedXmlObject(true);
 
                 ProxyToQb = new ProxyQBOLB();
-                bool retValue = false;
                 // The list is only changed after the host confirms the delete. On failure the rule
                 // stays listed.
-                retValue = ProxyToQb.DeleteAlias(xmlModified);
+                bool retValue = ProxyToQb.DeleteAlias(xmlModified);
                 if (!retValue)
                 {
                     CustomMessageBox.Show("Tell QuickBooks how to handle this rule: select something that renames the transaction.", "Error", MessageBoxButton.OK);
