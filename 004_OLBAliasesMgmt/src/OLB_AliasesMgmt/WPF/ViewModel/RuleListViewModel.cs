@@ -713,11 +713,10 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
                 bool retValue = false;
                 if (CurrentRuleOperation == RuleOperation.Add)
                 {
-                    ObservableCollection<RuleModel> t = this.RuleRepositoryInstance.RulesList;
+                    ObservableCollection<RuleModel> rules = this.RuleRepositoryInstance.RulesList;
                     // Rule names are unique ignoring case, e.g. "Rent" clashes with "RENT".
-                    foreach (RuleModel r in t)
+                    foreach (RuleModel r in rules)
                     {
-                        string.Compare(this.CurrentRuleModel.RuleName, r.RuleName, StringComparison.OrdinalIgnoreCase);
                         if (string.Compare(this.CurrentRuleModel.RuleName, r.RuleName, StringComparison.OrdinalIgnoreCase) == 0)
                         {
                             CustomMessageBox.Show("Couldn't save Rule. RuleName cannot be duplicated", "Error", MessageBoxButton.OK);
@@ -744,8 +743,8 @@ namespace OLB_AliasesMgmt.WPF.ViewModel
                     // case alone is accepted; an unchanged name is not checked.
                     if (ruleNameBeforeEdit != CurrentRuleModel.RuleName)
                     {
-                        ObservableCollection<RuleModel> t = this.RuleRepositoryInstance.RulesList;
-                        foreach (RuleModel r in t)
+                        ObservableCollection<RuleModel> rules = this.RuleRepositoryInstance.RulesList;
+                        foreach (RuleModel r in rules)
                         {
                             if (!ReferenceEquals(r, _previousRuleModel) && string.Compare(this.CurrentRuleModel.RuleName, r.RuleName, StringComparison.OrdinalIgnoreCase) == 0)
                             {
