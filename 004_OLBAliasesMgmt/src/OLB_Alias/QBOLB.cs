@@ -116,42 +116,26 @@ namespace OLB_Alias
         /// </summary>
         public bool SaveAliases(string strXMLAliasUpdate)
         {
-            bool bRet = false;
-
             string strCommand = GetCommand("AddQBAliases");
-            bRet = ExecuteQBCommand(strCommand, strXMLAliasUpdate);
-
-            return bRet;
+            return ExecuteQBCommand(strCommand, strXMLAliasUpdate);
         }
 
         public bool SaveAliasesAndApplyDelta (string strXMLAliasUpdate)
         {
-            bool bRet = false;
-
             string strCommand = GetCommand("AddQBAliasesAndApplyDelta");
-            bRet = ExecuteQBCommand(strCommand, strXMLAliasUpdate);
-
-            return bRet;
+            return ExecuteQBCommand(strCommand, strXMLAliasUpdate);
         }
 
         public bool EditSaveAlias(string strXMLAliasUpdate)
         {
-            bool bRet = false;
-
             string strCommand = GetCommand("EditQBAlias");
-            bRet = ExecuteQBCommand(strCommand, strXMLAliasUpdate);
-
-            return bRet;
+            return ExecuteQBCommand(strCommand, strXMLAliasUpdate);
         }
 
         public bool DeleteAlias(string strXMLAliasUpdate)
         {
-            bool bRet = false;
-
             string strCommand = GetCommand("DeleteQBAlias");
-            bRet = ExecuteQBCommand(strCommand, strXMLAliasUpdate);
-
-            return bRet;
+            return ExecuteQBCommand(strCommand, strXMLAliasUpdate);
         }
 
         /// <summary>
