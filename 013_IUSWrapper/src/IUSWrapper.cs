@@ -113,12 +113,11 @@ namespace IUSWrapper
       /// </summary>
       private bool SetOAuthToken(OAuthToken oauthTokens)
       {
-         bool bError = false;
          // A null oauthTokens throws here, before any field is checked.
          if (string.IsNullOrEmpty(oauthTokens.AccessSecret) || string.IsNullOrEmpty(oauthTokens.AccessToken) ||
             string.IsNullOrEmpty(oauthTokens.ConsumerKey) || string.IsNullOrEmpty(oauthTokens.ConsumerSecret))
          {
-            return bError;
+            return false;
          }
          m_authTokens = new OAuthToken();
          m_authTokens.ConsumerKey = oauthTokens.ConsumerKey;
@@ -135,17 +134,17 @@ namespace IUSWrapper
          // The true result means the tokens were accepted. The server override and the serializer
          // are only set up in that case. Otherwise m_authTokens and m_jSeralizer stay null, and
          // every API call that uses them fails.
-         bool bError = SetOAuthToken(oauthTokens); 
-         if(bError)
+         bool tokensAccepted = SetOAuthToken(oauthTokens); 
+         if(tokensAccepted)
          {                    
             //Check the QBEnvironment class to find out if IUS
             //server needs to be modified.
-            ManagedCommon.QBEnvironment.QBEnvironment m_IUSQBEnv = ManagedCommon.QBEnvironment.QBEnvironment.CreateQBEnvironment();
-            if (m_IUSQBEnv != null)
+            ManagedCommon.QBEnvironment.QBEnvironment qbEnvironment = ManagedCommon.QBEnvironment.QBEnvironment.CreateQBEnvironment();
+            if (qbEnvironment != null)
             {
                // An environment entry for "IUS" replaces the production base URL. An empty or
                // missing entry keeps production.
-               string ius_server = m_IUSQBEnv.ReadBaseURLForKey("IUS");
+               string ius_server = qbEnvironment.ReadBaseURLForKey("IUS");
                if (!string.IsNullOrEmpty(ius_server))
                {
                   m_strIUSServer = ius_server;
