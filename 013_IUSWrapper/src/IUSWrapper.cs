@@ -182,9 +182,7 @@ namespace IUSWrapper
          {
          Stream receiveStream = response.GetResponseStream();
          StreamReader readStream = new StreamReader(receiveStream);
-         string data = string.Empty;
-         data = readStream.ReadToEnd();
-         return data;
+         return readStream.ReadToEnd();
          }
       }
       /// <summary>
@@ -215,8 +213,7 @@ namespace IUSWrapper
          {
          Stream receiveStream = response.GetResponseStream();
          StreamReader readStream = new StreamReader(receiveStream);
-         string ret = readStream.ReadToEnd();   
-         return ret;
+         return readStream.ReadToEnd();
          }
       }
       
