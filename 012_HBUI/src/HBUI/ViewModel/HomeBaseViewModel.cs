@@ -139,8 +139,8 @@ namespace HBUI.ViewModel
                  qbOauth.ConsumerSecret = tokens.ConsumerKeySecret;
 
                 // fetchUserInfo
-                IUSWrapperUnit _iusInfo = new IUSWrapperUnit(qbOauth);
-                User user = _iusInfo.GetUserInfo();
+                IUSWrapperUnit iusWrapper = new IUSWrapperUnit(qbOauth);
+                User user = iusWrapper.GetUserInfo();
                 if (user == null)
                 {
                     TraceMessage.Error("Fetched from IUS : User is NULL ");
@@ -161,11 +161,11 @@ namespace HBUI.ViewModel
                 TraceMessage.Debug("Fetched from UniReg : CAN value is " + canValue);
 
                 // fetchBillingProfileInfo
-                EISData interServe = EISData.GetEISDataInstance();
-                interServe.SetOAuth(tokens.ConsumerKey, tokens.ConsumerKeySecret, tokens.AccessKey, tokens.AccessKeySecret);
-                interServe.SetAuthID(user.userId);
-                interServe.SetCustomerAccountNumber(canValue);
-                Customer = interServe.GetBillingProfile();
+                EISData eisData = EISData.GetEISDataInstance();
+                eisData.SetOAuth(tokens.ConsumerKey, tokens.ConsumerKeySecret, tokens.AccessKey, tokens.AccessKeySecret);
+                eisData.SetAuthID(user.userId);
+                eisData.SetCustomerAccountNumber(canValue);
+                Customer = eisData.GetBillingProfile();
 
                 if (Customer == null)
                     TraceMessage.Error("Fetched from EIS : Customer is NULL ");
