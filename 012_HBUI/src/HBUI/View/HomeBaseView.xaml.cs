@@ -566,7 +566,7 @@ namespace HBUI.View
                 tb.Visibility = Visibility.Collapsed;
             }
 
-            BrushConverter brukvalue = new System.Windows.Media.BrushConverter();
+            BrushConverter brushConverter = new System.Windows.Media.BrushConverter();
             int j = 0;
             bool linkedToPrevious = false;
             for (int i = currPtr;
@@ -643,13 +643,13 @@ namespace HBUI.View
                     if (linkedToPrevious && ent.EntitlementLinkId != "LinkToPrevious" && j > 0)
                     {
                         subscriptions[j - 1].BorderThickness = new System.Windows.Thickness(4);
-                        subscriptions[j - 1].BorderBrush = (System.Windows.Media.Brush)brukvalue.ConvertFrom("#FFCCCCCC");
+                        subscriptions[j - 1].BorderBrush = (System.Windows.Media.Brush)brushConverter.ConvertFrom("#FFCCCCCC");
                         linkedToPrevious = false;
                     }
                     else if (ent.EntitlementLinkId == "LinkToPrevious" && j > 0)
                     {
                         subscriptions[j - 1].BorderThickness = new System.Windows.Thickness(4);
-                        subscriptions[j - 1].BorderBrush = (System.Windows.Media.Brush)brukvalue.ConvertFrom("#FFCCCCCC");
+                        subscriptions[j - 1].BorderBrush = (System.Windows.Media.Brush)brushConverter.ConvertFrom("#FFCCCCCC");
                         linkedToPrevious = true;
                     }
                     
@@ -661,7 +661,7 @@ namespace HBUI.View
                     ManagedCommon.Utils.Tracing.TraceMessage.Error("Subscriptions within loop:" + ex.ToString());
                 }
             }
-            brukvalue = null;
+            brushConverter = null;
             if (currPtr > 0)
             {
                 backBtn.IsEnabled = true;
@@ -752,7 +752,7 @@ namespace HBUI.View
                     tb.Visibility = Visibility.Collapsed;
                 }
 
-                BrushConverter brukvalue = new System.Windows.Media.BrushConverter();
+                BrushConverter brushConverter = new System.Windows.Media.BrushConverter();
                 int j = 0;
                 for (int i = currRecPtr;
                     i < _homeBaseModel._cmpInfo.HBRecommendedEntitlements.Count() && j < recSubscriptions.Count();
