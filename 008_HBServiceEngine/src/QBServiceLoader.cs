@@ -11,7 +11,7 @@ namespace HBServiceEngine
     {
 
         private WorkCompletedCallBack callbackServices;
-        private WORKCOMPLETEDUI m_call;      
+        private WORKCOMPLETEDUI m_uiCallback;      
 
 
         /// <summary>
@@ -20,10 +20,10 @@ namespace HBServiceEngine
         /// </summary>
         public List<IQBService> LoadServices( IQBServiceFinder srvFinder, WORKCOMPLETEDUI callback )
         {
-            List<IQBService> servRef = new List<IQBService>();           
+            List<IQBService> loadedServices = new List<IQBService>();           
             List<string> serviceNames = srvFinder.GetServiceDllNames();
             if (serviceNames == null)
-                return servRef;
+                return loadedServices;
             foreach (string srvName in serviceNames)
             {
                 Assembly asmbl = null;
@@ -61,17 +61,17 @@ namespace HBServiceEngine
                 // Exceptions from CreateService or Init are not caught here, so they end the whole
                 // load and propagate to the caller.
                 IQBService srvInstance = srvCreator.CreateService();
-                m_call = callback;
+                m_uiCallback = callback;
                 // Every service gets this loader's Refresh, which forwards to the callback passed
                 // in.
                 callbackServices = new WorkCompletedCallBack(Refresh);
                 srvInstance.Init(callbackServices);
-                servRef.Add(srvInstance);
+                loadedServices.Add(srvInstance);
 
                 
                 
             }
-            return servRef;
+            return loadedServices;
         }
 
         /// <summary>
@@ -80,9 +80,9 @@ namespace HBServiceEngine
         /// </summary>
         public void Refresh(List<srvMetaData> metaData)
         {               
-            if ( m_call != null)
+            if ( m_uiCallback != null)
             {
-                m_call(metaData);
+                m_uiCallback(metaData);
             }
         }       
     }
