@@ -120,7 +120,7 @@ namespace HBServiceEngine
         // Handlers for all the commands
         #region Region Header
 
-        private void AddNew(object win)
+        private void AddNew(object parameter)
         {
             // Exceptions from any handler are traced and swallowed, so the command never throws to
             // its caller.
