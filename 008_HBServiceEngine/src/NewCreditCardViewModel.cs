@@ -5,13 +5,11 @@ using ManagedCommon.Utils.Tracing;
 
 namespace HBServiceEngine
 {
-    // Some definitions
-    #region Region Header
+    #region Definitions
 
     public class NewCreditCardViewModel : INotifyPropertyChanged
     {
-        // Events
-        #region Region Header
+        #region Events
 
         public event PropertyChangedEventHandler PropertyChanged;
         /// <summary>
@@ -24,8 +22,7 @@ namespace HBServiceEngine
 
         #endregion
 
-        // All Properties
-        #region Region Header
+        #region Properties
 
         //Credit card Add/Delete section
         public ObservableCollection<string> CreditCardTypes { get; private set; }
@@ -34,7 +31,7 @@ namespace HBServiceEngine
 
         #endregion
 
-        #region Region Header
+        #region Commands
 
         //Credit Card Addition
         public Command AddNewCreditCardCommand { get; private set; }
@@ -42,7 +39,7 @@ namespace HBServiceEngine
         #endregion
 
 
-        #region Region Header
+        #region Construction
 
         /// <summary>
         /// Starts with empty fields. The constructor then sets Type, ExpiryMonth and ExpiryYear to
@@ -102,8 +99,7 @@ namespace HBServiceEngine
             set { _newcreditCard = value; }
         }
 
-        // Public Methods
-        #region Region Header
+        #region Public Methods
 
         public virtual void NotifyPropertyChanged(string propertyName)
         {
@@ -117,8 +113,7 @@ namespace HBServiceEngine
 
         #endregion
 
-        // Handlers for all the commands
-        #region Region Header
+        #region Command Handlers
 
         private void AddNew(object parameter)
         {
