@@ -81,21 +81,21 @@ namespace IMServices
             {
                 SERVICEID = "PelleRo";
 
-                string myFilePath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                string assemblyFolder = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 XmlDocument xmldoc = new XmlDocument();
                 try
                 {
-                    string configFile = myFilePath + "\\IMServicesConfig.xml";
+                    string configFile = assemblyFolder + "\\IMServicesConfig.xml";
                     xmldoc.Load(configFile);
 
                     // A missing config file or root node throws and is caught below, so the
                     // defaults stay in place: the card is shown and the new flow is used.
                     if (xmldoc.SelectSingleNode("IMServices").Attributes.Count > 0)
                     {
-                        XmlAttribute name = xmldoc.SelectSingleNode("IMServices").Attributes["Enable"];
-                        if (name != null)
+                        XmlAttribute attribute = xmldoc.SelectSingleNode("IMServices").Attributes["Enable"];
+                        if (attribute != null)
                         {
-                            string valueEnable = name.Value;
+                            string valueEnable = attribute.Value;
 
                             // Only a case-insensitive "false" hides the card, and only "true"
                             // turns on legacy mode. Any other value keeps the default.
@@ -105,12 +105,12 @@ namespace IMServices
                             }
                         }
 
-                        name = xmldoc.SelectSingleNode("IMServices").Attributes["UseLegacy"];
-                        if (name != null)
+                        attribute = xmldoc.SelectSingleNode("IMServices").Attributes["UseLegacy"];
+                        if (attribute != null)
                         {
-                            string UseLegacy = name.Value;
+                            string valueUseLegacy = attribute.Value;
 
-                            if (UseLegacy.ToLower().Equals("true"))
+                            if (valueUseLegacy.ToLower().Equals("true"))
                             {
                                 _useLegacyFlow = true;
                             }
@@ -161,10 +161,10 @@ namespace IMServices
                         QBEnvironment environment = QBEnvironment.CreateQBEnvironment();
                         if (environment != null)
                         {
-                            string str = environment.ReadBaseURLForKey("OrderChecks");
-                            if (!string.IsNullOrEmpty(str))
+                            string orderChecksUrl = environment.ReadBaseURLForKey("OrderChecks");
+                            if (!string.IsNullOrEmpty(orderChecksUrl))
                             {
-                                _orderChecksUrl = str;
+                                _orderChecksUrl = orderChecksUrl;
                                 _appcardUrl = _orderChecksUrl + "/redirect/redirect.asp?src=home20";
                             }
 
