@@ -695,8 +695,7 @@ namespace IMServices
         {
             try
             {
-                bool retVal = TokenizeCreditCard(cc);
-                return retVal;
+                return TokenizeCreditCard(cc);
             }
             catch (Exception ex)
             {
