@@ -727,7 +727,7 @@ namespace IMServices
 
                 // Only the forward and error URLs are URL-encoded. The card fields and ids are
                 // inserted as they are, so a '&' or '=' in them would change the form fields.
-                string buf = string.Format(paramdata, cc.Type, cc.Number, cc.ExpiryMonth, cc.ExpiryYear, "creditcard",
+                string formData = string.Format(paramdata, cc.Type, cc.Number, cc.ExpiryMonth, cc.ExpiryYear, "creditcard",
                                                    System.Web.HttpUtility.UrlEncode(_sdsa_fwd_url), System.Web.HttpUtility.UrlEncode(_sdsa_err_url),                                                   
                                                    _shopperid, _sessionId);
 
@@ -735,16 +735,16 @@ namespace IMServices
                 // ASCII encoding turns any non-ASCII character into '?', and ContentLength is
                 // taken from these bytes.
                 ASCIIEncoding encoding = new ASCIIEncoding();
-                byte[] data = encoding.GetBytes(buf);
+                byte[] data = encoding.GetBytes(formData);
 
                 httpreq.ContentType = "application/x-www-form-urlencoded";
                 httpreq.ContentLength = data.Length;
-                Stream newstream = httpreq.GetRequestStream();
-                newstream.Write(data, 0, data.Length);
+                Stream requestStream = httpreq.GetRequestStream();
+                requestStream.Write(data, 0, data.Length);
 
                 Console.WriteLine("The value of 'ContentLength' property after sending the data is {0}",httpreq.ContentLength);
                 // Close the Stream object.
-                newstream.Close();
+                requestStream.Close();
 
                 // Get the associated response for the above request.
                 string responseFromServer;
@@ -752,9 +752,9 @@ namespace IMServices
                 {
                     Console.WriteLine(((HttpWebResponse)res).StatusDescription);
 
-                    Stream newstream1 = res.GetResponseStream();
+                    Stream responseStream = res.GetResponseStream();
 
-                    StreamReader sr = new StreamReader(newstream1);
+                    StreamReader sr = new StreamReader(responseStream);
                     responseFromServer = sr.ReadToEnd();
                 }
                 cc.TokenizedCreditCardNumber = responseFromServer.Split('|')[1];
