@@ -542,7 +542,7 @@ namespace IMServices
             // This becomes false when building the DTO throws, for example when no card or eCheck
             // is selected for the chosen way to pay. The request is then skipped and the confirmation shows the failure view
             // with an empty order id.
-            bool bOrderMustSucceed = true;
+            bool orderBuilt = true;
             try
             {
 
@@ -602,22 +602,22 @@ namespace IMServices
             catch (Exception ex)
             {
                 TraceMessage.Error("Error in PlaceOrder : " + ex.ToString());
-                bOrderMustSucceed = false;
+                orderBuilt = false;
             }
 
             OrderChecksDTO orderResultObj = null;
-            if (bOrderMustSucceed)
+            if (orderBuilt)
             {
                 try
                 {
                     System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
                     JavaScriptSerializer ser = new JavaScriptSerializer();
-                    string ImCartdatajsonstring = ser.Serialize(orderObj);
+                    string orderJson = ser.Serialize(orderObj);
                     // The JSON is sent with single quotes in place of double quotes, so any double
                     // quote inside a field value is changed as well. The content type stays
                     // text/xml even though the body is JSON-like.
-                    byte[] requestContent = Encoding.UTF8.GetBytes(ImCartdatajsonstring.Replace("\"", "'"));
+                    byte[] requestContent = Encoding.UTF8.GetBytes(orderJson.Replace("\"", "'"));
                     WebRequest request = WebRequest.Create(_orderSubmitUrl);
                     request.Method = "POST";
                     request.ContentType = "text/xml; charset=utf-8";
