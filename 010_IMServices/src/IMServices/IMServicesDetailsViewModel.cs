@@ -362,59 +362,59 @@ namespace IMServices
                 IUSIntegrator.IUSIntegratorClass utility = IUSIntegrator.IUSIntegratorClass.CreateIUSIntegrator(false);
                 if (utility != null)
                 {
-                    IUSIntegrator.IRealm integratorQBObj = utility.ReadCompanyInfo(false);
-                    if (integratorQBObj != null)
+                    IUSIntegrator.IRealm companyInfo = utility.ReadCompanyInfo(false);
+                    if (companyInfo != null)
                     {
-                        if (!string.IsNullOrEmpty(integratorQBObj.companyDisplayName))
+                        if (!string.IsNullOrEmpty(companyInfo.companyDisplayName))
                         {
-                            BillingAddress.CompanyName = integratorQBObj.companyDisplayName;
+                            BillingAddress.CompanyName = companyInfo.companyDisplayName;
                         }
 
-                        if (!string.IsNullOrEmpty(integratorQBObj.LegalAddress.address1))
+                        if (!string.IsNullOrEmpty(companyInfo.LegalAddress.address1))
                         {
-                            BillingAddress.Address1 = integratorQBObj.LegalAddress.address1;
+                            BillingAddress.Address1 = companyInfo.LegalAddress.address1;
                         }
 
-                        if (!string.IsNullOrEmpty(integratorQBObj.LegalAddress.address2))
+                        if (!string.IsNullOrEmpty(companyInfo.LegalAddress.address2))
                         {
-                            BillingAddress.Address2 = integratorQBObj.LegalAddress.address2;
+                            BillingAddress.Address2 = companyInfo.LegalAddress.address2;
                         }
 
-                        if (!string.IsNullOrEmpty(integratorQBObj.LegalAddress.city))
+                        if (!string.IsNullOrEmpty(companyInfo.LegalAddress.city))
                         {
-                            BillingAddress.City = integratorQBObj.LegalAddress.city;
+                            BillingAddress.City = companyInfo.LegalAddress.city;
                         }
 
-                        if (!string.IsNullOrEmpty(integratorQBObj.LegalAddress.state))
+                        if (!string.IsNullOrEmpty(companyInfo.LegalAddress.state))
                         {
-                            BillingAddress.State = integratorQBObj.LegalAddress.state;
+                            BillingAddress.State = companyInfo.LegalAddress.state;
                         }
 
-                        if (!string.IsNullOrEmpty(integratorQBObj.LegalAddress.Zip))
+                        if (!string.IsNullOrEmpty(companyInfo.LegalAddress.Zip))
                         {
-                            BillingAddress.Zip = integratorQBObj.LegalAddress.Zip;
+                            BillingAddress.Zip = companyInfo.LegalAddress.Zip;
                         }
 
-                        if (!string.IsNullOrEmpty(integratorQBObj.phoneNumber))
+                        if (!string.IsNullOrEmpty(companyInfo.phoneNumber))
                         {
-                            BillingAddress.Phone = integratorQBObj.phoneNumber;
+                            BillingAddress.Phone = companyInfo.phoneNumber;
                         }
 
-                        if(!string.IsNullOrEmpty(integratorQBObj.email))
+                        if(!string.IsNullOrEmpty(companyInfo.email))
                         {
-                            _email = integratorQBObj.email;
+                            _email = companyInfo.email;
                         }
 
                         // Same company name and phone as the billing fields. They are kept
                         // separately because GetIMUserJson sends them with the email.
-                        if(!string.IsNullOrEmpty(integratorQBObj.companyDisplayName))
+                        if(!string.IsNullOrEmpty(companyInfo.companyDisplayName))
                         {
-                            _busname = integratorQBObj.companyDisplayName;
+                            _busname = companyInfo.companyDisplayName;
                         }
 
-                        if(!string.IsNullOrEmpty(integratorQBObj.phoneNumber))
+                        if(!string.IsNullOrEmpty(companyInfo.phoneNumber))
                         {
-                            _phone = integratorQBObj.phoneNumber;
+                            _phone = companyInfo.phoneNumber;
                         }
                     }
                     IUSWrapper.User user = utility.ReadUserInfo();
@@ -539,11 +539,11 @@ namespace IMServices
         {
             try
             {
-                string jobCodeResultsDTO = GetOrderSummaryJSON();
+                string orderSummaryJson = GetOrderSummaryJSON();
 
                 //convert it to OrderSummaryResponseDTO
                 JavaScriptSerializer deserializer = new JavaScriptSerializer();
-                _orderSummary = deserializer.Deserialize<OrderSummaryResponseDTO>(jobCodeResultsDTO);
+                _orderSummary = deserializer.Deserialize<OrderSummaryResponseDTO>(orderSummaryJson);
 
 
 
