@@ -587,9 +587,7 @@ namespace IMServices
             priceDTOList.Add(iPrice);
 
             JavaScriptSerializer serializer = new JavaScriptSerializer();
-            itemsListJSON = serializer.Serialize(resDTO);
-
-            return itemsListJSON;
+            return serializer.Serialize(resDTO);
         }
         /// <summary>
         /// Returns the raw response body, or an empty string after tracing any failure.
