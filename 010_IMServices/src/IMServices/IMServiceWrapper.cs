@@ -721,7 +721,7 @@ namespace IMServices
                 // This sets a process-wide callback that affects every later HTTPS request in the
                 // process, not only this one. It accepts a certificate only when there are no
                 // policy errors.
-                System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptAllCertifications);
+                System.Net.ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(AcceptValidCertificates);
 
                 string paramdata = "cc_type={0}&_cc_number={1}&_cc_expmonth={2}&_cc_expyear={3}&payment_method={4}&SDSA_FWD_URL={5}&SDSA_ERR_REDIRECT_URL={6}&SDSA_CC_FIELDS=_cc_number&shopper_id={7}&imsessionid={8}";
 
@@ -775,7 +775,7 @@ namespace IMServices
             return false;
         }
 
-        public bool AcceptAllCertifications(object sender, X509Certificate certification, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+        public bool AcceptValidCertificates(object sender, X509Certificate certification, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
             return sslPolicyErrors == SslPolicyErrors.None;
         }
