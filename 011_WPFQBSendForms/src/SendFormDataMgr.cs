@@ -60,8 +60,7 @@ namespace WPFQBSendForms
 
         public List<SendFormInfo> GetSendFormInfoList()
         {
-            IEnumerable<SendFormInfo> source = SendFormInfoObj;
-            return new List<SendFormInfo>(source);
+            return new List<SendFormInfo>(SendFormInfoObj);
         }
 
         public double TotalFileSize

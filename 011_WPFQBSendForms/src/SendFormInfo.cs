@@ -45,8 +45,7 @@ namespace WPFQBSendForms
 
         public List<EmailMessage> GetEmailMessageList()
         {
-            IEnumerable<EmailMessage> source = Msg;
-            return new List<EmailMessage>(source);
+            return new List<EmailMessage>(Msg);
         }
 
         internal void OnEmailBrowseClick(object sender, WPFMailCmdArgs e)
