@@ -155,20 +155,20 @@ namespace WPFQBSendForms
             else
             {
                 // 0.06 sec to send 1 kb- thumb rule, remaining time mentioned in seconds.
-                double totalTimeoFileTransfer = fileSize * 0.06;
+                double transferSeconds = fileSize * 0.06;
 
-                decimal dCalculatedTime = Convert.ToDecimal(totalTimeoFileTransfer);
-                dCalculatedTime = Math.Round(dCalculatedTime, 0);
-                dCalculatedTime += emailCount * 9; // 9 sec is total time to open QBMailEdit, compose email and cicking on send button
+                decimal totalSeconds = Convert.ToDecimal(transferSeconds);
+                totalSeconds = Math.Round(totalSeconds, 0);
+                totalSeconds += emailCount * 9; // 9 sec is total time to open QBMailEdit, compose email and cicking on send button
 
 
                 //Rounding Off
                 try
                 {
-                    decimal dOut = Math.Floor(dCalculatedTime);
-                    int days = (int)(Math.Floor(dOut / (24 * 60 * 60)));
-                    int hour = (int)Math.Floor(((dOut - days * (24 * 60 * 60)) / (60 * 60)));
-                    int minutes = (int)Math.Floor(((dOut - days * (24 * 60 * 60) - hour * 60 * 60) / 60));
+                    decimal wholeSeconds = Math.Floor(totalSeconds);
+                    int days = (int)(Math.Floor(wholeSeconds / (24 * 60 * 60)));
+                    int hour = (int)Math.Floor(((wholeSeconds - days * (24 * 60 * 60)) / (60 * 60)));
+                    int minutes = (int)Math.Floor(((wholeSeconds - days * (24 * 60 * 60) - hour * 60 * 60) / 60));
 
                     // Each unit follows the larger ones; under 60 seconds the seconds are given.
                     if (days > 0)
@@ -184,9 +184,9 @@ namespace WPFQBSendForms
                     {
                         strRemainingTime += " " + minutes.ToString() + " min";     
                     }
-                    if (dOut < 60)
+                    if (wholeSeconds < 60)
                     {
-                        strRemainingTime = " " + dOut.ToString() + " sec";
+                        strRemainingTime = " " + wholeSeconds.ToString() + " sec";
                     }
 
                     strRemainingTime = "You won't be able to use QuickBooks for" + strRemainingTime;
