@@ -15,10 +15,10 @@ namespace WPFQBSendForms
         /// </summary>
         public int _result;
 
-        public QBSendFormCmdArgs(int value, int nID)
+        public QBSendFormCmdArgs(int value, int command)
         {
             _selectedItem = value;
-            _ID = nID;
+            _ID = command;
         }
     }
 }

@@ -96,12 +96,12 @@ namespace WPFQBSendForms
         }
 
 
-        public void AddToCollection(SendFormInfo obj)
+        public void AddToCollection(SendFormInfo row)
         {
-            SendFormInfoObj.Add(obj);
+            SendFormInfoObj.Add(row);
             // Only the size at Msg index 0 is added, so every item must already hold at least one
             // message or ElementAt throws.
-            TotalFileSize = TotalFileSize + obj.Msg.ElementAt(0).FileSize;
+            TotalFileSize = TotalFileSize + row.Msg.ElementAt(0).FileSize;
         }
 
         public void ClearCollection()

@@ -202,9 +202,9 @@ namespace WPFQBSendForms
             }
         }
 
-        public void AddMgs(EmailMessage obj)
+        public void AddMgs(EmailMessage message)
         {
-            Msg.Add(obj);
+            Msg.Add(message);
         }
     }
 }
