@@ -35,7 +35,6 @@ namespace WPFQBSendForms
             // Headers narrower than 20 pixels get no arrow.
             if (this.AdornedElement.RenderSize.Width < 20)
                 return;
-            Size size = this.AdornedElement.RenderSize;
             // Puts the 6 by 5 triangle 15 pixels in from the right edge and centres it vertically.
             drawingContext.PushTransform(
               new TranslateTransform(this.AdornedElement.RenderSize.Width - 15,
