@@ -160,9 +160,9 @@ namespace HBIpp
         {
             LoginState loginState = null;
 
-            IAMLoginState loginAction = LoginStateFactory.GetStateManager().GetCurrentState();
+            IAMLoginState currentState = LoginStateFactory.GetStateManager().GetCurrentState();
 
-            switch (loginAction)
+            switch (currentState)
             {
                 case IAMLoginState.SignInState:
                 case IAMLoginState.StrongHintState:
@@ -223,13 +223,13 @@ namespace HBIpp
         }
 
         /// <summary>
-        /// It returns the gMDetail. This should be called if a update on service's subscribed apps is received.
+        /// It returns the tiles' metadata. This should be called if a update on service's subscribed apps is received.
         /// </summary>
         public override List<srvMetaData> GetServiceMetaData()
         {
             TraceMessage.Info("BEGIN IPP:GetServiceMetaData ");
 
-            List<srvMetaData> gMDetail = new List<srvMetaData>();
+            List<srvMetaData> metadata = new List<srvMetaData>();
             // Sample company files get an empty list, with no store tile either.
             if (!IsSampleCoFile())
             {
@@ -247,11 +247,11 @@ namespace HBIpp
 
                     // Order sets display order: subscribed, then recommended, then the store entry
                     // last.
-                    gMDetail.AddRange(subscribedApps);
+                    metadata.AddRange(subscribedApps);
 
-                    gMDetail.AddRange(recommendedApps);
+                    metadata.AddRange(recommendedApps);
 
-                    gMDetail.AddRange(otherRecommendedApps);
+                    metadata.AddRange(otherRecommendedApps);
                 }
                 catch (Exception ex)
                 {
@@ -262,7 +262,7 @@ namespace HBIpp
                 }
             }
             TraceMessage.Info("END IPP:GetServiceMetaData ");
-            return gMDetail;
+            return metadata;
         }
 
         public override SERVICE_STATUS Execute(string AppChildId)
@@ -364,19 +364,19 @@ namespace HBIpp
         {
             List<srvMetaData> metadata = new List<srvMetaData>();
 
-            srvMetaData srvMetaDataUser = new srvMetaData();
+            srvMetaData appCenterMetaData = new srvMetaData();
 
-            srvMetaDataUser.serviceID = this.SERVICEID;
-            srvMetaDataUser.subTypeID = M_APPCHILD_ID_APPCENTER;
-            srvMetaDataUser.srvText4Image = "App Center";
-            srvMetaDataUser.srvTextunderImage = "Find more business solutions";
-            srvMetaDataUser.priority = APP_PRIORITY.LOW;
+            appCenterMetaData.serviceID = this.SERVICEID;
+            appCenterMetaData.subTypeID = M_APPCHILD_ID_APPCENTER;
+            appCenterMetaData.srvText4Image = "App Center";
+            appCenterMetaData.srvTextunderImage = "Find more business solutions";
+            appCenterMetaData.priority = APP_PRIORITY.LOW;
             // Pack URI into this assembly's resources, so the icon file must remain an embedded
             // resource.
-            srvMetaDataUser.srvIcon = "/HBIpp;component/res/AppStore.col.ico";
-            srvMetaDataUser.isSubscribed = false;
+            appCenterMetaData.srvIcon = "/HBIpp;component/res/AppStore.col.ico";
+            appCenterMetaData.isSubscribed = false;
 
-            metadata.Add(srvMetaDataUser);
+            metadata.Add(appCenterMetaData);
 
             return metadata;
         }
