@@ -271,8 +271,7 @@ namespace HBIpp
             // is null or sign-in blocks it.
             if(AppChildId != null)
             {
-                string trace = "IPP:Execute Child App Id : " + AppChildId;
-                TraceMessage.Info(trace);
+                TraceMessage.Info("IPP:Execute Child App Id : " + AppChildId);
             }
 
             else
