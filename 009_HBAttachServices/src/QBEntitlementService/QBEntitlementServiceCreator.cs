@@ -205,7 +205,6 @@ namespace QBEntitlementService
         public override bool AppCardProceed(string subtypeid, string itemRefNum, string xmldata)
         {
             // Always reports success; the only work is hiding the card.
-            bool opStatus = true; 
 
             //Hide popup
             if (this.srvAppCard != null)
@@ -214,7 +213,7 @@ namespace QBEntitlementService
                 this.srvAppCard.Hide();
             }
 
-            return opStatus;
+            return true;
         }//end of function
 
         ///<summary>
@@ -229,9 +228,7 @@ namespace QBEntitlementService
         public override UserControl GetBuyUserControl(string subtypeid)
         {
             // A new panel is made on each call, and the same panel is returned for every subtype.
-            UserControl _uc = new HBAttachServices.ServiceUserControl();
-
-            return _uc;
+            return new HBAttachServices.ServiceUserControl();
         } //end of function
     }
 }
