@@ -237,20 +237,18 @@ namespace GenericServices
         {
             // Logged before the card is closed, and always reports success.
             TrackHomeBaseGenSvcsUsage(@"Generic Service App - AppCard proceed stage for " + subtypeid);
-            bool ret = true;
 
             //close the appcard
             if (null != srvAppCard)
             {
                 srvAppCard.Hide();
             }
-            return ret;
+            return true;
            
         }
         public override System.Windows.Controls.UserControl GetBuyUserControl(string subtypeid)
         {
-            var ret = new HBAttachServices.ServiceUserControl();
-            return ret;
+            return new HBAttachServices.ServiceUserControl();
             
         }
     }
