@@ -95,10 +95,10 @@ namespace WPFWebViewContainer
         /// <param name="qbCommand">
         /// The qb command.
         /// </param>
-        private void ExecuteQbCommand(object qbCommand)
+        private void ExecuteQbCommand(string qbCommand)
         {
             _proxyToQb = new ProxyToQb();
-            _proxyToQb.ExecQBCommand((string)qbCommand);
+            _proxyToQb.ExecQBCommand(qbCommand);
         }
 
         /// <summary>
@@ -107,15 +107,15 @@ namespace WPFWebViewContainer
         /// <param name="qbExcelPath">
         /// The qb excel path.
         /// </param>
-        private static void LaunchLocalExcelFile(object qbExcelPath)
+        private static void LaunchLocalExcelFile(string qbExcelPath)
         {
             try
             {
-                Process.Start((string)qbExcelPath);
+                Process.Start(qbExcelPath);
             }
             catch (System.ComponentModel.Win32Exception)
             {
-                MessageBox.Show("File not found: " + (string)qbExcelPath);
+                MessageBox.Show("File not found: " + qbExcelPath);
             }
         }
         #endregion
