@@ -79,9 +79,9 @@ namespace LeftNavigationPane.AlertsAndNotifications.DataAccess
         private void _entityDataWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             // Runs on the worker thread, so the connection is opened and used there.
-            Boolean isWorkerComplete = this._dBInterface.InitializeDBInterface();
+            Boolean isConnected = this._dBInterface.InitializeDBInterface();
 
-            if (isWorkerComplete)
+            if (isConnected)
             {
                 int currentCount = _dBInterface.CountReminderTxList(_reminderXmlString);
                 e.Result = currentCount.ToString();

@@ -19,7 +19,6 @@ namespace LeftNavigationPane.AlertsAndNotifications.DataAccess
 
         private Boolean CreateDBConnection()
         {
-            bool connectionSuccess = true;
             String connectStr = String.Empty;
 
             //connect to database
@@ -32,15 +31,12 @@ namespace LeftNavigationPane.AlertsAndNotifications.DataAccess
             connectStr = connectStr + ";Pooling=false";
 
             // Connect to DB
-            connectionSuccess = _dbConnection.Connect(connectStr);
-            
-            return connectionSuccess;
+            return _dbConnection.Connect(connectStr);
         }
 
         public Boolean InitializeDBInterface()
         {
-            Boolean IsReadAllReminderPrefs = CreateDBConnection();
-            return IsReadAllReminderPrefs;
+            return CreateDBConnection();
         }
 
         public void ReleaseDBInterface()
