@@ -193,12 +193,10 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                         {
                             if (!string.IsNullOrEmpty(m_commandData.m_strAppUrl))
                             {
-                                string startUrl = m_commandData.m_strAppUrl;                                
-                                string appName = m_commandData.m_strAction;
                                 // The command's URL is used as given for the card; unlike the
                                 // click flow, no token is fetched.
-                                RecoAppActivationUrl = startUrl;
-                                RecoAppButtonName = appName;
+                                RecoAppActivationUrl = m_commandData.m_strAppUrl;
+                                RecoAppButtonName = m_commandData.m_strAction;
                                 LaunchWPFWindow();
                                 if (!IsAppLaunchAgree)
                                 {
@@ -282,8 +280,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                         var response = GetTokenResponse(tokenResponse);
                         string token = HttpUtility.UrlEncode(response.Token);
                         string hydratedQBCommand = this.BuildQBCommand(token, m_commandData.m_urlLaunchType);
-                        ProxyToQb proxyToQB = new ProxyToQb();
-                        proxyToQB.ExecQBCommand(hydratedQBCommand);
+                        new ProxyToQb().ExecQBCommand(hydratedQBCommand);
                     }
                 }
             }
@@ -314,8 +311,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                         var response = GetTokenResponse(tokenResponse);
                         string token = HttpUtility.UrlEncode(response.Token);
                         string hydratedQBCommand = this.BuildQBCommand(token, m_commandData.m_urlLaunchType);
-                        ProxyToQb proxyToQB = new ProxyToQb();
-                        proxyToQB.ExecQBCommand(hydratedQBCommand);
+                        new ProxyToQb().ExecQBCommand(hydratedQBCommand);
                     }
                 }
             }
@@ -334,8 +330,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
             if (!string.IsNullOrEmpty(strMasterAppID) && signInState.SubscribedApps != null)
             {
                 // SingleOrDefault throws if two subscribed apps share a MasterAppId.
-                ApplicationInfo appInfo = signInState.SubscribedApps.Where(x => x.MasterAppId == strMasterAppID).SingleOrDefault();
-                return appInfo;
+                return signInState.SubscribedApps.Where(x => x.MasterAppId == strMasterAppID).SingleOrDefault();
             }
             return null;
         }
@@ -466,11 +461,10 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                 AddAppIdAndRealmIdIfAvailable();
                 // In the QBCMD case, GetTokenRequest fills the command template with the
                 // parameters and the result runs as a QB command.
-                string strGetTokenRequest = m_commandData.GetTokenRequest(m_commandData.m_QBCmd);
-                if (!string.IsNullOrEmpty(strGetTokenRequest))
+                string qbCommand = m_commandData.GetTokenRequest(m_commandData.m_QBCmd);
+                if (!string.IsNullOrEmpty(qbCommand))
                 {
-                    ProxyToQb proxyToQB = new ProxyToQb();
-                    proxyToQB.ExecQBCommand(strGetTokenRequest);
+                    new ProxyToQb().ExecQBCommand(qbCommand);
                 }
             }
             catch (Exception ex)

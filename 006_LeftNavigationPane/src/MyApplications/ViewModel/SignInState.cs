@@ -273,8 +273,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                     // Checked after encoding; an empty token means nothing is launched.
                     if (!string.IsNullOrEmpty(token))
                     {                    
-                        string hydratedQBCommandWithCorrelation = BuildHydratedQBCommand(token, urlLaunchType);
-                        proxyToQB.ExecQBCommand(hydratedQBCommandWithCorrelation);
+                        proxyToQB.ExecQBCommand(BuildHydratedQBCommand(token, urlLaunchType));
                     }
                 }
             }
@@ -300,15 +299,11 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                 {
                     appCenterCommand += "&modal=y";
                 }
-                var proxyToQB = new ProxyToQb();
-                proxyToQB.ExecQBCommand(appCenterCommand);
+                new ProxyToQb().ExecQBCommand(appCenterCommand);
                 // Returns early so the offline command does not also run.
                 return;
             }
-            string offlineCommand = "qbw:appstorecmd?src=lnav_offline";
-
-            var proxyToQBOffline = new ProxyToQb();
-            proxyToQBOffline.ExecQBCommand(offlineCommand);
+            new ProxyToQb().ExecQBCommand("qbw:appstorecmd?src=lnav_offline");
         }
 
         public override void PopulateAppList()
@@ -427,8 +422,6 @@ namespace LeftNavigationPane.MyApplications.ViewModel
             string responseString = string.Empty;
             try
             {
-                string fetchAppListUrl = appUrl;
-
                 // Every request carries the opaque token and the license number as extra OAuth
                 // parameters.
                 Dictionary<string, string> oAuthParams = new Dictionary<string, string>();
@@ -436,7 +429,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                 oAuthParams.Add(MyAppsMetadata._xoauth_license_number, LoginState.licenseNumber);
 
                 SetUp.Utils.OAuthWebRequestProcessor webRequestHandler = new SetUp.Utils.OAuthWebRequestProcessor(QIMWrapper.GetOauthToken());
-                responseString = webRequestHandler.PostWebRequestForXmlContentType(fetchAppListUrl, requestStr, oAuthParams);
+                responseString = webRequestHandler.PostWebRequestForXmlContentType(appUrl, requestStr, oAuthParams);
 
             }
             catch (Exception ex)
