@@ -99,17 +99,17 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                     if (!string.IsNullOrEmpty(tokenResponse))
                     {
                         JavaScriptSerializer JSONDeSerializer = new JavaScriptSerializer();
-                        tokenString tokeString = JSONDeSerializer.Deserialize<tokenString>(tokenResponse);
+                        HydrationResponse hydration = JSONDeSerializer.Deserialize<HydrationResponse>(tokenResponse);
                         if (m_commandData.m_Isredirect)
                         {
-                            // The raw JSON response is passed in, not tokeString; this overload
+                            // The raw JSON response is passed in, not hydration; this overload
                             // parses it again for hydrationURL.
                             string hydratedQBCommand = this.BuildQBCommand(tokenResponse);
                             proxyToQB.ExecQBCommand(hydratedQBCommand);
                         }
                         else
                         {
-                            proxyToQB.LaunchQBInternalBrowser(tokeString.hydrationURL, string.Empty);
+                            proxyToQB.LaunchQBInternalBrowser(hydration.hydrationURL, string.Empty);
                         }
                     }
                     else
@@ -156,8 +156,8 @@ namespace LeftNavigationPane.MyApplications.ViewModel
                 if (MyAppsMetadata._httpStatusOK == Convert.ToInt32(responseStatusCode) || MyAppsMetadata._httpStatusFoundrorRedirect == Convert.ToInt32(responseStatusCode))
                 {
                     JavaScriptSerializer JSONDeSerializer = new JavaScriptSerializer();
-                    tokenString tokeString = JSONDeSerializer.Deserialize<tokenString>(tokenResponse);
-                    strHydratedUrl = tokeString.hydrationURL;
+                    HydrationResponse hydration = JSONDeSerializer.Deserialize<HydrationResponse>(tokenResponse);
+                    strHydratedUrl = hydration.hydrationURL;
                 }
                 else
                 {
@@ -174,7 +174,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
         /// <summary>
         /// Shape of the hydration JSON; JavaScriptSerializer matches the field name hydrationURL.
         /// </summary>
-        private struct tokenString
+        private struct HydrationResponse
         {
             public string hydrationURL;
         }
@@ -523,8 +523,8 @@ namespace LeftNavigationPane.MyApplications.ViewModel
         private string BuildQBCommand(string tokenResponse)
         {
             JavaScriptSerializer JSONDeSerializer = new JavaScriptSerializer();
-            tokenString tokeString = JSONDeSerializer.Deserialize<tokenString>(tokenResponse);
-            return BuildQBCommandForUrl(tokeString.hydrationURL);
+            HydrationResponse hydration = JSONDeSerializer.Deserialize<HydrationResponse>(tokenResponse);
+            return BuildQBCommandForUrl(hydration.hydrationURL);
         }
 
         private string BuildQBCommandForUrl(string url)
