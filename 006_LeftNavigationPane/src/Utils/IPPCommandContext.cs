@@ -81,8 +81,7 @@ namespace LeftNavigationPane.Utils
         /// </summary>
         public override void InvokeCommand()
         {
-            bool isResumeSigIn = ExecutePreSignIn();
-            if ( true == isResumeSigIn )
+            if ( ExecutePreSignIn() )
                 RequiresSignIn();
         }
 

@@ -24,7 +24,7 @@ namespace LeftNavigationPane.Utils
         public string               m_strAppUrl;
         public string               m_strAction;
         public string               m_strPassbackParams;
-        public bool                 m_IsModel;
+        public bool                 m_IsModal;
         // Holds User Defined params which can be passed back to treasury in SSO
         private NameValueCollection paramsDictionary;
         private StringDictionary    m_dictPassbackParams;
@@ -49,14 +49,14 @@ namespace LeftNavigationPane.Utils
                     this.m_hydrationContext = GetHydrationContext(GetStringValue("hydrationcontext"));
                     // Only the exact lowercase "true" turns the flag on; "TRUE" or "1" leave it
                     // off.
-                    this.m_Isredirect = GetStringValue("redirect") == "true" ? true : false;
+                    this.m_Isredirect = GetStringValue("redirect") == "true";
                     this.m_urlLaunchType = GetUrlLaunchType();
                     this.m_QBCmd = GetStringValue("qbcmd");
-                    this.m_forceauth = GetStringValue("forceauth") == "true" ? true : false;
+                    this.m_forceauth = GetStringValue("forceauth") == "true";
                     this.m_strAppUrl = GetStringValue("url");
                     this.m_strAction = GetStringValue("Action");
                     this.m_dictPassbackParams = CommandParamsParser.GetPassbackParams(this.paramsDictionary);
-                    this.m_IsModel = GetStringValue("modal") == "y" ? true : false;
+                    this.m_IsModal = GetStringValue("modal") == "y";
                 }
                 else
                 {
@@ -73,7 +73,7 @@ namespace LeftNavigationPane.Utils
                     this.m_forceauth = false;
                     this.m_strAction = "";
                     this.m_dictPassbackParams = CommandParamsParser.GetPassbackParams(this.paramsDictionary);
-                    this.m_IsModel = false;
+                    this.m_IsModal = false;
                 }
             }
             catch (Exception ex)
@@ -95,10 +95,9 @@ namespace LeftNavigationPane.Utils
 
             if (m_hydrationContext == HydrationContext.IAMHydration)
             {
-                string strAppUrl = string.Empty;
                 // Only '&' is escaped, so the app URL stays a single target_url value. Other
                 // reserved characters are left as they are.
-                strAppUrl = m_strAppUrl.Replace("&", "%26");
+                string strAppUrl = m_strAppUrl.Replace("&", "%26");
                 requestString.Append( "?target_url=");
                 requestString.Append(strAppUrl);
             }
@@ -140,11 +139,11 @@ namespace LeftNavigationPane.Utils
         /// </summary>
         public string GetStringValue(string key)
         {
-            string[] value = this.paramsDictionary.GetValues(key);
+            string[] values = this.paramsDictionary.GetValues(key);
 
-            if (value != null && value.Count() > 0)
+            if (values != null && values.Count() > 0)
             {
-                return HttpUtility.UrlDecode(value[0].Trim(new char[] { '"', ' ', '(', ')' }));
+                return HttpUtility.UrlDecode(values[0].Trim(new char[] { '"', ' ', '(', ')' }));
             }
             else
             {

@@ -440,7 +440,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
             qbCommand.Append("&HideURL=y");
             qbCommand.Append("&unique=y");
             // Modal launches are also centered; an external-browser launch adds "&external=Y".
-            if (m_commandData.m_IsModel)
+            if (m_commandData.m_IsModal)
             {
                 qbCommand.Append("&modal=y");
                 qbCommand.Append("&center=y");
