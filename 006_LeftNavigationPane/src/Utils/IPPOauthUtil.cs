@@ -24,27 +24,27 @@ namespace LeftNavigationPane.Utils
         /// </summary>
         public static string GenerateOAuthAuthorizationHeaderFromKey()
 		{
-			OAuthCredentials _credentials = QBIdentityManager.Instance.GetOauthTokens();
-			if (_credentials == null)
+			OAuthCredentials credentials = QBIdentityManager.Instance.GetOauthTokens();
+			if (credentials == null)
 				return null;
-			OAuthConsumerContext _consumerContext = new OAuthConsumerContext()
+			OAuthConsumerContext consumerContext = new OAuthConsumerContext()
 			{
-				ConsumerKey = _credentials.ConsumerKey,
-				ConsumerSecret = _credentials.ConsumerKeySecret,
+				ConsumerKey = credentials.ConsumerKey,
+				ConsumerSecret = credentials.ConsumerKeySecret,
 				SignatureMethod = "HMAC-SHA1"
 			};
-			OAuthSession _oSession = new OAuthSession(_consumerContext, "https://oauth.example", "https://oauth.example", "https://oauth.example");
-			_oSession.AccessToken = new TokenBase
+			OAuthSession session = new OAuthSession(consumerContext, "https://oauth.example", "https://oauth.example", "https://oauth.example");
+			session.AccessToken = new TokenBase
 			{
-				Token = _credentials.AccessKey,
-				ConsumerKey = _credentials.ConsumerKey,
-				TokenSecret = _credentials.AccessKeySecret
+				Token = credentials.AccessKey,
+				ConsumerKey = credentials.ConsumerKey,
+				TokenSecret = credentials.AccessKeySecret
 			};
 			// OAuth parameters are put in the header because the caller uses the header string,
 			// not query parameters.
-			_oSession.ConsumerContext.UseHeaderForOAuthParameters = true;
+			session.ConsumerContext.UseHeaderForOAuthParameters = true;
 
-			IConsumerRequest idsRequest = _oSession.Request();
+			IConsumerRequest idsRequest = session.Request();
 			idsRequest = idsRequest.Post();
 			string uploadURL = EnvConfig.Current[SyncService.IDSBase].ToString();
             uploadURL += "sb/templateUpload/v2/";
@@ -67,9 +67,7 @@ namespace LeftNavigationPane.Utils
 			{
 				TraceMessage.Error("Exception in GenerateOAuthAuthorizationHeaderFromKey method" + e);
 			}
-			string oauthHeader = idsRequest.Context.GenerateOAuthParametersForHeader();
-			
-			return oauthHeader;
+			return idsRequest.Context.GenerateOAuthParametersForHeader();
 		}
     }
 }
