@@ -953,9 +953,9 @@ namespace LeftNavigationPane.AlertsAndNotifications.Model
             {
                 return string.Empty;
             }
-            var a = s.ToCharArray();
-            a[0] = char.ToUpper(a[0]);
-            return new string(a);
+            var chars = s.ToCharArray();
+            chars[0] = char.ToUpper(chars[0]);
+            return new string(chars);
         }
 
         /// <summary>
@@ -970,8 +970,7 @@ namespace LeftNavigationPane.AlertsAndNotifications.Model
             {
                 completeUcasePhrase = completeUcasePhrase + UppercaseFirst(s) + ' ';
             }
-            completeUcasePhrase = completeUcasePhrase.Trim();
-            return completeUcasePhrase;
+            return completeUcasePhrase.Trim();
         }
 
         #endregion

@@ -82,8 +82,7 @@ namespace LeftNavigationPane.Reports.ViewModel
             get
             {
                 string strAbsoluteImagePath = "/LeftNavigationPane;component/QBShortCuts/Resources/Images/";
-                string strAbsoluteFilePath = string.Format("{0}{1}", strAbsoluteImagePath, "icbdomain_reports.png");
-                return strAbsoluteFilePath;
+                return string.Format("{0}{1}", strAbsoluteImagePath, "icbdomain_reports.png");
             }
         }
 
