@@ -385,7 +385,7 @@ namespace LeftNavigationPane.AlertsAndNotifications.Model
                             // including zero, uses the numeric form.
                             if (differenceInDaysInInt == 1)
                             {
-                                oLBUError = string.Format("Last backup a day old");
+                                oLBUError = "Last backup a day old";
                             }
                             else
                             {
