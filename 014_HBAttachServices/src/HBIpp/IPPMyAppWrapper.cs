@@ -58,14 +58,14 @@ namespace HBIpp
         {
             // Captured before anything can throw, so the finally block restores a known value even
             // on early failure. With no login context there is nothing to save or restore.
-            bool wasModelWin = false;
+            bool wasModalWin = false;
             ILoginStateContext context = LoginStateFactory.GetCurrentContext();
             try
             {
                 // Before initiate call, store oldvalue..
-                wasModelWin = context != null && context.IsModelWin;
+                wasModalWin = context != null && context.IsModalWin;
 
-                // A null state (always so without a context) returns before IsModelWin is
+                // A null state (always so without a context) returns before IsModalWin is
                 // touched; the finally block still writes back the captured value.
                 LoginState loginstate = GetLoginState();
                 if (loginstate == null)
@@ -74,7 +74,7 @@ namespace HBIpp
                 }
 
                 // Now make a false call. This is only for avoid signout.
-                LoginStateFactory.GetCurrentContext().IsModelWin = true;
+                LoginStateFactory.GetCurrentContext().IsModalWin = true;
 
                 // The store entry is checked before the sign-in states, so it opens even when the
                 // user is signed out or still signing in.
@@ -143,7 +143,7 @@ namespace HBIpp
                 // Restore the value stored before the call.
                 // And this point the global variable is true for avoiding signout action. So set it back.
                 if (context != null)
-                    context.IsModelWin = wasModelWin;
+                    context.IsModalWin = wasModalWin;
             }
 
             // Reached when no subscribed or recommended app has a matching id, including a null

@@ -25,7 +25,7 @@ namespace LeftNavigationPane.MyApplications.ViewModel
         /// <param name="opState">State in which to perform operation</param>
         void PerformOperation(StateOperation operation, LeftNavigationPane.MyApplications.Model.IAMLoginState opState);
         NotifyAppChangeDelegate AppChangeCallBack { get; set; }
-        bool IsModelWin { get; set; }
+        bool IsModalWin { get; set; }
     }
 
     /// <summary>

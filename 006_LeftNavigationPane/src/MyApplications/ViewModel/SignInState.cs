@@ -294,8 +294,8 @@ namespace LeftNavigationPane.MyApplications.ViewModel
             if (QIMWrapper.IsInternetConnectionAvailable() && QIMWrapper.IsIPPUp())
             {                
                 string appCenterCommand = "qbw:ippappaccess?context=Unknown&urllaunchtype=INTERNAL_BROWSER&forceauth=false&nexturl=/go/qbapps_lnav_inR4";                
-                // The modal flag is added only when the current login context reports IsModelWin.
-                if (LoginStateFactory.GetCurrentContext().IsModelWin)
+                // The modal flag is added only when the current login context reports IsModalWin.
+                if (LoginStateFactory.GetCurrentContext().IsModalWin)
                 {
                     appCenterCommand += "&modal=y";
                 }

@@ -44,7 +44,7 @@ namespace HBUI.ViewModel
         private DispatcherTimer _timer;
 
         NotifyAppChangeDelegate _AppChangeCallBack = null;
-        private bool _IsModelWin = false;
+        private bool _IsModalWin = false;
 
         [DllImport("FeaturesBridge.DLL", CallingConvention = CallingConvention.Cdecl, EntryPoint = "GetQBInstallDate")]
         public static extern String GetQBInstallDate();
@@ -388,10 +388,10 @@ namespace HBUI.ViewModel
             }
         }
 
-        public bool IsModelWin
+        public bool IsModalWin
         {
-            get { return _IsModelWin; }
-            set { _IsModelWin = value; }
+            get { return _IsModalWin; }
+            set { _IsModalWin = value; }
         }
     }
 }
